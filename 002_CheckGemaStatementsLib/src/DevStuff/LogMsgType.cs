@@ -1,0 +1,7 @@
+namespace CheckGemaStatementsLib;
+
+public enum LogMsgType
+{
+    InvalidInputData,
+    IgnoreConcert
+}

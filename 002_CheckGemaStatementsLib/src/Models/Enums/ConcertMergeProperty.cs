@@ -1,0 +1,8 @@
+namespace CheckGemaStatementsLib.Models.Enums;
+public enum ConcertMergeProperty
+{
+    Date,
+    Artist,
+    Venue,
+    Organiser
+}

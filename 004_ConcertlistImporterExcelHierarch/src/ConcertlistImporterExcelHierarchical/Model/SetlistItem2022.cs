@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using CymeVik;
+using GalsaLin.Events;
+using GalsaLin.Logging;
+
+namespace ConcertlistImporterExcelHierarchical.Model {
+    public class SetlistItem2022 : ISetlistItem {
+        public const int STARTING_ROW = 21;
+        public string IdentifyingHeader => "Version: 1.1";
+
+        public string Titel { get; private set; }
+        public string KomponistName { get; private set; }
+        public string BearbeiterName { get; private set; }
+        public string SocietyWorkNumber { get; private set; }
+        public string VerlagName { get; private set; }
+
+        public List<ISetlistItem> Parse(string fileName, Log log) {
+            object[,] data = ExcelFunctions.GetRawDataFromExcel(fileName, 0, log);
+            if (data != null) {
+                List<ISetlistItem> ret = new List<ISetlistItem> ();
+                for (int i = 20; i < data.GetLength(0); i++) {
+                    SetlistItem2022 set = new SetlistItem2022() {
+                        SocietyWorkNumber = data.GetValue(new int[] { i, 0 })?.ToString(),
+                        Titel = data.GetValue(new int[] { i, 1 })?.ToString(),
+                        KomponistName = data.GetValue(new int[] { i, 6 })?.ToString() ?? (", " + data.GetValue(new int[] { i, 7 })?.ToString()),
+                        VerlagName = data.GetValue(new int[] { i, 10 })?.ToString(),
+                        BearbeiterName = data.GetValue(new int[] { i, 16 })?.ToString() ?? (", " + data.GetValue(new int[] { i, 17 })?.ToString()),
+                    };
+                    ret.Add(set);
+                }
+                return ret;
+            }
+            return null;
+        }
+    }
+}

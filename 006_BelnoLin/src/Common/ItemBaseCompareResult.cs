@@ -1,0 +1,9 @@
+namespace BelnoLin {
+    public enum EnumItemBaseCompareResult {
+        Equal,
+        Conflict,
+        Maybe,
+        Unequal,
+        EqualWithInconsistentData
+    }
+}

@@ -1,0 +1,9 @@
+namespace BelnoLin{
+    public enum LogMsgType {
+        Internal,
+        OntologyContentError,
+        DatabaseContentError,
+        DataIntegrity,
+        DataInput
+    }
+}

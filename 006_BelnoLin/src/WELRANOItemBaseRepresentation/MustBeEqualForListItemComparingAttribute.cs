@@ -1,0 +1,9 @@
+using System;
+
+namespace BelnoLin
+{
+    public class MustBeEqualForListItemComparingAttribute : Attribute
+    {
+        
+    }
+}

@@ -1,0 +1,15 @@
+namespace ConcertlistImporterDefaultGUI
+{
+    internal enum AddressInconsistencyType
+    {
+        Name
+        ,
+        Street
+        ,
+        PostalCode
+        ,
+        City
+        ,
+        none
+    }
+}
