@@ -9,7 +9,14 @@ namespace GalsaLin.CSV
         Integer,
         Double,
         DateTime,
-        Enum
+        Enum,
+
+        // the other names the callers use for the types above
+        String = Alphanumeric,
+        ParsableString = Alphanumeric,
+        Int = Integer,
+        ParsableInt = Integer,
+        Number = Double
     }
 
     public enum CsvParserMessage

@@ -33,6 +33,28 @@ namespace GalsaLin.Logging
         /// a specific point should have been hit.
         /// </summary>
         [Display("Information")]
-        Info
+        Info,
+
+        /// <summary>
+        /// An error that stops the process
+        /// </summary>
+        [Display("Fatal")]
+        Fatal,
+
+        /// <summary>
+        /// A process or a step of it has worked
+        /// </summary>
+        [Display("Success")]
+        Success,
+
+        // the other names the callers use for the levels above
+        ERROR = Error,
+        Errors = Error,
+        ErrorLog = Error,
+        ErrorThreatLevelRed = Error,
+        WARNING = Warning,
+        Warnings = Warning,
+        ErrorThreatLevelYellow = Warning,
+        Information = Info
     }
 }
