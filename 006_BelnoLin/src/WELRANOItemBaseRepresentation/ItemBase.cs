@@ -6,7 +6,6 @@ using System.Reflection;
 using VDS.RDF;
 using GalsaLin.Extensions;
 using DevFsSparql.RdfCreation;
-using GalsaLin.WPF;
 
 namespace BelnoLin
 {

@@ -1,5 +1,4 @@
 using GalsaLin.Extensions;
-using GalsaLin.WPF;
 using DevFsSparql.RdfCreation;
 using System;
 using System.Collections;

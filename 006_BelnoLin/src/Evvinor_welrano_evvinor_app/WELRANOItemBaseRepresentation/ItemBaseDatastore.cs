@@ -1,4 +1,3 @@
-using GalsaLin.WPF;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
