@@ -1,7 +1,6 @@
 using GalsaLin.CSV;
 using GalsaLin.Logging;
 using BelnoLin;
-using BelnoLin.BaseItems;
 using BelnoLin.Classes;
 using System;
 using System.Collections.Generic;
@@ -33,7 +32,7 @@ namespace CheckGemaStatements.BusinessLogic
 					{
 						ExportForeignCountriesItem toAdd = new ExportForeignCountriesItem();
                         toAdd.Date = reportedEvent.Begin.OriginalValue;
-                        toAdd.StartTime = reportedEvent.StartTime;
+                        toAdd.StartTime = livePerformance.StartTime;
                         toAdd.EventName = reportedEvent.Display;
 						toAdd.Venue = CreateVenueEntry(reportedEvent.Venue);
 						toAdd.Organiser = CreateOrganiserEntry(reportedEvent.Organiser);
@@ -73,7 +72,7 @@ namespace CheckGemaStatements.BusinessLogic
 		{
 			foreach (var authorWorkRightShare in work.AuthorWorkRightShares)
 			{
-				if (authorWorkRightShare.AuthorRole == BelnoLin.Individuals.EnumAuthorRole.Arranger || authorWorkRightShare.AuthorRole == BelnoLin.Individuals.EnumAuthorRole.AdaptationArranger)
+				if (authorWorkRightShare.AuthorRole == BelnoLin.Individuals.EnumAuthorRole.Arranger || authorWorkRightShare.AuthorRole == BelnoLin.Individuals.EnumAuthorRole.Adaptor)
 					return authorWorkRightShare.Author.Display;
 			}
 			return string.Empty;
@@ -83,7 +82,7 @@ namespace CheckGemaStatements.BusinessLogic
 		{
 			foreach (var authorWorkRightShare in work.AuthorWorkRightShares)
 			{
-				if (authorWorkRightShare.AuthorRole == BelnoLin.Individuals.EnumAuthorRole.Composer || authorWorkRightShare.AuthorRole == BelnoLin.Individuals.EnumAuthorRole.AdaptationComposer)
+				if (authorWorkRightShare.AuthorRole == BelnoLin.Individuals.EnumAuthorRole.Composer || authorWorkRightShare.AuthorRole == BelnoLin.Individuals.EnumAuthorRole.ComposerAndTexter)
 					return authorWorkRightShare.Author.Display;
 			}
 			log.Add("No composer found for work [" + work.Display + "]", EnumLogLevel.Error, LogMessageType.InvalidInputData);

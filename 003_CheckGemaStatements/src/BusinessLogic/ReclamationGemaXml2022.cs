@@ -3,10 +3,8 @@ using CheckGemaStatementsLib.Models;
 using CheckGemaStatementsLib.Models.Enums;
 using CymeVik;
 using GalsaLin.Extensions;
-using GalsaLin.IO;
 using GalsaLin.Logging;
 using BelnoLin;
-using BelnoLin.BaseItems;
 using BelnoLin.Classes;
 using NPOI.SS.UserModel;
 using System;
@@ -66,7 +64,7 @@ namespace CheckGemaStatements.BusinessLogic
 
             foreach (CheckGemaNaResultItem item in checkList)
             {
-                if (item.CheckerResult == CheckerResult.Missing || item.CheckerResult == CheckerResult.PartlyMissing)
+                if (item.CheckerResult == CheckerResult.EventMissing || item.CheckerResult == CheckerResult.WorksMissing)
                 {
                     foreach (Work work in item.SetlistCompared.NotAccountedWorks)
                     {
@@ -115,9 +113,9 @@ namespace CheckGemaStatements.BusinessLogic
                     row.GetCell(6, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Begin.OriginalValue);
                 
                 if (useGemaEventDescriptionIfPossible && element.GemaEvent != null)
-                    row.GetCell(7, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.GemaEvent.StartTime);
+                    row.GetCell(7, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.GemaPerformance.StartTime);
                 else
-                    row.GetCell(7, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.StartTime);
+                    row.GetCell(7, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedPerformance.StartTime);
 
                 row.GetCell(9, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.NameDisplay);
                 
@@ -212,11 +210,11 @@ namespace CheckGemaStatements.BusinessLogic
                 transactionKeyString = "[" + item.ReportedPerformance.TransactionKey + "] ";
             switch (item.CheckerResult)
             {
-                case CheckerResult.Missing:
+                case CheckerResult.EventMissing:
                     {
                         return transactionKeyString + "Kompletter Gig nicht abgerechnet";
                     }
-                case CheckerResult.PartlyMissing:
+                case CheckerResult.WorksMissing:
                     {
                         return transactionKeyString + "Werk fehlt bei abgerechnetem Gig";
                     }

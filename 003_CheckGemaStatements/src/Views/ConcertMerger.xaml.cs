@@ -60,12 +60,12 @@ namespace CheckGemaStatements.Views
 
         private void DisplayData()
         {
-            TextBlock_Target_Date.Text = _targetEvent.Begin.OriginalValue + "|" + _targetEvent.StartTime;
+            TextBlock_Target_Date.Text = _targetEvent.Begin.OriginalValue + "|" + _targetPerformance.StartTime;
             TextBlock_Target_Artist.Text = _targetArtist.Display;
             TextBlock_Target_Venue.Text = _targetEvent.Venue?.Display;
             TextBlock_Target_Organiser.Text = _targetEvent.Organiser?.Display;
 
-            TextBlock_Source_Date.Text = _sourceEvent.Begin.OriginalValue + "|" + _sourceEvent.StartTime;
+            TextBlock_Source_Date.Text = _sourceEvent.Begin.OriginalValue + "|" + _sourcePerformance.StartTime;
             TextBlock_Source_Artist.Text = _sourceArtist.Display;
             TextBlock_Source_Venue.Text = _sourceEvent.Venue?.Display;
             TextBlock_Source_Organiser.Text = _sourceEvent.Organiser?.Display;

@@ -71,11 +71,11 @@ namespace CheckGemaStatements.Views
 
             switch (configuration.CheckMode)
             {
-                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckAuthorOnly:
+                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckModeAuthor:
                     RadioButton_RoleAuthor.IsChecked = true;
                     break;
-                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckPublisherOnly:
-                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckByRights2Roles:
+                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckModePublisher:
+                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckAll:
                     RadioButton_RolePublisher.IsChecked = true;
                     break;
             }
@@ -100,13 +100,13 @@ namespace CheckGemaStatements.Views
         {
             switch (_checkMode)
             {
-                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckAuthorOnly:
+                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckModeAuthor:
                     {
                         CreateDisplay(_authorDisplay,
                             "Mark all the authors of works that you expect to be included in the GEMA-NA. If works of authors you marked are missing in the GEMA-NA, you will create a complaint for them.");
                         break;
                     }
-                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckPublisherOnly:
+                case CheckGemaStatementsLib.Models.Enums.CheckMode.CheckModePublisher:
                     {
                         CreateDisplay(_publisherDisplay,
                          "Mark all the publishers that are represented by you. If a publisher is marked, you expect that the works represented by this publisher are included in the GEMA-NA send to you. If they are not, you'll going to create a complaint for this work.");
@@ -176,9 +176,9 @@ namespace CheckGemaStatements.Views
         {
             RadioButton rb = sender as RadioButton;
             if (rb == RadioButton_RolePublisher)
-                _checkMode = CheckGemaStatementsLib.Models.Enums.CheckMode.CheckPublisherOnly;
+                _checkMode = CheckGemaStatementsLib.Models.Enums.CheckMode.CheckModePublisher;
             else if (rb == RadioButton_RoleAuthor)
-                _checkMode = CheckGemaStatementsLib.Models.Enums.CheckMode.CheckAuthorOnly;
+                _checkMode = CheckGemaStatementsLib.Models.Enums.CheckMode.CheckModeAuthor;
             else MessageBox.Show("This is just a joke refering to a Stone Temple Pilots song. Why did you clicked that one anyway?");
 
             DisplayConfiguration();

@@ -15,19 +15,19 @@ namespace CheckGemaStatements.BusinessLogic
 			{
 				switch ((ReportedLivePerformanceStatus)value)
 				{
-					case ReportedLivePerformanceStatus.Valid:
-					case ReportedLivePerformanceStatus.SingleChecked:
-					case ReportedLivePerformanceStatus.OverlappedChecked:
+					case ReportedLivePerformanceStatus.Ok:
+					case ReportedLivePerformanceStatus.AlreadyCleared:
+					case ReportedLivePerformanceStatus.DontReport:
 						return System.Windows.Application.Current.FindResource("SolidColorBrush_Ok") as SolidColorBrush;
 
-					case ReportedLivePerformanceStatus.Problematic:
-					case ReportedLivePerformanceStatus.Overlapped:
+					case ReportedLivePerformanceStatus.ReadyToComplain:
+					case ReportedLivePerformanceStatus.NoFittingMatch:
 						return System.Windows.Application.Current.FindResource("SolidColorBrush_ReadyToComplain") as SolidColorBrush;
 
-					case ReportedLivePerformanceStatus.EventMatchRequired:
+					case ReportedLivePerformanceStatus.MatchRequired:
 						return System.Windows.Application.Current.FindResource("SolidColorBrush_MatchRequired") as SolidColorBrush;
 
-					case ReportedLivePerformanceStatus.ComplainComplete:
+					case ReportedLivePerformanceStatus.ComplainCreated:
 						return System.Windows.Application.Current.FindResource("SolidColorBrush_ComplainCreated") as SolidColorBrush;
 				}
 			}

@@ -83,7 +83,7 @@ namespace CheckGemaStatements.BusinessLogic
 			foreach (var element in checkList)
 			{
 				if(element.CheckerResult == CheckerResult.EventMissing ||
-				   element.CheckerResult == CheckerResult.WorkMissing)
+				   element.CheckerResult == CheckerResult.WorksMissing)
 				{
 					foreach (var work in element.SetlistCompared.NotAccountedWorks)
 					{
@@ -147,9 +147,9 @@ namespace CheckGemaStatements.BusinessLogic
 
 				//Aufführungszeit
 				if(useGemaEventDescriptionIfPossible && element.GemaEvent != null)
-					sheetRow.GetCell(3, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.GemaEvent.StartTime);
+					sheetRow.GetCell(3, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.GemaPerformance.StartTime);
 				else
-					sheetRow.GetCell(3, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.StartTime);
+					sheetRow.GetCell(3, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedPerformance.StartTime);
 
 				//Aufführungsort
 				if(useGemaEventDescriptionIfPossible && element.GemaEvent != null)
@@ -205,7 +205,7 @@ namespace CheckGemaStatements.BusinessLogic
 				sheetRow.GetCell(11, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(work.NameDisplay);
 
 				//Texter (separated by commata)
-				sheetRow.GetCell(12, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(GetAuthorString(work, EnumAuthorRole.Lyricist));
+				sheetRow.GetCell(12, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(GetAuthorString(work, EnumAuthorRole.Texter));
 				
 				//Komponisten (separated by commata)
 				sheetRow.GetCell(13, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(GetAuthorString(work, EnumAuthorRole.Composer));
@@ -263,7 +263,7 @@ namespace CheckGemaStatements.BusinessLogic
 			{
 				case CheckerResult.EventMissing:
 					return transactionID + "Kompletter Gig nicht abgerechnet";
-				case CheckerResult.WorkMissing:
+				case CheckerResult.WorksMissing:
 					return transactionID + "Werk fehlt bei abgerechnetem Gig";
 				default:
 					log.Add("Error in creation of reclamation: Event ["+item.ReportedEvent.Display+"] is in reclamation list, although the status is not missing.", EnumLogLevel.Warning, LogMessageType.Internal);

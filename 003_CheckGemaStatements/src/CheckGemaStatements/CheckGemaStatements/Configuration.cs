@@ -23,7 +23,7 @@ namespace CheckGemaStatements
             this.Countries2Check = new HashSet<string>();
             this.DontReportStrings = new HashSet<string>();
 
-            this.CheckMode = CheckMode.All;
+            this.CheckMode = CheckMode.CheckAll;
         }
 
         public HashSet<string> AdministeredPublishers { get; set; }
@@ -104,7 +104,7 @@ namespace CheckGemaStatements
         {
             var result = new Configuration()
             {
-                CheckMode = CheckMode.OnlyCurrent,
+                CheckMode = CheckMode.notSet,
                 ArtistFilterOk              = true,
                 ArtistFilterMatchRequired   = true,
                 ArtistFilterReady2Complain  = true,

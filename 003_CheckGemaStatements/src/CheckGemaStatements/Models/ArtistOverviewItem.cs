@@ -77,16 +77,16 @@ namespace CheckGemaStatements.Models
             StatusText = string.Empty;
             foreach (var item in CheckItems)
             {
-                if (!(item.ReportedLivePerformanceStatus != ReportedLivePerformanceStatus.NearlyMatching
-                    && item.ReportedLivePerformanceStatus != ReportedLivePerformanceStatus.ExactMatchingWithMappingByUser)
-                    || item.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.ExactMatchingButWithTitleDiffering) notComplete = true;
+                if (!(item.ReportedLivePerformanceStatus != ReportedLivePerformanceStatus.MatchRequired
+                    && item.ReportedLivePerformanceStatus != ReportedLivePerformanceStatus.NoFittingMatch)
+                    || item.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.ReadyToComplain) notComplete = true;
 
-                if(item.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.Complained)complained = true;
+                if(item.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.ComplainCreated)complained = true;
 
-                if (item.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.NearlyMatching) matchRequired = true;
+                if (item.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.MatchRequired) matchRequired = true;
                 
                 
-                if (item.CheckerResult == CheckerResult.SetlistMismatch)
+                if (item.CheckerResult == CheckerResult.EventMissing)
                 {
                     if (!item.Exclude)
                     {
@@ -96,7 +96,7 @@ namespace CheckGemaStatements.Models
                         notComplete = true;
                     }
                 }
-                else if (item.CheckerResult == CheckerResult.SetlistDontFit)
+                else if (item.CheckerResult == CheckerResult.WorksMissing)
                 {
                     worksCount += item.SetlistCompared.NotAccountedWorksCount;
                     hasIncompleteSetlist++;

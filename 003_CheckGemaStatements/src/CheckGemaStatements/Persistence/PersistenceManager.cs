@@ -38,7 +38,7 @@ namespace CheckGemaStatements.Persistence
 
 
             Configuration = Configuration.LoadConfiguration(userDataPath + "\\" + FILENAME_ConfigFile, log);
-            ComplaintHistory = new ComplaintHistory(userDataPath + "\\" + FILENAME_History, log);
+            ComplaintHistory = new ComplaintHistory(AppDomain.CurrentDomain.BaseDirectory + FOLDER_UserData + "\\" + FILENAME_History, log);
             ConcertMapping = new ConcertMapping(userDataPath + "\\" + FILENAME_Mappings, firstStart, log);
             ExcludedConcerts = new ExcludedConcerts(userDataPath + "\\" +  FILENAME_ExcludedConcerts, firstStart, log);
             GemaConcertMerges = new GemaConcertMerges(userDataPath + "\\" + FILENAME_GemaConcertMerges, firstStart, log);

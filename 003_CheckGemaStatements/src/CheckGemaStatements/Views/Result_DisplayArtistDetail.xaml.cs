@@ -1,4 +1,3 @@
-using CheckGemaStatements.Events;
 using CheckGemaStatementsLib.Models;
 using CheckGemaStatementsLib.Models.Enums;
 using GalsaLin.Events;
@@ -63,9 +62,9 @@ namespace CheckGemaStatements.Views
             {
                 switch (resultItem.ReportedLivePerformanceStatus)
                 {
-                    case ReportedLivePerformanceStatus.NotFound:
-                    case ReportedLivePerformanceStatus.OK:
-                    case ReportedLivePerformanceStatus.Match:
+                    case ReportedLivePerformanceStatus.DontReport:
+                    case ReportedLivePerformanceStatus.Ok:
+                    case ReportedLivePerformanceStatus.AlreadyCleared:
                         if (CheckBox_Filter_Ok.IsChecked == true)
                             return true;
                         break;
@@ -75,13 +74,13 @@ namespace CheckGemaStatements.Views
                             return true;
                         break;
 
-                    case ReportedLivePerformanceStatus.NoBONCode:
-                    case ReportedLivePerformanceStatus.ComplainRequired:
+                    case ReportedLivePerformanceStatus.NoFittingMatch:
+                    case ReportedLivePerformanceStatus.ReadyToComplain:
                         if (CheckBox_Filter_ReadyToComplain.IsChecked == true)
                             return true;
                         break;
 
-                    case ReportedLivePerformanceStatus.ComplainSend:
+                    case ReportedLivePerformanceStatus.ComplainCreated:
                         if (CheckBox_Filter_ComplainCreated.IsChecked == true)
                             return true;
                         break;

@@ -13,15 +13,14 @@ namespace CheckGemaStatements.BusinessLogic
 			{
 				switch ((ReportedLivePerformanceStatus)value)
 				{
-					case ReportedLivePerformanceStatus.Valid:
-					case ReportedLivePerformanceStatus.SingleChecked:
-					case ReportedLivePerformanceStatus.Problematic:
-					case ReportedLivePerformanceStatus.OverlappedChecked:
-					case ReportedLivePerformanceStatus.Overlapped:
-					case ReportedLivePerformanceStatus.ComplainComplete:
+					case ReportedLivePerformanceStatus.Ok:
+					case ReportedLivePerformanceStatus.AlreadyCleared:
+					case ReportedLivePerformanceStatus.ReadyToComplain:
+					case ReportedLivePerformanceStatus.DontReport:
+					case ReportedLivePerformanceStatus.ComplainCreated:
 						return "Show";
-					case ReportedLivePerformanceStatus.EventMatchRequired:
-					case ReportedLivePerformanceStatus.NewlyCreatedEventEdited:
+					case ReportedLivePerformanceStatus.MatchRequired:
+					case ReportedLivePerformanceStatus.NoFittingMatch:
 						return "Match";
 				}
 			}

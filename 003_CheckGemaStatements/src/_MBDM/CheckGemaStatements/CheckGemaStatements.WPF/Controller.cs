@@ -9,8 +9,6 @@ using GalsaLin;
 using GalsaLin.CSV;
 using GalsaLin.Events;
 using GalsaLin.Logging;
-using FirstFloor.ModernUI.Presentation;
-using FirstFloor.ModernUI.Windows.Controls;
 using GemaStatementParser;
 using GemaStatementParser.Converter;
 using MBDM_PluginContract;
@@ -562,7 +560,7 @@ namespace CheckGemaStatements
 				_persistanceManager.ConcertMapping.Items,
 				_persistanceManager.ExcludedConcerts.Items,
 				_persistanceManager.Configuration.CheckMode,
-				_persistanceManager.Configuration.CheckMode.Equals(CheckMode.CHECK_PUBLISHER) ? _persistanceManager.Configuration.AdministeredPublishers : _persistanceManager.Configuration.AdministeredAuthors,
+				_persistanceManager.Configuration.CheckMode.Equals(CheckMode.CheckModePublisher) ? _persistanceManager.Configuration.AdministeredPublishers : _persistanceManager.Configuration.AdministeredAuthors,
 				_persistanceManager.GemaConcertMerges.Items,
 				_persistanceManager.Configuration.DontReportStrings);
 			return result;
@@ -594,15 +592,15 @@ namespace CheckGemaStatements
 			foreach (var racr in CheckResults)
 				if (artists.Contains(racr.ReportedArtist))
 				{
-					if ((racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.NO_GEMA_STATEMENT_WITH_WORK_LIST
-						|| racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.NO_GEMA_STATEMENT)
+					if ((racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.NoFittingMatch
+						|| racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.ReadyToComplain)
 						&& !racr.Exclude)
 					{
 						HashSet<CheckGemaNaResultItem> hs = null;
 						if (dict.TryGetValue(racr.ReportedArtist, out hs)) hs.Add(racr); else dict.Add(racr.ReportedArtist, new HashSet<CheckGemaNaResultItem> { racr });
 					}
-					else if (racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.ARTIST_NOT_LISTED
-						|| racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.COUNTRY_NON_APPLICABLE)
+					else if (racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.Ok
+						|| racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.AlreadyCleared)
 					{
 						FullyAccountedListItem li = new FullyAccountedListItem();
 						li.Date = racr.ReportedEvent.Begin.OriginalValue;
@@ -745,15 +743,15 @@ namespace CheckGemaStatements
 
 			switch (_persistanceManager.Configuration.CheckMode)
 			{
-				case CheckMode.CHECK_ALL:
+				case CheckMode.CheckAll:
 					return false;
-				case CheckMode.CHECK_AUTHOR:
+				case CheckMode.CheckModeAuthor:
 					foreach (Work item in _dataReportedConcerts.Get<Work>())
 						foreach (var author in item.AuthorWorkRightShares)
 							if (_persistanceManager.Configuration.AdministeredAuthors.Contains(author.Author.NameDisplay))
 								return true;
 					return false;
-				case CheckMode.CHECK_PUBLISHER:
+				case CheckMode.CheckModePublisher:
 					foreach (Work item in _dataReportedConcerts.Get<Work>())
 					{
 						var registeredWithGema = item.WorkRegisteredWithSocieties.FirstOrDefault(x => x.CopyrightCollectingSociety.Names.Contains("GEMA", StringComparer.InvariantCultureIgnoreCase));
@@ -795,14 +793,14 @@ namespace CheckGemaStatements
 			LivePerformance targetLp = null, sourceLp = null;
 			Artist targetArtist = null, sourceArtist = null;
 			//get concerts
-			if (!item.TargetConcert.GetDataItems(_dataGemaStatements, ref targetLme, ref targetLp, ref targetArtist)) return;
-			if (!item.SourceConcert.GetDataItems(_dataGemaStatements, ref sourceLme, ref sourceLp, ref sourceArtist)) return;
+			if (!item.TargetConcert.GetDataItems(_dataGemaStatements, out targetLme, out targetLp, out targetArtist)) return;
+			if (!item.SourceConcert.GetDataItems(_dataGemaStatements, out sourceLme, out sourceLp, out sourceArtist)) return;
 			//set properties
 			foreach (var prop in item.UsePropertyValuesFromSource)
 			{
 				switch (prop)
 				{
-					case ConcertMergeProperty.DateTime:
+					case ConcertMergeProperty.Date:
 						targetLme.Begin = sourceLme.Begin;
 						targetLp.StartTime = sourceLp.StartTime;
 						break;
@@ -843,12 +841,12 @@ namespace CheckGemaStatements
 					LivePerformance targetLp = null, sourceLp = null;
 					Artist targetArtist = null, sourceArtist = null;
 					//get concerts
-					if (!item.TargetConcert.GetDataItems(_dataGemaStatements, ref targetLme, ref targetLp, ref targetArtist))
+					if (!item.TargetConcert.GetDataItems(_dataGemaStatements, out targetLme, out targetLp, out targetArtist))
 					{
 						MessageBox.Show("Requested Target Concert not found in Database");
 						return;
 					}
-					if (!item.SourceConcert.GetDataItems(_dataGemaStatements, ref sourceLme, ref sourceLp, ref sourceArtist))
+					if (!item.SourceConcert.GetDataItems(_dataGemaStatements, out sourceLme, out sourceLp, out sourceArtist))
 					{
 						MessageBox.Show("Requested Source Concert not found in Database");
 						return;
