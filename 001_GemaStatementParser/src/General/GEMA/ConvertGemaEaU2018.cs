@@ -175,14 +175,14 @@ namespace GemaStatementParser.General.GEMA
             switch (row.Abrechnungssparte)
             {
                 case "U1":
-                    ol.Section = EnumCopyrightClearingCategory.OnlyMusic;
+                    ol.Section = EnumCopyrightClearingCategory.GemaU1;
                     break;
                 case "U2":
-                    ol.Section = EnumCopyrightClearingCategory.WithWork;
+                    ol.Section = EnumCopyrightClearingCategory.GemaU2;
                     break;
                 default:
                     log.Add("Unknown SPARTE: [" + row.Abrechnungssparte + "]", EnumLogLevel.Warning, LogMsgType.UnkownValue);
-                    ol.Section = EnumCopyrightClearingCategory.None;
+                    ol.Section = EnumCopyrightClearingCategory.notSet;
                     break;
             }
             ol.Segment = row.Segmentnummer;

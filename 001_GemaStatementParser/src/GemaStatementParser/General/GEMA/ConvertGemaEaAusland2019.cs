@@ -217,14 +217,14 @@ namespace GemaStatementParser.General.GEMA
 			switch (row.Abrechnungssparte)
 			{
 				case "30":
-					retVal.Section = EnumCopyrightClearingCategory.Performing;
+					retVal.Section = EnumCopyrightClearingCategory.GemaAuslandAR;
 					break;
 				case "40":
-					retVal.Section = EnumCopyrightClearingCategory.Mechanics;
+					retVal.Section = EnumCopyrightClearingCategory.GemaAuslandVR;
 					break;
 				default:
 					log.Add("Unknown SPARTE: [" + row.Abrechnungssparte + "]", EnumLogLevel.Warning, LogMsgType.UnkownValue);
-					retVal.Section = EnumCopyrightClearingCategory.Other;
+					retVal.Section = EnumCopyrightClearingCategory.notSet;
 					break;
 			}
 

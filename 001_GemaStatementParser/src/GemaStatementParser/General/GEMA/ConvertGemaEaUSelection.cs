@@ -156,17 +156,17 @@ namespace GemaStatementParser.General.GEMA
             switch (row.Abrechnungssparte)
             {
                 case "U1":
-                    newHeader.Section = EnumCopyrightClearingCategory.UMusic;
+                    newHeader.Section = EnumCopyrightClearingCategory.GemaU1;
                     break;
                 case "U2":
-                    newHeader.Section = EnumCopyrightClearingCategory.UMusicDrama; // musical
+                    newHeader.Section = EnumCopyrightClearingCategory.GemaU2; // musical
                     break;
                 case "U8":
-                    newHeader.Section = EnumCopyrightClearingCategory.UMusicBuhnenMusik;
+                    newHeader.Section = EnumCopyrightClearingCategory.GemaU8;
                     break;
                 default:
                     log.Add("Unknown SPARTE: [" + row.Abrechnungssparte + "]", EnumLogLevel.ErrorThreatLevelYellow, LogMsgType.UnkownValue);
-                    newHeader.Section = EnumCopyrightClearingCategory.Empty;
+                    newHeader.Section = EnumCopyrightClearingCategory.notSet;
                     break;
             }
 

@@ -1,7 +1,5 @@
 using GalsaLin;
-using GalsaLin.GeneralConversion;
 using GalsaLin.Logging;
-using GemaStatementParser.Parser;
 using BelnoLin;
 using System;
 using System.Collections.Generic;

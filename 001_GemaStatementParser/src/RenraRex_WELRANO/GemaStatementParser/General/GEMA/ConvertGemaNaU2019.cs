@@ -3,7 +3,6 @@ using GalsaLin.Logging;
 using GemaStatementParser.Model;
 using BelnoLin;
 using BelnoLin.Classes;
-using BelnoLin.Extensions;
 using BelnoLin.ValueWrapper;
 using System;
 using System.Collections.Generic;
