@@ -101,14 +101,14 @@ namespace GemaStatementParser.Views
 
         private bool Filter(object item)
         {
-            if (item is GemaNaUDisplayItem gmdi)
+            if (item is GemaEaUDisplayItem gmdi)
             {
                 foreach (string s in _filter.Keys)
                 {
                     switch (s)
                     {
-                        case "Artist":
-                            if (!_filter[s].Contains(gmdi.Artist))
+                        case "Beneficiary":
+                            if (!_filter[s].Contains(gmdi.Beneficiary))
                             {
                                 return false;
                             }
@@ -116,18 +116,12 @@ namespace GemaStatementParser.Views
                         case "Year":
                             bool inYearFilter = false;
                             foreach (string y in _filter[s])
-                                if (gmdi.EventDate.Year.ToString().Equals(y))
+                                if (gmdi.Begin.Year.ToString().Equals(y) || gmdi.End.Year.ToString().Equals(y))
                                 {
                                     inYearFilter = true;
                                     break;
                                 }
                             if (!inYearFilter)
-                            {
-                                return false;
-                            }
-                            break;
-                        case "Venue":
-                            if (!_filter[s].Contains(gmdi.Venue))
                             {
                                 return false;
                             }
@@ -138,8 +132,8 @@ namespace GemaStatementParser.Views
                                 return false;
                             }
                             break;
-                        case "City":
-                            if (!_filter[s].Contains(gmdi.City))
+                        case "Role":
+                            if (!_filter[s].Contains(gmdi.Role))
                             {
                                 return false;
                             }
@@ -150,14 +144,14 @@ namespace GemaStatementParser.Views
                                 return false;
                             }
                             break;
-                        case "Report":
-                            if (!_filter[s].Contains(gmdi.Report))
+                        case "ReportName":
+                            if (!_filter[s].Contains(gmdi.ReportName))
                             {
                                 return false;
                             }
                             break;
                         case "Work":
-                            if (!_filter[s].Overlaps(gmdi.WorksList))
+                            if (!_filter[s].Contains(gmdi.Work))
                             {
                                 return false;
                             }

@@ -89,7 +89,9 @@ namespace GemaStatementParser.Views
             this.Border_ConfigureFilter.Visibility = Visibility.Hidden;
 
             this.ListView_Main.ItemsSource = sourceList;
+            this.GemaEaUFilterConfiguration_Object.Init(sourceList);
             var collectionView = (CollectionView)System.Windows.Data.CollectionViewSource.GetDefaultView(this.ListView_Main.ItemsSource);
+            collectionView.Filter = Filter;
             collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Licensor"));
             collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Period"));
             collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Land"));
@@ -97,20 +99,20 @@ namespace GemaStatementParser.Views
 
         private bool Filter(object item)
         {
-            if(item is GemaNaUDisplayItem displayItem)
+            if(item is GemaEaAuslandDisplayItem displayItem)
             {
                 foreach( var key in _filter.Keys)
                 {
                     switch (key)
                     {
-                        case "Artist":
-                            if (!_filter[key].Contains(displayItem.Artist))
+                        case "Beneficiary":
+                            if (!_filter[key].Contains(displayItem.Licensor))
                                 return false;
                             break;
                         case "Year":
                             bool yearFilterValueFound = false;
                             foreach (var v in _filter[key]){
-                                if (displayItem.EventDate.Year.ToString().Equals(v))
+                                if (displayItem.Begin.Year.ToString().Equals(v) || displayItem.End.Year.ToString().Equals(v))
                                 {
                                     yearFilterValueFound = true;
                                     break;
@@ -119,28 +121,20 @@ namespace GemaStatementParser.Views
                             if (!yearFilterValueFound)
                                 return false;
                             break;
-                        case "Venue":
-                            if (!_filter[key].Contains(displayItem.Venue))
-                                return false;
-                            break;
-                        case "Segment":
-                            if (!_filter[key].Contains(displayItem.Segment.ToString()))
-                                return false;
-                            break;
-                        case "City":
-                            if (!_filter[key].Contains(displayItem.City))
+                        case "Role":
+                            if (!_filter[key].Contains(displayItem.Role))
                                 return false;
                             break;
                         case "Filename":
                             if (!_filter[key].Contains(displayItem.Filename))
                                 return false;
                             break;
-                        case "Report":
-                            if (!_filter[key].Contains(displayItem.Report))
+                        case "ReportName":
+                            if (!_filter[key].Contains(displayItem.ReportName))
                                 return false;
                             break;
                         case "Work":
-                            if (!_filter[key].Overlaps(displayItem.WorksList))
+                            if (!_filter[key].Contains(displayItem.Work))
                                 return false;
                             break;
                         default:

@@ -37,7 +37,7 @@ namespace GemaStatementParser.Views
       }
 
       this.GemaNaUDisplay_Object.Init(gemaNaUDisplayItems);
-      if (gemaNaUDisplayItems.Count == 0) this.TabItem_NA.Visibility = Visibility.Collapsed;
+      this.TabItem_NA.Visibility = gemaNaUDisplayItems.Count == 0 ? Visibility.Collapsed : Visibility.Visible;
 
       List<GemaEaUDisplayItem> gemaEaUDisplayItems = new List<GemaEaUDisplayItem>();
 
@@ -52,7 +52,7 @@ namespace GemaStatementParser.Views
         }
       }
       this.GemaEaUDisplay_Object.Init(gemaEaUDisplayItems);
-      if (gemaEaUDisplayItems.Count == 0) this.TabItem_EA.Visibility = Visibility.Collapsed;
+      this.TabItem_EA.Visibility = gemaEaUDisplayItems.Count == 0 ? Visibility.Collapsed : Visibility.Visible;
 
       List<GemaEaAuslandDisplayItem> gemaEaAuslandDisplayItems = new List<GemaEaAuslandDisplayItem>();
 
@@ -70,7 +70,7 @@ namespace GemaStatementParser.Views
         }
       }
       this.GemaEaAuslandDisplay_Object.Init(gemaEaAuslandDisplayItems);
-      if (gemaEaAuslandDisplayItems.Count == 0) this.TabItem_EAAusland.Visibility = Visibility.Collapsed;
+      this.TabItem_EAAusland.Visibility = gemaEaAuslandDisplayItems.Count == 0 ? Visibility.Collapsed : Visibility.Visible;
     }
   }
 }

@@ -30,7 +30,7 @@ namespace GemaStatementParser.Views
         {
             InitializeComponent();
 
-            _inactiveBrush = Border_Artist.Background as SolidColorBrush;
+            _inactiveBrush = Border_Beneficiary.Background as SolidColorBrush;
             _activeBrush = new SolidColorBrush(Color.FromRgb(185, 185, 185));
         }
         #endregion
@@ -135,6 +135,37 @@ namespace GemaStatementParser.Views
                 beneficiaryList.Add(statement.Beneficiary);
                 workList.Add(statement.Work);
                 segmentList.Add(statement.Segment.ToString());
+                roleList.Add(statement.Role);
+                filenameList.Add(statement.Filename);
+            }
+        }
+
+        internal void Init(IEnumerable<GemaEaAuslandDisplayItem> sourceList)
+        {
+            _filterValueCache = new Dictionary<string, HashSet<string>>();
+
+            var reportNameList = new HashSet<string>();
+            var yearList = new HashSet<string>();
+            var beneficiaryList = new HashSet<string>();
+            var workList = new HashSet<string>();
+            var roleList = new HashSet<string>();
+            var filenameList = new HashSet<string>();
+
+            _filterValueCache.Add("ReportName", reportNameList);
+            _filterValueCache.Add("Year", yearList);
+            _filterValueCache.Add("Beneficiary", beneficiaryList);
+            _filterValueCache.Add("Work", workList);
+            _filterValueCache.Add("Segment", new HashSet<string>());
+            _filterValueCache.Add("Role", roleList);
+            _filterValueCache.Add("Filename", filenameList);
+
+            foreach (var statement in sourceList)
+            {
+                reportNameList.Add(statement.ReportName);
+                yearList.Add(statement.Begin.Year.ToString());
+                yearList.Add(statement.End.Year.ToString());
+                beneficiaryList.Add(statement.Licensor);
+                workList.Add(statement.Work);
                 roleList.Add(statement.Role);
                 filenameList.Add(statement.Filename);
             }
