@@ -36,17 +36,6 @@ namespace CymeVik
         public FormatConfiguration()
         {
             InitializeComponent();
-            // for DEBUGGING, because default values GridLinesRenderer.s_oddDashPen and GridLinesRenderer.s_evenDashPen are null
-            Type gridLineRendererType = Type.GetType("System.Windows.Controls.Grid+GridLinesRenderer, PresentationFramework, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
-            var gridLinesRenderer = Activator.CreateInstance(gridLineRendererType);
-            gridLinesRenderer.GetType().GetField("s_oddDashPen",
-                System.Reflection.BindingFlags.Static
-                | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(gridLinesRenderer, new Pen(Brushes.LightGray, 1));
-            gridLinesRenderer.GetType().GetField("s_evenDashPen",
-                System.Reflection.BindingFlags.Static
-                | System.Reflection.BindingFlags.NonPublic)
-                .SetValue(gridLinesRenderer, new Pen(Brushes.LightGray, 1));
         }
 
         private void Clear()

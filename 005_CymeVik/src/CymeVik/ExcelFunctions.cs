@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace CymeVik
 {
-    public class ExcelFunctions
+    public static class ExcelFunctions
     {
         private const int MAX_COLUMNS_PRE_2007 = 256;
 
@@ -343,7 +343,7 @@ namespace CymeVik
         /// </summary>
         /// <param name="columnName">z. B. AB oder ABZ</param>
         /// <param name="post2007">Berücksichtigung ab 2007 (mehr als 256 Spalten) oder vor 2007</param>
-        public static bool IsValidColumnString(string columnName, bool post2007)
+        public static bool IsValidColumnString(this string columnName, bool post2007)
         {
             if (string.IsNullOrWhiteSpace(columnName))
                 return false;
@@ -389,7 +389,7 @@ namespace CymeVik
         /// </summary>
         /// <param name="excelSheetData">richtig zugeschnitten; kommt von GetRawDataFromExcelSheet</param>
         /// <param name="row">Zu prüfende Zeile</param>
-        public static bool IsWholeRowEmpty(object[,] excelSheetData, int row)
+        public static bool IsWholeRowEmpty(this object[,] excelSheetData, int row)
         {
             for (int i = 0; i < excelSheetData.GetLength(1); i++)
                 if (excelSheetData[row, i] != null && !string.IsNullOrWhiteSpace(excelSheetData[row, i].ToString()))
@@ -407,7 +407,7 @@ namespace CymeVik
         /// <param name="excelSheetData">Klasse mit Exceldaten</param>
         /// <param name="row">Gewünschte Zeile</param>
         /// <param name="column">Gewünschte Spalte</param>
-        public static string GetStringFromCell(object[,] excelSheetData, int row, int column)
+        public static string GetStringFromCell(this object[,] excelSheetData, int row, int column)
         {
             if (excelSheetData == null || excelSheetData.GetLength(0) <= row || excelSheetData.GetLength(1) <= column || row < 0 || column < 0)
                 return string.Empty;

@@ -165,7 +165,7 @@ namespace CymeVik
                         if (DateUtil.IsCellDateFormatted(cell))
                         {
                             if (Math.Abs(cell.NumericCellValue) < 1)
-                                return cell.DateCellValue.TimeOfDay;
+                                return cell.DateCellValue.Value.TimeOfDay;
                             return cell.DateCellValue;
                         }
                         return cell.NumericCellValue;
@@ -180,7 +180,7 @@ namespace CymeVik
                                 if (DateUtil.IsCellDateFormatted(cell))
                                 {
                                     if (Math.Abs(cell.NumericCellValue) < 1)
-                                        return cell.DateCellValue.TimeOfDay;
+                                        return cell.DateCellValue.Value.TimeOfDay;
                                     return cell.DateCellValue;
                                 }
                                 return cell.NumericCellValue;
