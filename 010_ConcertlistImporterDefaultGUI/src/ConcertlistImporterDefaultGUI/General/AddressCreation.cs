@@ -23,7 +23,7 @@ namespace ConcertlistImporterDefaultGUI.General
             if (!String.IsNullOrWhiteSpace(postalcodeAndCity))
             {
                 if (!String.IsNullOrWhiteSpace(postalcode) || !String.IsNullOrWhiteSpace(city))
-                    log.Add("Combined postalcodeAndCity [" + postalcodeAndCity + "] is not empty, but also single strings for postalcode [" + postalcode + "] or city [" + city + "] are not empty. They'll be overwritten by the processed entry from postalcodeAndCity", EnumLogLevel.Warning, BelnoLin.LogMsgType.Default);
+                    log.Add("Combined postalcodeAndCity [" + postalcodeAndCity + "] is not empty, but also single strings for postalcode [" + postalcode + "] or city [" + city + "] are not empty. They'll be overwritten by the processed entry from postalcodeAndCity", EnumLogLevel.Warning, BelnoLin.LogMsgType.DataInput);
 
                 this.SplitPostalcodeAndCity(postalcodeAndCity, out postalcode, out city, log);
             }
