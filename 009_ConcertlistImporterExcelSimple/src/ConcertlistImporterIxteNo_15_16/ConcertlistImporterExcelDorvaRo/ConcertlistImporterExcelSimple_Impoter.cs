@@ -1,10 +1,7 @@
 using CymeVik;
-using GalsaLin.CommonControls.Logging;
-using GalsaLin.CommonWindows;
 using GalsaLin.CSV;
 using GalsaLin.Extensions;
 using GalsaLin.Logging;
-using GalsaLin.Wpf.UIControls;
 using BelnoLin;
 using BelnoLin.Classes;
 using BelnoLin.Individuals;
@@ -15,7 +12,6 @@ using System.Linq;
 using System.Xml.Serialization;
 using System.Windows;
 using System.Windows.Controls;
-using GalsaLin.Wpf.Dialogs;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
@@ -142,7 +138,7 @@ namespace ConcertlistImporterExcelSimple
                 if (!Directory.Exists(folderName))
                 {
                     ParserLog.Add("The directory [" + folderName + "] was not found.", EnumLogLevel.Error, LogMessageType.InternalError);
-                    return;
+                    continue;
                 }
 
                 DirectoryInfo dirI = new DirectoryInfo(folderName);
@@ -387,18 +383,18 @@ namespace ConcertlistImporterExcelSimple
             if (!string.IsNullOrWhiteSpace(workNumber))
                 wrws = WorkRegisteredWithSociety.Create(w, _gema, workNumber, log);
 
-            AuthorWorkRightShare.Create(composerAsAuthor, EnumAuthorRole.Komponist, w);
+            AuthorWorkRightShare.Create(composerAsAuthor, EnumAuthorRole.Composer, w);
             if (wrws != null)
-                OwnershipShareAuthor.Create(composerAsAuthor, EnumAuthorRole.Komponist, w, wrws);
+                OwnershipShareAuthor.Create(composerAsAuthor, EnumAuthorRole.Composer, w, wrws);
 
             if (editorAsAuthor != null)
             {
-                AuthorWorkRightShare.Create(editorAsAuthor, EnumAuthorRole.Bearbeiter, w);
+                AuthorWorkRightShare.Create(editorAsAuthor, EnumAuthorRole.Arranger, w);
                 if (wrws != null)
-                    OwnershipShareAuthor.Create(editorAsAuthor, EnumAuthorRole.Bearbeiter, w, wrws);
+                    OwnershipShareAuthor.Create(editorAsAuthor, EnumAuthorRole.Arranger, w, wrws);
             }
             if (verlagPublisher != null && wrws != null)
-                OwnershipSharePublisher.Create(verlagPublisher, EnumPublisherRole.Originalverlag, w, wrws);
+                OwnershipSharePublisher.Create(verlagPublisher, EnumPublisherRole.Original, w, wrws);
 
             if (!w.PerformingArtists.Contains(performingArtist))
                 w.PerformingArtists.Add(performingArtist);
@@ -440,7 +436,7 @@ namespace ConcertlistImporterExcelSimple
 
                 string nameOfArtist = GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.Artist, "Artist", fileInfo.Name, log);
                 if (string.IsNullOrWhiteSpace(nameOfArtist))
-                    nameOfArtist = fileInfo.Name;
+                    nameOfArtist = Path.GetFileNameWithoutExtension(fileInfo.Name);
                 Artist artist = CreateArtist(nameOfArtist);
 
                 // Header and records

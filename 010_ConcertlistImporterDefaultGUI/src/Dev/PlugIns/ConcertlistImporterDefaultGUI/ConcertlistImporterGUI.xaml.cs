@@ -76,7 +76,7 @@ namespace ConcertlistImporterDefaultGUI
         private void ViewHelpHandler(object sender, EventArgs e)
         {
             string baseUrl = @"https://docs.example/society-statement-checker/index/index.html#";
-            Process.Start(baseUrl + _importer.HelpUrlAnchor);
+            Process.Start(new ProcessStartInfo(baseUrl + _importer.HelpUrlAnchor) { UseShellExecute = true });
         }
 
         private void ConfigureImportHandler(object sender, EventArgs e)
