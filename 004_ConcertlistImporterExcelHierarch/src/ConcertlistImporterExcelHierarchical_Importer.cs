@@ -95,6 +95,7 @@ namespace ConcertlistImporterExcelHierarchical
         public void AddConcertlists(IEnumerable<string> filesOrFolders, System.ComponentModel.BackgroundWorker worker = null)
         {
             Init();
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             CopyrightCollectingSociety gema = new CopyrightCollectingSociety("GEMA");
             _data[typeof(CopyrightCollectingSociety)].Add(gema);
             // filesOrFolders has to be either something like [DRIVE]:\[dir_1]\[dir_2]\[...]\[dir_n]\[artist]
@@ -142,7 +143,7 @@ namespace ConcertlistImporterExcelHierarchical
             }
             else structure.ExcelFile = excelFiles.ElementAt(0);
 
-            if (Directory.Exists(contentFolder.FullName + "\\" + Configuration.NameOfSetlistFolder)) structure.SetlistDirectory = new DirectoryInfo(contentFolder.FullName + "\\" + Configuration.NameOfSetlistFolder);
+            if (Directory.Exists(Path.Combine(contentFolder.FullName, Configuration.NameOfSetlistFolder))) structure.SetlistDirectory = new DirectoryInfo(Path.Combine(contentFolder.FullName, Configuration.NameOfSetlistFolder));
             else
             {
                 if(log)ParserLog.Add("Did not find the setlist folder [" + Configuration.NameOfSetlistFolder + "] in the content folder [" + contentFolder.FullName + "]. Unable to import the concertlist with no available setlist information.", EnumLogLevel.Error, LogMessageType.Structure);
@@ -339,12 +340,12 @@ namespace ConcertlistImporterExcelHierarchical
             Author editorAsAuthor = CreateAuthor(editor);
             Work work = GetWorkFromDatabase(name, composerAsAuthor, workNumber);
             WorkRegisteredWithSociety workRegisteredWithSociety = WorkRegisteredWithSociety.Create(work, gema, workNumber, log);
-            AuthorWorkRightShare.Create(composerAsAuthor, EnumAuthorRole.Komponist, work);
-            OwnershipShareAuthor.Create(composerAsAuthor, EnumAuthorRole.Komponist, work, workRegisteredWithSociety);
-            AuthorWorkRightShare.Create(editorAsAuthor, EnumAuthorRole.Bearbeiter, work);
-            OwnershipShareAuthor.Create(editorAsAuthor, EnumAuthorRole.Bearbeiter, work, workRegisteredWithSociety);
+            AuthorWorkRightShare.Create(composerAsAuthor, EnumAuthorRole.Composer, work);
+            OwnershipShareAuthor.Create(composerAsAuthor, EnumAuthorRole.Composer, work, workRegisteredWithSociety);
+            AuthorWorkRightShare.Create(editorAsAuthor, EnumAuthorRole.Arranger, work);
+            OwnershipShareAuthor.Create(editorAsAuthor, EnumAuthorRole.Arranger, work, workRegisteredWithSociety);
             Publisher publisher = CreatePublisher(verlag);
-            OwnershipSharePublisher.Create(publisher, EnumPublisherRole.Verlegt_in, work, workRegisteredWithSociety);
+            OwnershipSharePublisher.Create(publisher, EnumPublisherRole.Original, work, workRegisteredWithSociety);
             return work;
         }
 
@@ -445,7 +446,7 @@ namespace ConcertlistImporterExcelHierarchical
 
                 // Show should be ignored due to comment on show state in the concertlist => Skip
                 string comment = GetStringFromCell(showFileSheet, row, Configuration.ExcelColumnAssignmentConfiguration.Comment, "Comment", fileInfo.Name, log);
-                bool ignore = comment.Equals("nicht melden", StringComparison.InvariantCultureIgnoreCase);
+                bool ignore = "nicht melden".Equals(comment, StringComparison.InvariantCultureIgnoreCase);
 
                 string showIsCleared = GetStringFromCell(showFileSheet, row, Configuration.ExcelColumnAssignmentConfiguration.CheckShow, "Already settled", fileInfo.Name, log);
                 bool cleared = (string.IsNullOrWhiteSpace(showIsCleared)) ? false : true;
@@ -523,7 +524,7 @@ namespace ConcertlistImporterExcelHierarchical
                 if (_setlistsCache[artist].ContainsKey(nameOfSetlist))
                     return _setlistsCache[artist][nameOfSetlist];
 
-            FileInfo[] fiTitellisten = new DirectoryInfo(concertFile.DirectoryName + "\\" + SETLISTDIR).GetFiles("*.csv", SearchOption.AllDirectories);  // search also in sub folders
+            FileInfo[] fiTitellisten = new DirectoryInfo(Path.Combine(concertFile.DirectoryName, SETLISTDIR)).GetFiles("*.*", SearchOption.AllDirectories).Where(x => x.Extension.Equals(".csv", StringComparison.OrdinalIgnoreCase) || x.Extension.ContainsCaseInsensitive("xls")).ToArray();  // search also in sub folders
             Setlist result = null;
             FileInfo fiTitelliste = GetSetlistFile(fiTitellisten, nameOfSetlist, concertFile, ignore, log);
             if (fiTitelliste != null)
@@ -556,7 +557,7 @@ namespace ConcertlistImporterExcelHierarchical
         {
             if (fullName.EndsWith(".csv")) return ParseSetlistCsv(fullName, log);
             else if (fullName.EndsWith(".xls") || fullName.EndsWith(".xlsx")) return ParseSetlistExcel(fullName, log);
-            else log.Add("Can only parse Setlists in *.csv or *.xls(x) format.", EnumLogLevel.Error, LogMsgType.FileFormat);
+            else log.Add("Can only parse Setlists in *.csv or *.xls(x) format.", EnumLogLevel.Error, LogMsgType.DataInput);
             return null;
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using CymeVik;
 using GalsaLin.Events;
 using GalsaLin.Logging;
@@ -22,9 +23,9 @@ namespace ConcertlistImporterExcelHierarchical.Model {
                     SetlistItem2022 set = new SetlistItem2022() {
                         SocietyWorkNumber = data.GetValue(new int[] { i, 0 })?.ToString(),
                         Titel = data.GetValue(new int[] { i, 1 })?.ToString(),
-                        KomponistName = data.GetValue(new int[] { i, 6 })?.ToString() ?? (", " + data.GetValue(new int[] { i, 7 })?.ToString()),
+                        KomponistName = string.Join(", ", new[] { data.GetValue(new int[] { i, 6 })?.ToString(), data.GetValue(new int[] { i, 7 })?.ToString() }.Where(x => !string.IsNullOrWhiteSpace(x))),
                         VerlagName = data.GetValue(new int[] { i, 10 })?.ToString(),
-                        BearbeiterName = data.GetValue(new int[] { i, 16 })?.ToString() ?? (", " + data.GetValue(new int[] { i, 17 })?.ToString()),
+                        BearbeiterName = string.Join(", ", new[] { data.GetValue(new int[] { i, 16 })?.ToString(), data.GetValue(new int[] { i, 17 })?.ToString() }.Where(x => !string.IsNullOrWhiteSpace(x))),
                     };
                     ret.Add(set);
                 }

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using GalsaLin.Attributes;
-using GalsaLin.System;
 
 namespace ConcertlistImporterExcelHierarchical {
     enum LogMessageType {
