@@ -1,6 +1,5 @@
 using CheckGemaStatementsLib.Models;
 using CheckGemaStatementsLib.Models.Enums;
-using GalsaLin.Enums;
 using GalsaLin.Extensions;
 using GalsaLin.Logging;
 using BelnoLin;
@@ -197,7 +196,7 @@ namespace CheckGemaStatementsLib
                 similarity.SamePostalCode = true;
 
             similarity.VenueNameSimilarity = reportedEvent.Venue.NameDisplay.ToLower().DamerauLevenshteinDistance(gemaEvent.Venue.NameDisplay.ToLower());
-            if (reportedEvent.Organiser != null)
+            if (reportedEvent.Organiser != null && gemaEvent.Organiser != null)
                 similarity.OrganiserNameSimilarity = reportedEvent.Organiser.NameDisplay.ToLower().DamerauLevenshteinDistance(gemaEvent.Organiser.NameDisplay.ToLower());
 
             Artist reportedArtist = reportedPerformance.GetArtistOfPerformance(_checkerSourceData.ArtistsInReported);
