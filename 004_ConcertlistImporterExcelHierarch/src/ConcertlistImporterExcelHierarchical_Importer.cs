@@ -58,6 +58,7 @@ namespace ConcertlistImporterExcelHierarchical
             _addressCreation = new AddressCreation();
             _configuration = Configuration.LoadConfiguration(log);
             ParserLog = new Log();
+            AddressInconsistencyCheck = new AddressInconsistencyCheck();
             log.ShowLogWindow(false);
         }
 
@@ -70,6 +71,8 @@ namespace ConcertlistImporterExcelHierarchical
         }
 
         public Log ParserLog { get; private set; }
+
+        public AddressInconsistencyCheck AddressInconsistencyCheck { get; private set; }
 
         public UserControl ConfigurationControl
         {
@@ -266,6 +269,7 @@ namespace ConcertlistImporterExcelHierarchical
             if (string.IsNullOrEmpty(name)) return null;
             if (!_data.Keys.Contains(typeof(Organiser))) _data.Add(typeof(Organiser), new HashSet<ItemBase>());
             Address address = _addressCreation.Create(street, postalcode, city, postalcodeAndCity, string.Empty, log);
+            AddressInconsistencyCheck.AddItem(name, address.Street, address.City, address.Postalcode, AddressInconsistencyCheckItemType.Organiser, fileName, row);
             List<ItemBase> allOrganisers = _data[typeof(Organiser)].Where(x => x.Names.Contains(name)).ToList();
             Organiser organiser = null;
             foreach (Organiser orgCandidate in allOrganisers)
@@ -289,6 +293,7 @@ namespace ConcertlistImporterExcelHierarchical
         {
             if (!_data.Keys.Contains(typeof(Venue))) _data.Add(typeof(Venue), new HashSet<ItemBase>());
             Address address = _addressCreation.Create(street, postalcode, city, postalcodeAndCity, country, log);
+            AddressInconsistencyCheck.AddItem(name, address.Street, address.City, address.Postalcode, AddressInconsistencyCheckItemType.Venue, fileName, row);
             if (string.IsNullOrWhiteSpace(address.Postalcode)) log.Add("Missing postalcode for venue in concertlist [" + fileName + "] in row [" + (row + 1) + "]. Postalcode is neccessary to identify a concert.", EnumLogLevel.Error, LogMessageType.DataError);
             List<ItemBase> allVenue = _data[typeof(Venue)].Where(x => x.Names.Contains(name)).ToList();
             Venue venue = null;

@@ -73,6 +73,7 @@ namespace ConcertlistImporterExcelSimple
         private void Init()
         {
             ParserLog = new Log();
+            AddressInconsistencyCheck = new AddressInconsistencyCheck();
             _data = new Dictionary<Type, HashSet<ItemBase>>();
             _data.Add(typeof(Work), new HashSet<ItemBase>());
             _data.Add(typeof(CopyrightCollectingSociety), new HashSet<ItemBase>());
@@ -108,6 +109,8 @@ namespace ConcertlistImporterExcelSimple
         }
 
         public Log ParserLog { get; private set; }
+
+        public AddressInconsistencyCheck AddressInconsistencyCheck { get; private set; }
 
         public UserControl ConfigurationControl
         {
@@ -289,6 +292,7 @@ namespace ConcertlistImporterExcelSimple
                 _data.Add(typeof(Organiser), new HashSet<ItemBase>());
 
             var address = _addressCreation.Create(street, postalcode, city, postalcodeAndCity, string.Empty, log);
+            AddressInconsistencyCheck.AddItem(name, address.Street, address.City, address.Postalcode, AddressInconsistencyCheckItemType.Organiser, fileName, row);
 
             List<ItemBase> organisersWithSameName = _data[typeof(Organiser)].Where(x => x.Names.Contains(name)).ToList();
             Organiser organiser = null;
@@ -344,6 +348,7 @@ namespace ConcertlistImporterExcelSimple
                 _data.Add(typeof(Venue), new HashSet<ItemBase>());
 
             var address = _addressCreation.Create(street, postalcode, city, postalcodeAndCity, country, log);
+            AddressInconsistencyCheck.AddItem(name, address.Street, address.City, address.Postalcode, AddressInconsistencyCheckItemType.Venue, fileName, row);
 
             List<ItemBase> venuesWithSameName = _data[typeof(Venue)].Where(x => x.Names.Contains(name)).ToList();
             Venue venue = null;

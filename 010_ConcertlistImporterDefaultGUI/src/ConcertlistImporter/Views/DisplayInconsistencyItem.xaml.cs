@@ -127,7 +127,7 @@ namespace ConcertlistImporterDefaultGUI.Views
         private void Button_OpenFile_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             Button clickedButton = sender as Button;
-            Process.Start(clickedButton.Tag.ToString());
+            Process.Start(new ProcessStartInfo(clickedButton.Tag.ToString()) { UseShellExecute = true });
         }
 
         private string GetTextByType(AddressInconsistencyCheckItemKey key, AddressInconsistencyType inconsistencyType)

@@ -42,5 +42,9 @@ namespace ConcertlistImporterDefaultGUI
         /// </summary>
         String DefaultPath { get; set; }
         String HelpUrlAnchor { get; }
+        /// <summary>
+        /// Addresses of venues and organisers seen while importing, with their file and row
+        /// </summary>
+        AddressInconsistencyCheck AddressInconsistencyCheck { get; }
     }
 }

@@ -69,7 +69,8 @@ namespace ConcertlistImporterDefaultGUI.Views
 
         private void Button_ShowInconsistencies_Click(object sender, RoutedEventArgs e)
         {
-
+            SelectTab(sender as Button);
+            ContentControl_Main.Content = new DisplayInconsistencies(_importer.AddressInconsistencyCheck);
         }
 
         private void SelectTab(Button selectedButton)

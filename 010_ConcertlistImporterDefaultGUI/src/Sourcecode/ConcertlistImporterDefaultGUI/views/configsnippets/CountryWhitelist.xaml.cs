@@ -40,7 +40,7 @@ namespace ConcertlistImporterDefaultGUI.Views.ConfigSnippets
 
         private void Button_Remove_Country_Click(object sender, RoutedEventArgs e)
         {
-
+            _strings.Remove((sender as Button).DataContext as string);
         }
     }
 }
