@@ -60,8 +60,8 @@ namespace CheckGemaStatementsLib
                         {
                             var authorOne = ownerShipShareAuthorOne.Author;
 
-                            if (authorOne.LastName.Equals("Mustermann", StringComparison.CurrentCultureIgnoreCase) &&
-                                authorOne.FirstName.Equals("Erika", StringComparison.CurrentCultureIgnoreCase))
+                            if ("Mustermann".Equals(authorOne.LastName, StringComparison.CurrentCultureIgnoreCase) &&
+                                "Erika".Equals(authorOne.FirstName, StringComparison.CurrentCultureIgnoreCase))
                             {
                                 if (one_SocietyGema.SocietyWorkNumber.Shorten(4).Equals(two_SocietyGema.SocietyWorkNumber.Shorten(4)))
                                 {
