@@ -116,7 +116,7 @@ namespace Tests
             return ConcertMappingKey.Create(events.Single(e => e.Performances.Contains(perf)), perf, perf.GetArtistOfPerformance(artists));
         }
 
-        // GEMA accounted Berlin fully, Hamburg without "Sein Lied", München for the 21st (reported: the 20th, no organiser in the NA);
+        // GEMA accounted Berlin fully (in another order), Hamburg without "Sein Lied", München for the 21st (reported: the 20th, no organiser in the NA);
         // Köln is not in the NA, Leipzig is commented "nicht melden", Dresden is after the last date, Wien is abroad
         private Work BuildDataSet()
         {
