@@ -51,9 +51,9 @@ namespace BelnoLin.Rdf
                         {
                             List<string> loe;
                             if (!ib.UnrecognizedEntries.TryGetValue(((IUriNode)t.Predicate).Uri.ToString(), out loe))
-                                ib.UnrecognizedEntries.Add(((IUriNode)t.Predicate).Uri.ToString(), new List<string>() { t.Object.ToString() });
+                                ib.UnrecognizedEntries.Add(((IUriNode)t.Predicate).Uri.ToString(), new List<string>() { ValueOf(t.Object) });
                             else
-                                loe.Add(t.Object.ToString());
+                                loe.Add(ValueOf(t.Object));
                         }
                     }
 
@@ -102,9 +102,9 @@ namespace BelnoLin.Rdf
                             log.Add("No representing class for type [" + (t.Object as IUriNode).Uri.ToString() + "] found. Unable to create representation.");
                             continue;
                         }
-                        ItemBase newClass = Activator.CreateInstance(typeOfClass, uriLabel[0].Object.ToString()) as ItemBase;
+                        ItemBase newClass = Activator.CreateInstance(typeOfClass, ValueOf(uriLabel[0].Object)) as ItemBase;
                         for (int i = 1; i < uriLabel.Count; i++)
-                            newClass.Names.Add(uriLabel[i].Object.ToString());
+                            newClass.Names.Add(ValueOf(uriLabel[i].Object));
                         newClass.Uri = subject as IUriNode;
                         result[subject].Add(newClass);
                     }
@@ -147,9 +147,9 @@ namespace BelnoLin.Rdf
                 string predicateURI = (t.Predicate as IUriNode).Uri.ToString();
                 List<string> entries;
                 if (targetItem.UnrecognizedEntries.TryGetValue(predicateURI, out entries))
-                    entries.Add(t.Object.ToString());
+                    entries.Add(ValueOf(t.Object));
                 else
-                    targetItem.UnrecognizedEntries.Add(predicateURI, new List<string>() { t.Object.ToString() });
+                    targetItem.UnrecognizedEntries.Add(predicateURI, new List<string>() { ValueOf(t.Object) });
                 return;
             }
 
@@ -183,9 +183,9 @@ namespace BelnoLin.Rdf
             {
                 if (property.PropertyType.Equals(typeof(bool)) || property.PropertyType.Equals(typeof(bool?)))
                 {
-                    if (t.Object.ToString().Equals("true"))
+                    if (ValueOf(t.Object).Equals("true"))
                         SetValue(property, targetItem, true, setWithAddMethod, log);
-                    else if (t.Object.ToString().Equals("false"))
+                    else if (ValueOf(t.Object).Equals("false"))
                         SetValue(property, targetItem, false, setWithAddMethod, log);
                     else
                         log.Add("The value for xsd:boolean should be [true] or [false] but was: [" + t.Object.ToString() + "]");
@@ -193,7 +193,7 @@ namespace BelnoLin.Rdf
                 else if (property.PropertyType.Equals(typeof(double)) || property.PropertyType.Equals(typeof(double?)))
                 {
                     double d;
-                    if (double.TryParse(t.Object.ToString(), out d))
+                    if (double.TryParse(ValueOf(t.Object), out d))
                         SetValue(property, targetItem, d, setWithAddMethod, log);
                     else
                         log.Add("Unable to parse value [" + t.Object.ToString() + "] as double.");
@@ -201,7 +201,7 @@ namespace BelnoLin.Rdf
                 else if (property.PropertyType.Equals(typeof(int)) || property.PropertyType.Equals(typeof(int?)))
                 {
                     int i;
-                    if (int.TryParse(t.Object.ToString(), out i))
+                    if (int.TryParse(ValueOf(t.Object), out i))
                         SetValue(property, targetItem, i, setWithAddMethod, log);
                     else
                         log.Add("Unable to parse value [" + t.Object.ToString() + "] as integer.");
@@ -209,21 +209,21 @@ namespace BelnoLin.Rdf
                 else if (property.PropertyType.Equals(typeof(DateTime)) || property.PropertyType.Equals(typeof(DateTime?)))
                 {
                     DateTime dt;
-                    if (DateTime.TryParse(t.Object.ToString(), out dt))
+                    if (DateTime.TryParse(ValueOf(t.Object), out dt))
                         SetValue(property, targetItem, dt, setWithAddMethod, log);
                     else
                         log.Add("Unable to parse value [" + t.Object.ToString() + "] as DateTime.");
                 }
                 else if (property.PropertyType.Equals(typeof(DateTimeValueWrapper)))
                 {
-                    DateTimeValueWrapper wdt = new DateTimeValueWrapper(t.Object.ToString());
+                    DateTimeValueWrapper wdt = new DateTimeValueWrapper(ValueOf(t.Object));
                     SetValue(property, targetItem, wdt, setWithAddMethod, log);
                 }
                 else
                 {
                     //default
                     //te not matter what kind of datatype it is. set it as string.
-                    SetValue(property, targetItem, t.Object.ToString(), setWithAddMethod, log);
+                    SetValue(property, targetItem, ValueOf(t.Object), setWithAddMethod, log);
                 }
             }
         }
@@ -275,6 +275,15 @@ namespace BelnoLin.Rdf
                     throw new Exception("Unable to get Add-Method for type [" + property.PropertyType.Name + "]. Wrong use of function BelnoLin.SetValue.");
 
             }
+        }
+
+        /// <summary>
+        /// The value of a literal (its ToString() carries the datatype), else the node as text.
+        /// </summary>
+        private static string ValueOf(INode node)
+        {
+            ILiteralNode literal = node as ILiteralNode;
+            return literal != null ? literal.Value : node.ToString();
         }
 
         private static bool HasAddMethod(object element)
