@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using BelnoLin;
+using BelnoLin.Classes;
+using BelnoLin.Rdf;
+using BelnoLin.ValueWrapper;
+using GalsaLin.Logging;
+using VDS.RDF;
+using VDS.RDF.Ontology;
+using Xunit;
+
+namespace Tests
+{
+    public class BelnoLinRdfTests
+    {
+        [Fact]
+        public void RoundTrip_GivesBackItemsValuesAndLinks()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Setlist setlist = new Setlist("Setliste A");
+            setlist.Works.Add(new Work("Lied 1"));
+            setlist.Works.Add(new Work("Lied 2"));
+            LivePerformance performance = new LivePerformance("Auftritt") { Setlist = setlist };
+            Artist artist = new Artist("Muster Band");
+            artist.Performances.Add(performance);
+            LiveMusicEvent concert = new LiveMusicEvent("Konzert")
+            {
+                Begin = new DateTimeValueWrapper(new DateTime(2019, 3, 15)),
+                Venue = new Venue("Club Beispiel") { Address = new Address("Adresse") { Street = "Hauptstr. 1", Postalcode = "10115", City = "Berlin" } },
+                Organiser = new Organiser("Konzert GmbH")
+            };
+            concert.Performances.Add(performance);
+            Log log = new Log();
+
+            IGraph graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", log, new ItemBaseDatastore(new ItemBase[] { artist, concert }), new NamespaceMapper());
+            Assert.Equal(9, graph.GetTriplesWithPredicate(graph.CreateUriNode(new Uri("http://www.w3.org/1999/02/22-rdf-syntax-ns#type"))).Count());
+            ItemBaseDatastore loaded = LoadFromRdf.Do(graph, new List<OntologyGraph>(), log);
+
+            Assert.Equal(0, log.Count);
+            Artist artistBack = loaded.Get<Artist>().Single();
+            LiveMusicEvent concertBack = loaded.Get<LiveMusicEvent>().Single();
+            LivePerformance performanceBack = artistBack.Performances.Single();
+            Assert.Equal("Muster Band", artistBack.NameDisplay);
+            Assert.Same(performanceBack, concertBack.Performances.Single());
+            Assert.Equal("Auftritt", performanceBack.NameDisplay);
+            Assert.Equal(new[] { "Lied 1", "Lied 2" }, performanceBack.Setlist.Works.Select(w => w.NameDisplay).OrderBy(n => n));
+            Assert.Equal(new DateTime(2019, 3, 15), concertBack.Begin.Value);
+            Assert.Equal("Club Beispiel", concertBack.Venue.NameDisplay);
+            Assert.Equal(new[] { "Hauptstr. 1", "10115", "Berlin" }, new[] { concertBack.Venue.Address.Street, concertBack.Venue.Address.Postalcode, concertBack.Venue.Address.City });
+            Assert.Equal("Konzert GmbH", concertBack.Organiser.NameDisplay);
+        }
+    }
+
+    public class ItemBaseCompareTests
+    {
+        static Artist NewArtist(string name, string ipi, string mbId)
+        {
+            return new Artist(name) { IpiBaseNumber = ipi, MusicBrainzId = mbId };
+        }
+
+        [Fact]
+        public void SameKey_IsEqual()
+        {
+            Assert.Equal(EnumItemBaseCompareResult.Equal, NewArtist("A", "1", null).Compare(NewArtist("B", "1", null)));
+        }
+
+        [Fact]
+        public void DifferentKey_IsUnequal()
+        {
+            Assert.Equal(EnumItemBaseCompareResult.Unequal, NewArtist("A", "1", null).Compare(NewArtist("A", "2", null)));
+        }
+
+        [Fact]
+        public void OneKeyEqualOneDifferent_IsConflict()
+        {
+            Assert.Equal(EnumItemBaseCompareResult.Conflict, NewArtist("A", "1", "x").Compare(NewArtist("A", "1", "y")));
+        }
+
+        [Fact]
+        public void NoKeysButSameName_IsMaybe()
+        {
+            Assert.Equal(EnumItemBaseCompareResult.Maybe, NewArtist("A", null, null).Compare(NewArtist("A", null, null)));
+            Assert.Equal(EnumItemBaseCompareResult.Unequal, NewArtist("A", null, null).Compare(NewArtist("B", null, null)));
+        }
+    }
+
+    public class ItemBaseDatastoreTests
+    {
+        [Fact]
+        public void OnlyIndependentClassesAreStored_WithTheirIndependentChildren()
+        {
+            LiveMusicEvent concert = new LiveMusicEvent("Konzert") { Venue = new Venue("Club") { Address = new Address("Adresse") } };
+            concert.Performances.Add(new LivePerformance("Auftritt"));
+            ItemBaseDatastore store = new ItemBaseDatastore();
+
+            Assert.False(store.Add(new LivePerformance("Auftritt")));
+            Assert.True(store.Add(concert));
+            Assert.Equal(new[] { typeof(LiveMusicEvent), typeof(Venue) }, store.GetTypes.OrderBy(t => t.Name));
+        }
+
+        [Fact]
+        public void GetCountRemove()
+        {
+            Artist one = new Artist("A");
+            ItemBaseDatastore store = new ItemBaseDatastore(new ItemBase[] { one, new Artist("B"), new Venue("Club") });
+
+            Assert.Equal(2, store.Count<Artist>());
+            Assert.Equal(3, store.CountAll);
+            Assert.Contains(one, store.Get<Artist>());
+            Assert.True(store.Remove(one));
+            Assert.False(store.Remove(one));
+            Assert.Equal(new[] { "B" }, store.Get<Artist>().Select(a => a.NameDisplay));
+            Assert.Equal(0, store.Count<Work>());
+        }
+    }
+}
