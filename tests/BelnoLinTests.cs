@@ -98,6 +98,8 @@ namespace Tests
             Assert.False(store.Add(new LivePerformance("Auftritt")));
             Assert.True(store.Add(concert));
             Assert.Equal(new[] { typeof(LiveMusicEvent), typeof(Venue) }, store.GetTypes.OrderBy(t => t.Name));
+            Assert.True(store.Add(new LiveMusicEvent("Zweites Konzert") { Venue = new Venue("Halle") }));
+            Assert.Equal(2, store.Count<Venue>());
         }
 
         [Fact]

@@ -28,10 +28,14 @@ namespace BelnoLin
 
             HashSet<ItemBase> list;
             if (_data.TryGetValue(item.GetType(), out list))
-                return list.Add(item);
-
-            list = new HashSet<ItemBase> { item };
-            _data.Add(item.GetType(), list);
+            {
+                if (!list.Add(item)) return false;
+            }
+            else
+            {
+                list = new HashSet<ItemBase> { item };
+                _data.Add(item.GetType(), list);
+            }
             foreach (ItemBase child in item.DirectChildren<ItemBase>())
                 Add(child);
 
