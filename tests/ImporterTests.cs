@@ -33,7 +33,7 @@ namespace Tests
         public void Dispose() => Directory.Delete(_dir, true);
 
         private static object[] Concert(DateTime? date, string setlist, string venue, string postcodeCity, string comment = null, string street = "Hauptstraße 1")
-            => new object[] { date, "20:00", setlist, null, venue, street, postcodeCity, "DE", "Konzert GmbH", "Am Markt 2", "20095 Hamburg", "Konzert", null, "Meier, Hans", "R1", comment, null };
+            => new object[] { date, new TimeSpan(20, 0, 0), setlist, null, venue, street, postcodeCity, "DE", "Konzert GmbH", "Am Markt 2", "20095 Hamburg", "Konzert", null, "Meier, Hans", "R1", comment, null };
 
         private static (string, object[][]) Concerts(params object[][] rows) => ("Concerts", new[] { Header, Header }.Concat(rows).ToArray());
 
@@ -43,6 +43,8 @@ namespace Tests
             IWorkbook workbook = new XSSFWorkbook();
             ICellStyle dateStyle = workbook.CreateCellStyle();
             dateStyle.DataFormat = workbook.CreateDataFormat().GetFormat("dd.mm.yyyy");
+            ICellStyle timeStyle = workbook.CreateCellStyle();
+            timeStyle.DataFormat = workbook.CreateDataFormat().GetFormat("hh:mm");
             foreach (var (name, rows) in sheets)
             {
                 ISheet sheet = workbook.CreateSheet(name);
@@ -54,6 +56,7 @@ namespace Tests
                         if (rows[r][c] == null) continue;
                         ICell cell = row.CreateCell(c);
                         if (rows[r][c] is DateTime date) { cell.SetCellValue(date); cell.CellStyle = dateStyle; }
+                        else if (rows[r][c] is TimeSpan time) { cell.SetCellValue(time.TotalDays); cell.CellStyle = timeStyle; }
                         else cell.SetCellValue(rows[r][c].ToString());
                     }
                 }
@@ -113,7 +116,7 @@ namespace Tests
             object[,] sheet = ExcelFunctions.GetRawDataFromExcel(file, "Concerts", log);
 
             Assert.Equal((5, 17), (sheet.GetLength(0), sheet.GetLength(1)));
-            Assert.Equal(new DateTime(2024, 3, 15), sheet[2, 0]);
+            Assert.Equal((new DateTime(2024, 3, 15), new TimeSpan(20, 0, 0)), (sheet[2, 0], sheet[2, 1]));
             Assert.Equal((false, true), (sheet.IsWholeRowEmpty(2), sheet.IsWholeRowEmpty(3)));
             Assert.Equal(("Club Beispiel", string.Empty, string.Empty), (sheet.GetStringFromCell(2, 4), sheet.GetStringFromCell(2, 16), sheet.GetStringFromCell(2, 17)));
             Assert.Equal((true, false, false), ("XFD".IsValidColumnString(true), "XFE".IsValidColumnString(true), "IW".IsValidColumnString(false)));
