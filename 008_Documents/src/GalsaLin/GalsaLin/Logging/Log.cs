@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
 
 namespace GalsaLin.Logging
@@ -56,6 +57,13 @@ namespace GalsaLin.Logging
         public void ShowLogWindow(bool showIfEmpty)
         {
             if (Count == 0 && !showIfEmpty) return;
+            ShowWindow();
+        }
+
+        // kept apart, so that a log with nothing to show never loads the WPF types
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ShowWindow()
+        {
             LogView logView = new LogView();
             logView.Init(this);
             new Window { Title = "Log", Width = 800, Height = 400, Content = logView }.Show();
