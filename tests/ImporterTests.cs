@@ -1,14 +1,12 @@
+using BelnoLin.Classes;
 using ConcertlistImporterDefaultGUI;
 using ConcertlistImporterDefaultGUI.General;
 using ConcertlistImporterExcelHierarchical.Model;
 using CymeVik;
-using GalsaLin;
-using GalsaLin.Extensions;
 using GalsaLin.Logging;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -28,9 +26,14 @@ namespace Tests
         {
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            DeleteConfigurations(); // the importers load their configuration from beside their assembly: no leftovers
         }
 
-        public void Dispose() => Directory.Delete(_dir, true);
+        public void Dispose()
+        {
+            Directory.Delete(_dir, true);
+            DeleteConfigurations();
+        }
 
         private static object[] Concert(DateTime? date, string setlist, string venue, string postcodeCity, string comment = null, string street = "Hauptstraße 1")
             => new object[] { date, new TimeSpan(20, 0, 0), setlist, null, venue, street, postcodeCity, "DE", "Konzert GmbH", "Am Markt 2", "20095 Hamburg", "Konzert", null, "Meier, Hans", "R1", comment, null };
@@ -71,39 +74,95 @@ namespace Tests
             File.WriteAllLines(file, lines, Encoding.GetEncoding(1252));
         }
 
-        // the setlist model the hierarchical importer picks for a file: the one whose IdentifyingHeader equals the file's first line (CSV) or cell C1 (Excel)
-        private static List<ISetlistItem> ParseSetlist(string file, object header, Log log)
-            => Plugins.GetInterfaceImplementingTypes(typeof(ISetlistItem).Assembly, typeof(ISetlistItem)).Select(x => (ISetlistItem)Activator.CreateInstance(x))
-                .Single(x => x.IdentifyingHeader.Equals(header)).Parse(file, log);
+        private static string ConfigFile(Type type) => Path.GetDirectoryName(type.Assembly.Location) + @"\" + type.Assembly.GetName().Name + ".config.xml";
+
+        private static void DeleteConfigurations()
+        {
+            File.Delete(ConfigFile(typeof(SimpleConfiguration)));
+            File.Delete(ConfigFile(typeof(HierarchicalConfiguration)));
+        }
+
+        // what an import produced: one line per performance, then one per setlist work
+        private static string[] Imported(IConcertlistImporter importer)
+        {
+            string Address(BelnoLin.Classes.Address a) => $"{a.Street}, {a.Postalcode} {a.City} {a.Country}".Trim();
+            var artists = importer.Data[typeof(Artist)].Cast<Artist>().ToList();
+            return importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>().OrderBy(x => x.Begin.Value).SelectMany(e => e.Performances.Select(p =>
+                    $"{p.GetArtistOfPerformance(artists).NameDisplay} @ {e.NameDisplay} {e.Begin.Value:dd.MM.yyyy} {p.StartTime} | {e.Venue.NameDisplay}: {Address(e.Venue.Address)} | {e.Organiser.NameDisplay}: {Address(e.Organiser.Address)} | {$"{p.BandLeader?.NameDisplay} {p.TransactionKey} {p.CommentDisplay}".Trim()} | {p.Setlist.NameDisplay}"))
+                .Concat(artists.SelectMany(x => x.Performances).Select(x => x.Setlist).Distinct().SelectMany(x => x.Works).Select(w =>
+                    $"{w.Display}: {string.Join(", ", w.AuthorWorkRightShares.Where(x => x.Author != null).Select(x => x.AuthorRole + " " + x.Author.NameDisplay))}{string.Concat(w.WorkRegisteredWithSocieties.Select(r => $" | {r.CopyrightCollectingSociety.NameDisplay} {r.SocietyWorkNumber} {string.Join(", ", r.OwnershipShares.OfType<OwnershipSharePublisher>().Select(x => x.Publisher?.NameDisplay))}".TrimEnd()))}"))
+                .ToArray();
+        }
 
         [Fact]
-        public void HierarchicalSetlists_EachFormatIsRecognisedAndParsed()
+        public void SimpleImporter_ImportsAFolderOfArtistWorkbooks()
         {
-            string csv = Path.Combine(_dir, "Band A", "csv");
-            string headerPre2017 = "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ";
-            string header2018 = "WERKNUMMER;TITEL;SATZANGABE;KOMPONIST;BEARBEITER;VERLAG;ANZAHL MUSIKER/SAENGER;SPIELDAUER;POTPOURRI;FRAGMENT;NOTIZ";
-            string header2020 = new SetlistItem2020().IdentifyingHeader;
-            Csv(Path.Combine(csv, "SetPre2017.csv"), headerPre2017, "11111111;Altes Lied;Müller, Jürgen;Bauer, Uwe;Verlag A;;;");
-            Csv(Path.Combine(csv, "Set2018.csv"), header2018, "22222222;Lied 2018;;Schmidt, Anna;Weber, Tom;Verlag B;4;03:00;;;");
-            string[] row2020 = new string[30];
-            (row2020[0], row2020[1], row2020[5], row2020[8], row2020[9], row2020[12], row2020[13]) = ("33333333", "Lied 2020", "Verlag C", "Koch", "Karl", "Roth", "Rita");
-            Csv(Path.Combine(csv, "Set2020.csv"), header2020, string.Join(";", row2020));
-            object[] row2022 = new object[18];
-            (row2022[0], row2022[1], row2022[6], row2022[7], row2022[10], row2022[16], row2022[17]) = ("44444444", "Lied 2022", "Vogel", "Lena", "Verlag D", "Fuchs", "Paul");
-            string file2022 = Workbook(Path.Combine(csv, "Set2022.xlsx"), ("Setliste", new[] { new object[] { "GEMA", null, "Version: 1.1" } }.Concat(Enumerable.Repeat(new object[] { "-" }, 19)).Append(row2022).ToArray()));
-            Log log = new Log();
+            Workbook(Path.Combine(_dir, "Muster Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin"), Concert(new DateTime(2024, 3, 16), "1", "Halle Nord", "20095 Hamburg", street: "Nordweg 3")),
+                ("Setliste 1", new[] { "Titel;Werknummer;Komponist;Bearbeiter;Verlag".Split(';'), new object[] { "Mein Lied", "1234 5678", "Meier, Hans", "Bauer, Uwe", "Verlag A" }, new object[] { "Dein Lied", null, "Schmidt, Anna" } }));
+            var importer = new ConcertlistImporterExcelSimple.ConcertlistImporterExcelSimple_Importer();
 
-            var works = new[] { ("SetPre2017.csv", headerPre2017), ("Set2018.csv", header2018), ("Set2020.csv", header2020) }
-                .SelectMany(x => ParseSetlist(Path.Combine(csv, x.Item1), x.Item2, log))
-                .Concat(ParseSetlist(file2022, ExcelFunctions.GetRawDataFromExcel(file2022, 0, log).GetValue(0, 2), log))
-                .Select(x => (x.Titel, x.KomponistName.FormatPersonName(), x.BearbeiterName.FormatPersonName(), x.VerlagName, x.SocietyWorkNumber));
+            importer.AddConcertlists(new[] { _dir }, null);
 
             Assert.Equal(new[] {
-                ("Altes Lied", "Jürgen Müller", "Uwe Bauer", "Verlag A", "11111111"),
-                ("Lied 2018", "Anna Schmidt", "Tom Weber", "Verlag B", "22222222"),
-                ("Lied 2020", "Karl Koch", "Rita Roth", "Verlag C", "33333333"),
-                ("Lied 2022", "Lena Vogel", "Paul Fuchs", "Verlag D", "44444444") }, works);
-            Assert.Equal(0, log.Count);
+                "Muster Band @ Club Beispiel, 15.03.2024 15.03.2024 20:00:00 | Club Beispiel: Hauptstraße 1, 10115 Berlin DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier | Setliste 1 of Muster Band",
+                "Muster Band @ Halle Nord, 16.03.2024 16.03.2024 20:00:00 | Halle Nord: Nordweg 3, 20095 Hamburg DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier | Setliste 1 of Muster Band",
+                "Mein Lied: Composer Hans Meier, Arranger Uwe Bauer | GEMA 12345678 Verlag A",
+                "Dein Lied: Composer Anna Schmidt" }, Imported(importer));
+            Assert.Equal(new[] { "Info: Successfully imported file [Muster Band.xlsx]" }, importer.ParserLog.Data.Select(x => x.ToString()));
+        }
+
+        [Fact]
+        public void HierarchicalImporter_ImportsArtistFoldersWithEachSetlistFormat()
+        {
+            string band = Path.Combine(_dir, "Band A"), csv = Path.Combine(band, "csv");
+            Workbook(Path.Combine(band, "Konzerte.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "Pre2017", "Club Beispiel", "10115 Berlin", "Zugabe"), Concert(new DateTime(2024, 4, 1), "2018", "Club Beispiel", "10115 Berlin"),
+                Concert(new DateTime(2024, 5, 1), "2020", "Halle Nord", "20095 Hamburg"), Concert(new DateTime(2024, 6, 1), "2022", "Halle Nord", "20095 Hamburg")));
+            Csv(Path.Combine(csv, "SetPre2017.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Altes Lied;Müller, Jürgen;Bauer, Uwe;Verlag A;;;");
+            Csv(Path.Combine(csv, "Set2018.csv"), "WERKNUMMER;TITEL;SATZANGABE;KOMPONIST;BEARBEITER;VERLAG;ANZAHL MUSIKER/SAENGER;SPIELDAUER;POTPOURRI;FRAGMENT;NOTIZ", "22222222;Lied 2018;;Schmidt, Anna;Weber, Tom;Verlag B;4;03:00;;;");
+            string[] row2020 = new string[30];
+            (row2020[0], row2020[1], row2020[5], row2020[8], row2020[9], row2020[12], row2020[13]) = ("33333333", "Lied 2020", "Verlag C", "Koch", "Karl", "Roth", "Rita");
+            Csv(Path.Combine(csv, "Set2020.csv"), new SetlistItem2020().IdentifyingHeader, string.Join(";", row2020));
+            object[] row2022 = new object[18];
+            (row2022[0], row2022[1], row2022[6], row2022[7], row2022[10], row2022[16], row2022[17]) = ("44444444", "Lied 2022", "Vogel", "Lena", "Verlag D", "Fuchs", "Paul");
+            Workbook(Path.Combine(csv, "Set2022.xlsx"), ("Setliste", new[] { new object[] { "GEMA", null, "Version: 1.1" } }.Concat(Enumerable.Repeat(new object[] { "-" }, 19)).Append(row2022).ToArray()));
+            var importer = new ConcertlistImporterExcelHierarchical.ConcertlistImporterExcelHierarchical_Importer();
+
+            importer.AddConcertlists(new[] { _dir }, null);
+
+            Assert.Equal(new[] {
+                "Band A @ Club Beispiel, 15.03.2024 15.03.2024 20:00:00 | Club Beispiel: Hauptstraße 1, 10115 Berlin DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 Zugabe | SetPre2017",
+                "Band A @ Club Beispiel, 01.04.2024 01.04.2024 20:00:00 | Club Beispiel: Hauptstraße 1, 10115 Berlin DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 | Set2018",
+                "Band A @ Halle Nord, 01.05.2024 01.05.2024 20:00:00 | Halle Nord: Hauptstraße 1, 20095 Hamburg DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 | Set2020",
+                "Band A @ Halle Nord, 01.06.2024 01.06.2024 20:00:00 | Halle Nord: Hauptstraße 1, 20095 Hamburg DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 | Set2022",
+                "Altes Lied: Composer Jürgen Müller, Arranger Uwe Bauer | GEMA 11111111 Verlag A",
+                "Lied 2018: Composer Anna Schmidt, Arranger Tom Weber | GEMA 22222222 Verlag B",
+                "Lied 2020: Composer Karl Koch, Arranger Rita Roth | GEMA 33333333 Verlag C",
+                "Lied 2022: Composer Lena Vogel, Arranger Paul Fuchs | GEMA 44444444 Verlag D" }, Imported(importer));
+            Assert.Equal(new[] { "Success [ImportSuccessfull]: Successfully imported file [Konzerte.xlsx]" }, importer.ParserLog.Data.Select(x => x.ToString()));
+        }
+
+        [Fact]
+        public void Importers_LogAndSkipRowWithoutMandatoryValue_SkipRowsAfterConfiguredLastDate()
+        {
+            Log log = new Log();
+            SimpleConfiguration simple = SimpleConfiguration.LoadConfiguration(log);
+            HierarchicalConfiguration hierarchical = HierarchicalConfiguration.LoadConfiguration(log);
+            simple.ImportRestrictionConfiguration.Till = hierarchical.ImportRestrictionConfiguration.Till = new DateTime(2024, 6, 30);
+            Assert.True(simple.SaveConfiguration(log) && hierarchical.SaveConfiguration(log));
+            string simpleDir = Path.Combine(_dir, "simple"), band = Path.Combine(_dir, "hierarchical", "Band");
+            // simple: the venue name is missing in row 4; hierarchical: the venue's postcode
+            Workbook(Path.Combine(simpleDir, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin"), Concert(new DateTime(2024, 3, 16), "1", null, "10115 Berlin"), Concert(new DateTime(2024, 7, 1), "1", "Club Beispiel", "10115 Berlin")),
+                ("Setliste 1", new[] { new object[] { "Titel" }, new object[] { "Mein Lied", null, "Meier, Hans" } }));
+            Workbook(Path.Combine(band, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin"), Concert(new DateTime(2024, 3, 16), "1", "Club Beispiel", null), Concert(new DateTime(2024, 7, 1), "1", "Club Beispiel", "10115 Berlin")));
+            Csv(Path.Combine(band, "csv", "Set1.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Mein Lied;Meier, Hans;;;;;");
+
+            foreach (var (importer, folder) in new (IConcertlistImporter, string)[] { (new ConcertlistImporterExcelSimple.ConcertlistImporterExcelSimple_Importer(), simpleDir), (new ConcertlistImporterExcelHierarchical.ConcertlistImporterExcelHierarchical_Importer(), Path.GetDirectoryName(band)) })
+            {
+                importer.AddConcertlists(new[] { folder }, null);
+
+                Assert.Equal(new DateTime?[] { new DateTime(2024, 3, 15) }, importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>().Select(x => x.Begin.Value));
+                Assert.Contains("line [4]", Assert.Single(importer.ParserLog.Data, x => x.Level == EnumLogLevel.Error).Message);
+            }
         }
 
         [Fact]
@@ -141,26 +200,17 @@ namespace Tests
         public void Configurations_SaveAndLoadRoundTrip()
         {
             Log log = new Log();
-            string ConfigFile(Type type) => Path.GetDirectoryName(type.Assembly.Location) + @"\" + type.Assembly.GetName().Name + ".config.xml";
-            try
-            {
-                SimpleConfiguration simple = SimpleConfiguration.LoadConfiguration(log);
-                (simple.ExcelColumnAssignmentConfiguration.Artist, simple.ImportRestrictionConfiguration.Till, simple.LastMasterPath) = ("Z", null, "folder");
-                HierarchicalConfiguration hierarchical = HierarchicalConfiguration.LoadConfiguration(log);
-                (hierarchical.NameOfSetlistFolder, hierarchical.ImportRestrictionConfiguration.IgnoreCleared) = ("sets", false);
-                Assert.True(simple.SaveConfiguration(log) && hierarchical.SaveConfiguration(log));
+            SimpleConfiguration simple = SimpleConfiguration.LoadConfiguration(log);
+            (simple.ExcelColumnAssignmentConfiguration.Artist, simple.ImportRestrictionConfiguration.Till, simple.LastMasterPath) = ("Z", null, "folder");
+            HierarchicalConfiguration hierarchical = HierarchicalConfiguration.LoadConfiguration(log);
+            (hierarchical.NameOfSetlistFolder, hierarchical.ImportRestrictionConfiguration.IgnoreCleared) = ("sets", false);
+            Assert.True(simple.SaveConfiguration(log) && hierarchical.SaveConfiguration(log));
 
-                simple = SimpleConfiguration.LoadConfiguration(log);
-                hierarchical = HierarchicalConfiguration.LoadConfiguration(log);
-                Assert.Equal(("Z", null, "folder", "E"), (simple.ExcelColumnAssignmentConfiguration.Artist, simple.ImportRestrictionConfiguration.Till, simple.LastMasterPath, simple.ExcelColumnAssignmentConfiguration.VenueName));
-                Assert.Equal(("sets", false, 3), (hierarchical.NameOfSetlistFolder, hierarchical.ImportRestrictionConfiguration.IgnoreCleared, hierarchical.ExcelColumnAssignmentConfiguration.FirstDataRow));
-                Assert.Equal(0, log.Count);
-            }
-            finally
-            {
-                File.Delete(ConfigFile(typeof(SimpleConfiguration)));
-                File.Delete(ConfigFile(typeof(HierarchicalConfiguration)));
-            }
+            simple = SimpleConfiguration.LoadConfiguration(log);
+            hierarchical = HierarchicalConfiguration.LoadConfiguration(log);
+            Assert.Equal(("Z", null, "folder", "E"), (simple.ExcelColumnAssignmentConfiguration.Artist, simple.ImportRestrictionConfiguration.Till, simple.LastMasterPath, simple.ExcelColumnAssignmentConfiguration.VenueName));
+            Assert.Equal(("sets", false, 3), (hierarchical.NameOfSetlistFolder, hierarchical.ImportRestrictionConfiguration.IgnoreCleared, hierarchical.ExcelColumnAssignmentConfiguration.FirstDataRow));
+            Assert.Equal(0, log.Count);
         }
     }
 }
