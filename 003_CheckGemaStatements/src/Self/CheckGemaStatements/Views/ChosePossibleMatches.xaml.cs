@@ -115,7 +115,7 @@ namespace CheckGemaStatements.Views
             TextBox_Match_VenueName.Text = _currentGemaEvent.Venue!.Display;
             TextBox_Match_VenuePostalCode.Text = _currentGemaEvent!.Venue!.Address!.Postalcode!;
             TextBox_Match_VenueCity.Text = _currentGemaEvent!.Venue!.Address!.City!;
-            TextBox_Match_Organiser.Text = _currentGemaEvent.Organiser!.NameDisplay;
+            TextBox_Match_Organiser.Text = _currentGemaEvent.Organiser?.NameDisplay;
             
             TextBox_Match_Works.Text = CompareHelper.GetEqualWorksCount(_checkerResultItem.ReportedPerformance!, _currentGemaPerformance!, false).ToString();
 
