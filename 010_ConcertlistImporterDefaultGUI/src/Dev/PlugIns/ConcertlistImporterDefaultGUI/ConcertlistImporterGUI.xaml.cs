@@ -102,6 +102,7 @@ namespace ConcertlistImporterDefaultGUI
             Log log = new Log();
             if(_importer.SaveConfiguration(log))
             {
+                (sender as ConfigurationEnvelope).SetConfigurationControl(null);
                 ContentControl_Container.Content = null;
                 ContentControl_Container.Content = this._startImport;
                 MessageBox.Show("Configuration successfully saved.");
@@ -115,6 +116,7 @@ namespace ConcertlistImporterDefaultGUI
 
         private void CancelConfigurationHandler(object sender, EventArgs e)
         {
+            (sender as ConfigurationEnvelope).SetConfigurationControl(null);
             ContentControl_Container.Content = null;
             ContentControl_Container.Content = this._startImport;
             _importer.ConfigurationCanceled();
