@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Controls;
 
 namespace GalsaLin.Logging
@@ -14,7 +15,7 @@ namespace GalsaLin.Logging
 
         public void Init(Log log)
         {
-            ListView_Log.ItemsSource = log.Data;
+            ListView_Log.ItemsSource = log.Data.ToArray(); // a new list each time, so that a second look shows the new entries
         }
     }
 }
