@@ -314,6 +314,7 @@ namespace CheckGemaStatements
 
 		private void ExportForeignCountriesHandler(object sender, EventArgs e)
 		{
+			UpdateConfiguration();
 			CurrentState = State.State_ExportForeignReportedShows;
 			var foreignCountrylist = new ExportForeignReportedShows();
 			foreignCountrylist.Init(_dataReportedConcerts);
