@@ -150,6 +150,7 @@ namespace CheckGemaStatements.Models
             OnPropertyChanged("DoComplain");
             OnPropertyChanged("HasPossibleMatches");
             OnPropertyChanged("LastComplaint");
+            OnPropertyChanged("LastComplaintString");
             OnPropertyChanged("LastComplaintWorksCount");
         }
     }
