@@ -110,6 +110,8 @@ namespace Tests
                 .Select(x => new FullyAccountedListItem { Date = x.ReportedEvent.Begin.OriginalValue, Artist = x.ReportedArtist.Display, Eventname = x.ReportedEvent.Display, Venue = Controller.Instance.GetAddressDisplay(x.ReportedEvent.Venue), WorksCount = x.ReportedPerformance.Setlist.Works.Count }).ToList();
             Assert.Equal(new[] { "10.05.2019", "15.03.2019" }, toComplain.Select(x => x.ReportedEvent.Begin.OriginalValue).OrderBy(x => x));
             Assert.Equal("20.04.2019", Assert.Single(fullyAcc).Date);
+            // Berlin is partly accounted; its GEMA entry has no organiser (an empty VERANST)
+            toComplain.Single(x => x.ReportedEvent.Begin.OriginalValue == "15.03.2019").GemaEvent.Organiser = null;
 
             var log = new Log();
             var complainReport = new List<ComplainReportItem>();
@@ -130,6 +132,7 @@ namespace Tests
             var berlin = rows.Single(r => r.GetCell(6).StringCellValue == "15.03.2019");
             Assert.Equal(new[] { "33333333-001", "Sein Lied", "Meier", "Hans", "20:00", "Club Beispiel", "10115", "Berlin", "Muster Band" },
                 new[] { 1, 2, 3, 4, 7, 12, 10, 11, 19 }.Select(i => berlin.GetCell(i).StringCellValue));
+            Assert.Equal(1, berlin.GetCell(18).NumericCellValue);
             Assert.Equal(new[] { "21:00", "21:00" }, rows.Where(r => r.GetCell(6).StringCellValue == "10.05.2019").Select(r => r.GetCell(7).StringCellValue));
 
             var complaintCsv = File.ReadAllLines(Path.Combine(folder, "_complaintReport.csv"));

@@ -136,7 +136,7 @@ namespace CheckGemaStatements.BusinessLogic
                 
                 if (useGemaEventDescriptionIfPossible && element.GemaEvent != null)
                 {
-                    if (element.ReportedEvent.Organiser != null)
+                    if (element.GemaEvent.Organiser != null)
                         row.GetCell(13, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.GemaEvent.Organiser.Display);
                 }
                 else
