@@ -118,6 +118,7 @@ namespace CheckGemaStatements.Views
             TextBox_Match_Organiser.Text = _currentGemaEvent.Organiser?.NameDisplay;
             
             TextBox_Match_Works.Text = CompareHelper.GetEqualWorksCount(_checkerResultItem.ReportedPerformance!, _currentGemaPerformance!, false).ToString();
+            TextBox_Match_Works_Sum.Text = _checkerResultItem.SetlistCompared.AdministeredWorksCount.ToString();
 
             int excessWorksCount = CompareHelper.GetExcessWorksCount(_checkerResultItem.ReportedPerformance!, _currentGemaPerformance!);
             if (excessWorksCount > 0)
@@ -393,6 +394,7 @@ namespace CheckGemaStatements.Views
         {
             Controller.Instance.MergeConcerts(e.theArgument, true);
             _checkerResultItem!.Invalidate();
+            DisplayMatch();
             var merger = sender as ConcertMerger;
             merger!.Cancel -= MergerCancelHandler;
             merger!.Merge -= MergerMergeHandler;
@@ -424,6 +426,7 @@ namespace CheckGemaStatements.Views
             var keyOfMainItem = ConcertMappingKey.Create(_checkerResultItem.GemaEvent, _checkerResultItem.GemaPerformance, _checkerResultItem.GemaArtist);
              
             Controller.Instance.RemoveConcertMerges(keyToRemove, keyOfMainItem);
+            _checkerResultItem.Invalidate();
             DisplayMatch();
         }
     }
