@@ -86,6 +86,7 @@ namespace CheckGemaStatements
 
 		public void Exit(Log log)
 		{
+			UpdateConfiguration();
 			_persistanceManager.WriteAllFiles(log);
 		}
 
@@ -417,8 +418,8 @@ namespace CheckGemaStatements
 
 		private void Matcher_NoMatchHandler(object sender, EventArgs e)
 		{
-			_currentResultItemMatching.UpdateResultItem(null);
 			_currentResultItemMatching.NoFittingMatch = true;
+			_currentResultItemMatching.UpdateResultItem(null);
 			Instance.AddConcertMapping(_currentResultItemMatching);
 			_currentResultItemMatching = null;
 			DisplayArtistDetails();
