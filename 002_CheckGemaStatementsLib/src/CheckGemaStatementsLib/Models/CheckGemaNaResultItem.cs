@@ -22,7 +22,8 @@ namespace CheckGemaStatementsLib.Models
         public List<PossibleHit> PossibleHits { get; private set; }
         public CheckerSourceData CheckerSourceData { get; }
 
-        public bool Exclude { get; set; }
+        private bool _exclude;
+        public bool Exclude { get { return _exclude; } set { _exclude = value; Invalidate(); } }
         public bool NoFittingMatch { get; set; }
 
         public bool ComplaintCreated { get; set; }
