@@ -35,8 +35,8 @@ namespace Tests
             DeleteConfigurations();
         }
 
-        private static object[] Concert(DateTime? date, string setlist, string venue, string postcodeCity, string comment = null, string street = "Hauptstraße 1")
-            => new object[] { date, new TimeSpan(20, 0, 0), setlist, null, venue, street, postcodeCity, "DE", "Konzert GmbH", "Am Markt 2", "20095 Hamburg", "Konzert", null, "Meier, Hans", "R1", comment, null };
+        private static object[] Concert(DateTime? date, string setlist, string venue, string postcodeCity, string comment = null, string street = "Hauptstraße 1", string settled = null)
+            => new object[] { date, new TimeSpan(20, 0, 0), setlist, null, venue, street, postcodeCity, "DE", "Konzert GmbH", "Am Markt 2", "20095 Hamburg", "Konzert", null, "Meier, Hans", "R1", comment, settled };
 
         private static (string, object[][]) Concerts(params object[][] rows) => ("Concerts", new[] { Header, Header }.Concat(rows).ToArray());
 
@@ -97,17 +97,23 @@ namespace Tests
         [Fact]
         public void SimpleImporter_ImportsAFolderOfArtistWorkbooks()
         {
-            Workbook(Path.Combine(_dir, "Muster Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin"), Concert(new DateTime(2024, 3, 16), "1", "Halle Nord", "20095 Hamburg", street: "Nordweg 3")),
+            Log log = new Log();
+            SimpleConfiguration configuration = SimpleConfiguration.LoadConfiguration(log);
+            configuration.ImportRestrictionConfiguration.IgnoreCleared = false;
+            Assert.True(configuration.SaveConfiguration(log));
+            Workbook(Path.Combine(_dir, "Muster Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin", "nicht melden"), Concert(new DateTime(2024, 3, 16), "1", "Halle Nord", "20095 Hamburg", street: "Nordweg 3", settled: "x")),
                 ("Setliste 1", new[] { "Titel;Werknummer;Komponist;Bearbeiter;Verlag".Split(';'), new object[] { "Mein Lied", "1234 5678", "Meier, Hans", "Bauer, Uwe", "Verlag A" }, new object[] { "Dein Lied", null, "Schmidt, Anna" } }));
             var importer = new ConcertlistImporterExcelSimple.ConcertlistImporterExcelSimple_Importer();
 
             importer.AddConcertlists(new[] { _dir }, null);
 
             Assert.Equal(new[] {
-                "Muster Band @ Club Beispiel, 15.03.2024 15.03.2024 20:00:00 | Club Beispiel: Hauptstraße 1, 10115 Berlin DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier | Setliste 1 of Muster Band",
-                "Muster Band @ Halle Nord, 16.03.2024 16.03.2024 20:00:00 | Halle Nord: Nordweg 3, 20095 Hamburg DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier | Setliste 1 of Muster Band",
+                "Muster Band @ Club Beispiel, 15.03.2024 15.03.2024 20:00:00 | Club Beispiel: Hauptstraße 1, 10115 Berlin DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 nicht melden | Setliste 1 of Muster Band",
+                "Muster Band @ Halle Nord, 16.03.2024 16.03.2024 20:00:00 | Halle Nord: Nordweg 3, 20095 Hamburg DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 | Setliste 1 of Muster Band",
                 "Mein Lied: Composer Hans Meier, Arranger Uwe Bauer | GEMA 12345678 Verlag A",
                 "Dein Lied: Composer Anna Schmidt" }, Imported(importer));
+            Assert.Equal(new bool?[] { false, true }, importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>().OrderBy(x => x.Begin.Value).Select(x => x.Performances.Single().ClearedBySociety));
+            Assert.Equal(new[] { "Hans Meier", "Uwe Bauer", "Anna Schmidt" }, importer.Data[typeof(Author)].Cast<Author>().Select(x => x.FirstName + " " + x.LastName));
             Assert.Equal(new[] { "Info: Successfully imported file [Muster Band.xlsx]" }, importer.ParserLog.Data.Select(x => x.ToString()));
         }
 
@@ -150,8 +156,8 @@ namespace Tests
             simple.ImportRestrictionConfiguration.Till = hierarchical.ImportRestrictionConfiguration.Till = new DateTime(2024, 6, 30);
             Assert.True(simple.SaveConfiguration(log) && hierarchical.SaveConfiguration(log));
             string simpleDir = Path.Combine(_dir, "simple"), band = Path.Combine(_dir, "hierarchical", "Band");
-            // simple: the venue name is missing in row 4; hierarchical: the venue's postcode
-            Workbook(Path.Combine(simpleDir, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin"), Concert(new DateTime(2024, 3, 16), "1", null, "10115 Berlin"), Concert(new DateTime(2024, 7, 1), "1", "Club Beispiel", "10115 Berlin")),
+            // simple: the venue name is missing in row 4, and row 6 is settled (skipped: IgnoreCleared); hierarchical: the venue's postcode
+            Workbook(Path.Combine(simpleDir, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin"), Concert(new DateTime(2024, 3, 16), "1", null, "10115 Berlin"), Concert(new DateTime(2024, 7, 1), "1", "Club Beispiel", "10115 Berlin"), Concert(new DateTime(2024, 3, 17), "1", "Club Beispiel", "10115 Berlin", settled: "x")),
                 ("Setliste 1", new[] { new object[] { "Titel" }, new object[] { "Mein Lied", null, "Meier, Hans" } }));
             Workbook(Path.Combine(band, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin"), Concert(new DateTime(2024, 3, 16), "1", "Club Beispiel", null), Concert(new DateTime(2024, 7, 1), "1", "Club Beispiel", "10115 Berlin")));
             Csv(Path.Combine(band, "csv", "Set1.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Mein Lied;Meier, Hans;;;;;");

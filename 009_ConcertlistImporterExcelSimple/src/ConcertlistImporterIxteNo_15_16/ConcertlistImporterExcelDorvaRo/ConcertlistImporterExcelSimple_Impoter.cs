@@ -236,6 +236,10 @@ namespace ConcertlistImporterExcelSimple
             {
                 author = new Author(name);
                 _data[typeof(Author)].Add(author);
+                string[] firstAndLastName = name.Split(" ".ToCharArray());
+                author.LastName = firstAndLastName[firstAndLastName.Length - 1];
+                if (firstAndLastName.Length > 1)
+                    author.FirstName = name.Substring(0, name.LastIndexOf(" "));
                 var tmp = author;
                 var tmp1 = name;
                 var tmp2 = new List<Type>();
@@ -269,7 +273,7 @@ namespace ConcertlistImporterExcelSimple
         /// <summary>
         /// Returns an instance of LivePerformance. If the name cannot be found in the database, a new item will be created.
         /// </summary>
-        private LivePerformance CreateLivePerformance(Artist artist, LiveMusicEvent liveMusicEvent, string startTime, Log log)
+        private LivePerformance CreateLivePerformance(Artist artist, LiveMusicEvent liveMusicEvent, string startTime, bool clearedBySociety, string transactionKey, string comment, Log log)
         {
             startTime = FormatStartTime(startTime, artist.Display, log);
             foreach (LivePerformance performance in liveMusicEvent.Performances)
@@ -278,6 +282,10 @@ namespace ConcertlistImporterExcelSimple
                             return performance;
             LivePerformance result = new LivePerformance(artist.Display + " @" + liveMusicEvent.Display);
             result.StartTime = startTime;
+            result.ClearedBySociety = clearedBySociety;
+            result.TransactionKey = transactionKey;
+            if (!string.IsNullOrWhiteSpace(comment))
+                result.Comments.Add(comment);
             liveMusicEvent.Performances.Add(result);
             artist.Performances.Add(result);
             return result;
@@ -439,6 +447,11 @@ namespace ConcertlistImporterExcelSimple
                 if (showFileSheet.IsWholeRowEmpty(i))
                     continue;
 
+                string comment = GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.Comment, "Comment", fileInfo.Name, log);
+                bool cleared = !string.IsNullOrWhiteSpace(GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.CheckShow, "Already settled", fileInfo.Name, log));
+                if (_configuration.ImportRestrictionConfiguration.IgnoreCleared && cleared)
+                    continue;
+
                 string nameOfArtist = GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.Artist, "Artist", fileInfo.Name, log);
                 if (string.IsNullOrWhiteSpace(nameOfArtist))
                     nameOfArtist = Path.GetFileNameWithoutExtension(fileInfo.Name);
@@ -514,7 +527,7 @@ namespace ConcertlistImporterExcelSimple
                                                 log);
 
                 // Liveperformance
-                LivePerformance lp = CreateLivePerformance(artist, lme, setlistString, log);
+                LivePerformance lp = CreateLivePerformance(artist, lme, setlistString, cleared, GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.SocietyReferenceCode, "Society reference code", fileInfo.Name, log), comment, log);
                 lp.Setlist = setlist;
                 lp.BandLeader = CreateArtistPerson(GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.Bandleader, "Bandleader", fileInfo.Name, log));
             }
