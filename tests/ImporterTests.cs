@@ -122,7 +122,7 @@ namespace Tests
         {
             string band = Path.Combine(_dir, "Band A"), csv = Path.Combine(band, "csv");
             Workbook(Path.Combine(band, "Konzerte.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "Pre2017", "Club Beispiel", "10115 Berlin", "Zugabe"), Concert(new DateTime(2024, 4, 1), "2018", "Club Beispiel", "10115 Berlin"),
-                Concert(new DateTime(2024, 5, 1), "2020", "Halle Nord", "20095 Hamburg"), Concert(new DateTime(2024, 6, 1), "2022", "Halle Nord", "20095 Hamburg")));
+                Concert(new DateTime(2024, 5, 1), "2020", "Halle Nord", "20095 Hamburg"), Concert(new DateTime(2024, 6, 1), "2022", "Halle Nord", "20095 Hamburg"), Concert(new DateTime(2024, 6, 2), "2023", "Halle Nord", "20095 Hamburg")));
             Csv(Path.Combine(csv, "SetPre2017.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Altes Lied;Müller, Jürgen;Bauer, Uwe;Verlag A;;;");
             Csv(Path.Combine(csv, "Set2018.csv"), "WERKNUMMER;TITEL;SATZANGABE;KOMPONIST;BEARBEITER;VERLAG;ANZAHL MUSIKER/SAENGER;SPIELDAUER;POTPOURRI;FRAGMENT;NOTIZ", "22222222;Lied 2018;;Schmidt, Anna;Weber, Tom;Verlag B;4;03:00;;;");
             string[] row2020 = new string[30];
@@ -130,7 +130,12 @@ namespace Tests
             Csv(Path.Combine(csv, "Set2020.csv"), new SetlistItem2020().IdentifyingHeader, string.Join(";", row2020));
             object[] row2022 = new object[18];
             (row2022[0], row2022[1], row2022[6], row2022[7], row2022[10], row2022[16], row2022[17]) = ("44444444", "Lied 2022", "Vogel", "Lena", "Verlag D", "Fuchs", "Paul");
-            Workbook(Path.Combine(csv, "Set2022.xlsx"), ("Setliste", new[] { new object[] { "GEMA", null, "Version: 1.1" } }.Concat(Enumerable.Repeat(new object[] { "-" }, 19)).Append(row2022).ToArray()));
+            // a work without a GEMA number in two setlists of the 2022 format
+            object[] unnumbered = new object[18];
+            (unnumbered[1], unnumbered[6], unnumbered[7], unnumbered[16], unnumbered[17]) = ("Neues Lied", "Vogel", "Lena", "Fuchs", "Paul");
+            (string, object[][]) Setlist2022(params object[][] rows) => ("Setliste", new[] { new object[] { "GEMA", null, "Version: 1.1" } }.Concat(Enumerable.Repeat(new object[] { "-" }, 19)).Concat(rows).ToArray());
+            Workbook(Path.Combine(csv, "Set2022.xlsx"), Setlist2022(row2022, unnumbered));
+            Workbook(Path.Combine(csv, "Set2023.xlsx"), Setlist2022(unnumbered));
             var importer = new ConcertlistImporterExcelHierarchical.ConcertlistImporterExcelHierarchical_Importer();
 
             importer.AddConcertlists(new[] { _dir }, null);
@@ -140,10 +145,13 @@ namespace Tests
                 "Band A @ Club Beispiel, 01.04.2024 01.04.2024 20:00:00 | Club Beispiel: Hauptstraße 1, 10115 Berlin DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 | Set2018",
                 "Band A @ Halle Nord, 01.05.2024 01.05.2024 20:00:00 | Halle Nord: Hauptstraße 1, 20095 Hamburg DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 | Set2020",
                 "Band A @ Halle Nord, 01.06.2024 01.06.2024 20:00:00 | Halle Nord: Hauptstraße 1, 20095 Hamburg DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 | Set2022",
+                "Band A @ Halle Nord, 02.06.2024 02.06.2024 20:00:00 | Halle Nord: Hauptstraße 1, 20095 Hamburg DE | Konzert GmbH: Am Markt 2, 20095 Hamburg | Hans Meier R1 | Set2023",
                 "Altes Lied: Composer Jürgen Müller, Arranger Uwe Bauer | GEMA 11111111 Verlag A",
                 "Lied 2018: Composer Anna Schmidt, Arranger Tom Weber | GEMA 22222222 Verlag B",
                 "Lied 2020: Composer Karl Koch, Arranger Rita Roth | GEMA 33333333 Verlag C",
-                "Lied 2022: Composer Lena Vogel, Arranger Paul Fuchs | GEMA 44444444 Verlag D" }, Imported(importer));
+                "Lied 2022: Composer Lena Vogel, Arranger Paul Fuchs | GEMA 44444444 Verlag D",
+                "Neues Lied: Composer Lena Vogel, Arranger Paul Fuchs | GEMA",
+                "Neues Lied: Composer Lena Vogel, Arranger Paul Fuchs | GEMA" }, Imported(importer));
             Assert.Equal(new[] { "Success [ImportSuccessfull]: Successfully imported file [Konzerte.xlsx]" }, importer.ParserLog.Data.Select(x => x.ToString()));
         }
 

@@ -21,7 +21,7 @@ namespace ConcertlistImporterExcelHierarchical.Model {
                 List<ISetlistItem> ret = new List<ISetlistItem> ();
                 for (int i = 20; i < data.GetLength(0); i++) {
                     SetlistItem2022 set = new SetlistItem2022() {
-                        SocietyWorkNumber = data.GetValue(new int[] { i, 0 })?.ToString(),
+                        SocietyWorkNumber = data.GetValue(new int[] { i, 0 })?.ToString() ?? string.Empty,
                         Titel = data.GetValue(new int[] { i, 1 })?.ToString(),
                         KomponistName = string.Join(", ", new[] { data.GetValue(new int[] { i, 6 })?.ToString(), data.GetValue(new int[] { i, 7 })?.ToString() }.Where(x => !string.IsNullOrWhiteSpace(x))),
                         VerlagName = data.GetValue(new int[] { i, 10 })?.ToString(),
