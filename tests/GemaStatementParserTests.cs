@@ -109,6 +109,16 @@ namespace Tests
             Assert.Equal(("21:00", 1.0), (hamburg.StartTime, Assert.Single(hamburg.Works).Count.Value));
 
             Assert.Equal("found 2 events with a sum of 3 accounted works.", item.ResultStatus);
+
+            // umlauts: a file in code page 1252 (as GEMA writes it), and one with a byte-order mark, read by its mark
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            foreach (var encoding in new[] { System.Text.Encoding.GetEncoding(1252), new System.Text.UTF8Encoding(true) })
+            {
+                string path = Path.Combine(_dir, encoding.WebName + ".csv");
+                File.WriteAllLines(path, new[] { NaHeader, NaRows[1].Replace("10115 Berlin", "50667 Köln").Replace("Club Beispiel", "Südwind") }, encoding);
+                var umlauts = Assert.Single(AddAndParse(path).ResultSet.Get<GemaNaU>()).Events.Single();
+                Assert.Equal(("Südwind", "50667 Köln"), (umlauts.NameOfVenue, umlauts.PostalcodeAndCity));
+            }
         }
 
         [Fact]

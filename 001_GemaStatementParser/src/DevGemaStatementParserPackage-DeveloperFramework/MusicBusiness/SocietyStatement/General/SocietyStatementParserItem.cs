@@ -109,7 +109,8 @@ namespace GemaStatementParser.General
                 EnumLogLevel.Info, 
                 LogMsgType.Progress);
 
-        using (var sr = new StreamReader(FullFilename, System.Text.Encoding.Default))
+        System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+        using (var sr = new StreamReader(FullFilename, System.Text.Encoding.GetEncoding(1252)))
         {
           string line;
           while ((line = sr.ReadLine()) != null)
