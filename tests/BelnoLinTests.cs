@@ -50,6 +50,14 @@ namespace Tests
             Assert.Equal("Club Beispiel", concertBack.Venue.NameDisplay);
             Assert.Equal(new[] { "Hauptstr. 1", "10115", "Berlin" }, new[] { concertBack.Venue.Address.Street, concertBack.Venue.Address.Postalcode, concertBack.Venue.Address.City });
             Assert.Equal("Konzert GmbH", concertBack.Organiser.NameDisplay);
+
+            // a GEMA NA statement item, as the 001 plug-in hands it on: the work number is a long
+            GemaNaPerformanceU naPerformance = new GemaNaPerformanceU("Auftritt NA") { Works = new List<GemaNaWork> { new GemaNaWork("Mein Lied") { WorkNumber = 12345678901, WorkVersionNumber = 1 } } };
+            GemaNaU naU = new GemaNaU("NA 2019 U") { Ykto = 4711, Events = new List<GemaNaEventU> { new GemaNaEventU("Club Beispiel") { Performances = new List<GemaNaPerformanceU> { naPerformance } } } };
+            graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", log, new ItemBaseDatastore(new ItemBase[] { naU }), new NamespaceMapper());
+            GemaNaWork workBack = LoadFromRdf.Do(graph, new List<OntologyGraph>(), log).Get<GemaNaU>().Single().Events.Single().Performances.Single().Works.Single();
+            Assert.Equal((12345678901L, 1), (workBack.WorkNumber, workBack.WorkVersionNumber));
+            Assert.Equal(0, log.Count);
         }
     }
 

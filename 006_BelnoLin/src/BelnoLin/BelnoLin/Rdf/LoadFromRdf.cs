@@ -206,6 +206,14 @@ namespace BelnoLin.Rdf
                     else
                         log.Add("Unable to parse value [" + t.Object.ToString() + "] as integer.");
                 }
+                else if (property.PropertyType.Equals(typeof(long)) || property.PropertyType.Equals(typeof(long?)))
+                {
+                    long l;
+                    if (long.TryParse(ValueOf(t.Object), out l))
+                        SetValue(property, targetItem, l, setWithAddMethod, log);
+                    else
+                        log.Add("Unable to parse value [" + t.Object.ToString() + "] as long.");
+                }
                 else if (property.PropertyType.Equals(typeof(DateTime)) || property.PropertyType.Equals(typeof(DateTime?)))
                 {
                     DateTime dt;
