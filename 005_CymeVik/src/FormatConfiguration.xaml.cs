@@ -151,7 +151,7 @@ namespace CymeVik
 
         void Init(ISheet sheet, Grid grid, int maxRows, ComboBox groupCombo, FormatConfigurationResult config, Log log)
         {
-            object[,] dataArray = ExcelFunctions.GetRawDataFromExcelSheet(sheet, log, 100, -1);
+            object[,] dataArray = ExcelFunctions.GetRawDataFromExcelSheet(sheet, log, 100, -1) ?? new object[0, 0];
             int rowCount = dataArray.GetUpperBound(0) + 1;
             int columnCount = dataArray.GetUpperBound(1) + 1;
 
