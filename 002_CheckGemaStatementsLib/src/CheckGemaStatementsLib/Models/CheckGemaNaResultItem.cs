@@ -23,7 +23,16 @@ namespace CheckGemaStatementsLib.Models
         public CheckerSourceData CheckerSourceData { get; }
 
         private bool _exclude;
-        public bool Exclude { get { return _exclude; } set { _exclude = value; Invalidate(); } }
+        public bool Exclude
+        {
+            get { return _exclude; }
+            set
+            {
+                _exclude = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(MatchStatusText)));
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ReportedLivePerformanceStatus)));
+            }
+        }
         public bool NoFittingMatch { get; set; }
 
         public bool ComplaintCreated { get; set; }
