@@ -170,7 +170,7 @@ namespace GemaStatementParser.Views
         #region GridViewSorting
         void GridViewColumnHeaderClickedHandler(object sender, RoutedEventArgs e)
         {
-            if (e.OriginalSource is GridViewColumnHeader headerClicked)
+            if (e.OriginalSource is GridViewColumnHeader headerClicked && headerClicked.Role != GridViewColumnHeaderRole.Padding)
             {
                 string propertyName = headerClicked.Content.ToString();
 

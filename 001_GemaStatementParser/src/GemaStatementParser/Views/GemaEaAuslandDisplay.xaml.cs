@@ -148,7 +148,7 @@ namespace GemaStatementParser.Views
 
         private void GridViewColumnHeaderClickedHandler(object sender, RoutedEventArgs e)
         {
-            if (e.OriginalSource is GridViewColumnHeader headerClicked)
+            if (e.OriginalSource is GridViewColumnHeader headerClicked && headerClicked.Role != GridViewColumnHeaderRole.Padding)
             {
 
                 string header = headerClicked.Content.ToString();
