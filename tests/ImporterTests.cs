@@ -192,6 +192,7 @@ namespace Tests
             Assert.Equal((new DateTime(2024, 3, 15), new TimeSpan(20, 0, 0)), (sheet[2, 0], sheet[2, 1]));
             Assert.Equal((false, true), (sheet.IsWholeRowEmpty(2), sheet.IsWholeRowEmpty(3)));
             Assert.Equal(("Club Beispiel", string.Empty, string.Empty), (sheet.GetStringFromCell(2, 4), sheet.GetStringFromCell(2, 16), sheet.GetStringFromCell(2, 17)));
+            Assert.Equal(("15", string.Empty), (ExcelFunctions.GetDayFromDate(sheet, 2, 0, "dd"), ExcelFunctions.GetDayFromDate(sheet, 2, 17, "dd")));
             Assert.Equal((true, false, false), ("XFD".IsValidColumnString(true), "XFE".IsValidColumnString(true), "IW".IsValidColumnString(false)));
 
             // venue addresses as the importers create them and hand them to the inconsistency check

@@ -429,6 +429,9 @@ namespace CymeVik
         /// <param name="column">Gewünschte Spalte</param>
         public static string GetDayFromDate(object[,] excelSheetData, int row, int column, string targetFormat)
         {
+            if (excelSheetData == null || excelSheetData.GetLength(0) <= row || excelSheetData.GetLength(1) <= column || row < 0 || column < 0)
+                return string.Empty;
+
             if (excelSheetData[row, column] == null)
                 return string.Empty;
 
