@@ -96,6 +96,7 @@ namespace CymeVik
             _comboBoxesColumnNames.Add(groupCombo, new List<ComboBox>());
             // ScrollViewer (scrollt nur auf der Client-Area)
             ScrollViewer scroll = new ScrollViewer();
+            scroll.Name = "scrollViewerContent";
             Grid.SetRow(scroll, 1);
             scroll.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
             scroll.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
@@ -194,7 +195,9 @@ namespace CymeVik
                     FormatConfigurationResult.group = comboBxoGroup.SelectedItem.ToString();
                     // SheetName
                     FormatConfigurationResult.sheetName = item.Header.ToString();
-                    IEnumerable<RadioButton> radioButtons = FindVisualChildren<RadioButton>(item.Content as DependencyObject);
+                    // Im Inhalt des ScrollViewers suchen: sein Template (das den Inhalt erst in den Visual Tree bringt) wird nur für angezeigte Tabs angewendet.
+                    ScrollViewer scroll = FindVisualChild<ScrollViewer>(item.Content as DependencyObject, "scrollViewerContent");
+                    IEnumerable<RadioButton> radioButtons = FindVisualChildren<RadioButton>(scroll.Content as DependencyObject);
                     foreach (RadioButton radioBtn in radioButtons)
                     {
                         // FirstRow - Nummer merken.
