@@ -343,7 +343,8 @@ namespace CymeVik
         private void AssociationSelectionChangedHandler(object sender, SelectionChangedEventArgs e)
         {
             ComboBox combo = sender as ComboBox;
-            foreach (ComboBox comboCol in _currentComboBoxesColumn)
+            // Nur die Spalten-Comboboxen des eigenen Tabs prüfen (nicht die der zuletzt gewählten Gruppe).
+            foreach (ComboBox comboCol in _comboBoxesColumnNames.Values.Where(p => p.Contains(combo)).SelectMany(p => p))
             {
                 if (comboCol != combo)
                 {
