@@ -102,13 +102,17 @@ namespace Tests
             return setlist;
         }
 
-        private List<CheckGemaNaResultItem> Check(CheckMode mode, string administered, Dictionary<ConcertMappingKey, ConcertMappingKey> mappings = null, HashSet<ConcertMappingKey> excluded = null)
+        private CheckerSourceData Source(CheckMode mode, string administered, Dictionary<ConcertMappingKey, ConcertMappingKey> mappings = null, HashSet<ConcertMappingKey> excluded = null)
         {
-            var source = new CheckerSourceData(_gemaEvents, _reportedEvents, _gemaArtists.Values, _reportedArtists.Values,
+            return new CheckerSourceData(_gemaEvents, _reportedEvents, _gemaArtists.Values, _reportedArtists.Values,
                 new HashSet<string> { "Deutschland", "Germany", "DE", "D" }, new DateTime(2019, 12, 31),
                 mappings ?? new Dictionary<ConcertMappingKey, ConcertMappingKey>(), excluded ?? new HashSet<ConcertMappingKey>(),
                 mode, new HashSet<string> { administered }, new HashSet<ConcertMergeItem>(), new HashSet<string> { "nicht melden" });
-            return new CheckGemaNA(source, null, _log).Do();
+        }
+
+        private List<CheckGemaNaResultItem> Check(CheckMode mode, string administered, Dictionary<ConcertMappingKey, ConcertMappingKey> mappings = null, HashSet<ConcertMappingKey> excluded = null)
+        {
+            return new CheckGemaNA(Source(mode, administered, mappings, excluded), null, _log).Do();
         }
 
         private static ConcertMappingKey Key(LivePerformance perf, IEnumerable<LiveMusicEvent> events, IEnumerable<Artist> artists)
@@ -215,6 +219,8 @@ namespace Tests
             Assert.True(CompareHelper.WorksEqual(ReportedWork("Ein Lied", "7654321-001", "Mustermann, Erika", null, true), NaWork("Ein Lied", 7654321, 2, "Mustermann Erika"), false));
             Assert.True(CompareHelper.WorksEqual(ReportedWork("mein lied", "", "Meier Hans", null), gema, false));
             Assert.False(CompareHelper.WorksEqual(ReportedWork("Mein Lied", "", "Klein, Eva", null), gema, false));
+            // a setlist row with the title alone (no work number, no composer)
+            Assert.False(CompareHelper.WorksEqual(Work.Create("Mein Lied"), gema, false));
         }
     }
 }

@@ -97,7 +97,7 @@ namespace CheckGemaStatementsLib
 
             var awsOne = GetAuthorFirstOrDefault(one, EnumAuthorRole.Composer);
             var awsTwo = GetAuthorFirstOrDefault(two, EnumAuthorRole.Composer);
-            if (!awsOne.NameDisplay.Equals(awsTwo.NameDisplay, StringComparison.InvariantCultureIgnoreCase))
+            if (!String.Equals(awsOne?.NameDisplay, awsTwo?.NameDisplay, StringComparison.InvariantCultureIgnoreCase))
                 return false;
                 
             return true;
