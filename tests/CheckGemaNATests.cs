@@ -222,5 +222,19 @@ namespace Tests
             // a setlist row with the title alone (no work number, no composer)
             Assert.False(CompareHelper.WorksEqual(Work.Create("Mein Lied"), gema, false));
         }
+
+        [Fact]
+        public void GetFittingPerformance_TakesThePerformanceWithTheMostSameWorks()
+        {
+            Work mein = ReportedWork("Mein Lied", "12345678-001", "Meier, Hans", null), dein = ReportedWork("Dein Lied", "22345678-001", "Meier, Hans", null);
+            LivePerformance reported = Reported("15.03.2019", "20:00", "Club Beispiel", "10115 Berlin", "Deutschland", "Muster Band", ReportedSetlist(mein, dein));
+            LiveMusicEvent gemaEvent = NaConcert("15.03.2019", "10115 Berlin", "Club Beispiel", "Konzert GmbH", "Vorband", "19:00", NaWork("Ihr Lied", 42345678, 1, "Klein Eva"));
+            LivePerformance main = NaConcert("15.03.2019", "10115 Berlin", "Club Beispiel", "Konzert GmbH", "Muster Band & Gäste", "20:00", NaWork("Mein Lied", 12345678, 1, "Meier Hans")).Performances[0];
+            gemaEvent.Performances.Add(main);
+
+            var check = new CheckGemaNA(Source(CheckMode.CheckModeAuthor, "Hans Meier"), null, _log);
+
+            Assert.Same(main, check.GetFittingPerformance(gemaEvent, _reportedEvents[0], reported, _reportedArtists["Muster Band"]));
+        }
     }
 }

@@ -322,7 +322,7 @@ namespace CheckGemaStatementsLib
             LiveMusicEventSimilarity lms = null;
             foreach (LivePerformance x in dic.Keys)
             {
-                if (lp == null || lms.SameWorksCount < dic[x].SameWorksCount)
+                if (lp == null || (lms?.SameWorksCount ?? 0) < (dic[x]?.SameWorksCount ?? 0))
                 {
                     lp = x;
                     lms = dic[x];
