@@ -236,5 +236,16 @@ namespace Tests
 
             Assert.Same(main, check.GetFittingPerformance(gemaEvent, _reportedEvents[0], reported, _reportedArtists["Muster Band"]));
         }
+
+        [Fact]
+        public void ResultItem_EventInWrongCountry_IsOk()
+        {
+            LivePerformance reported = Reported("22.03.2019", "20:00", "Arena", "1030 Wien", "Österreich", "Muster Band", ReportedSetlist(ReportedWork("Mein Lied", "12345678-001", "Meier, Hans", null)));
+
+            var item = new CheckGemaNaResultItem(_reportedEvents[0], reported, _reportedArtists["Muster Band"], Source(CheckMode.CheckModeAuthor, "Hans Meier"), true);
+
+            Assert.Equal(CheckerResult.Ok, item.CheckerResult);
+            Assert.Equal(ReportedLivePerformanceStatus.Ok, item.ReportedLivePerformanceStatus);
+        }
     }
 }

@@ -66,7 +66,7 @@ namespace CheckGemaStatementsLib.Models
                 if (GemaEvent == null && PossibleHits.Count > 0)
                     return ReportedLivePerformanceStatus.MatchRequired;
 
-                if (GemaEvent == null || (GemaEvent != null && SetlistCompared.NotAccountedWorksCount > 0))
+                if (!EventInWrongCountry && (GemaEvent == null || (GemaEvent != null && SetlistCompared.NotAccountedWorksCount > 0)))
                     return ReportedLivePerformanceStatus.ReadyToComplain;
 
                 return ReportedLivePerformanceStatus.Ok;
