@@ -102,13 +102,17 @@ namespace Tests
             return setlist;
         }
 
-        private List<CheckGemaNaResultItem> Check(CheckMode mode, string administered, Dictionary<ConcertMappingKey, ConcertMappingKey> mappings = null, HashSet<ConcertMappingKey> excluded = null)
+        private CheckerSourceData Source(CheckMode mode, string administered, Dictionary<ConcertMappingKey, ConcertMappingKey> mappings = null, HashSet<ConcertMappingKey> excluded = null)
         {
-            var source = new CheckerSourceData(_gemaEvents, _reportedEvents, _gemaArtists.Values, _reportedArtists.Values,
+            return new CheckerSourceData(_gemaEvents, _reportedEvents, _gemaArtists.Values, _reportedArtists.Values,
                 new HashSet<string> { "Deutschland", "Germany", "DE", "D" }, new DateTime(2019, 12, 31),
                 mappings ?? new Dictionary<ConcertMappingKey, ConcertMappingKey>(), excluded ?? new HashSet<ConcertMappingKey>(),
                 mode, new HashSet<string> { administered }, new HashSet<ConcertMergeItem>(), new HashSet<string> { "nicht melden" });
-            return new CheckGemaNA(source, null, _log).Do();
+        }
+
+        private List<CheckGemaNaResultItem> Check(CheckMode mode, string administered, Dictionary<ConcertMappingKey, ConcertMappingKey> mappings = null, HashSet<ConcertMappingKey> excluded = null)
+        {
+            return new CheckGemaNA(Source(mode, administered, mappings, excluded), null, _log).Do();
         }
 
         private static ConcertMappingKey Key(LivePerformance perf, IEnumerable<LiveMusicEvent> events, IEnumerable<Artist> artists)
@@ -215,6 +219,33 @@ namespace Tests
             Assert.True(CompareHelper.WorksEqual(ReportedWork("Ein Lied", "7654321-001", "Mustermann, Erika", null, true), NaWork("Ein Lied", 7654321, 2, "Mustermann Erika"), false));
             Assert.True(CompareHelper.WorksEqual(ReportedWork("mein lied", "", "Meier Hans", null), gema, false));
             Assert.False(CompareHelper.WorksEqual(ReportedWork("Mein Lied", "", "Klein, Eva", null), gema, false));
+            // a setlist row with the title alone (no work number, no composer)
+            Assert.False(CompareHelper.WorksEqual(Work.Create("Mein Lied"), gema, false));
+        }
+
+        [Fact]
+        public void GetFittingPerformance_TakesThePerformanceWithTheMostSameWorks()
+        {
+            Work mein = ReportedWork("Mein Lied", "12345678-001", "Meier, Hans", null), dein = ReportedWork("Dein Lied", "22345678-001", "Meier, Hans", null);
+            LivePerformance reported = Reported("15.03.2019", "20:00", "Club Beispiel", "10115 Berlin", "Deutschland", "Muster Band", ReportedSetlist(mein, dein));
+            LiveMusicEvent gemaEvent = NaConcert("15.03.2019", "10115 Berlin", "Club Beispiel", "Konzert GmbH", "Vorband", "19:00", NaWork("Ihr Lied", 42345678, 1, "Klein Eva"));
+            LivePerformance main = NaConcert("15.03.2019", "10115 Berlin", "Club Beispiel", "Konzert GmbH", "Muster Band & Gäste", "20:00", NaWork("Mein Lied", 12345678, 1, "Meier Hans")).Performances[0];
+            gemaEvent.Performances.Add(main);
+
+            var check = new CheckGemaNA(Source(CheckMode.CheckModeAuthor, "Hans Meier"), null, _log);
+
+            Assert.Same(main, check.GetFittingPerformance(gemaEvent, _reportedEvents[0], reported, _reportedArtists["Muster Band"]));
+        }
+
+        [Fact]
+        public void ResultItem_EventInWrongCountry_IsOk()
+        {
+            LivePerformance reported = Reported("22.03.2019", "20:00", "Arena", "1030 Wien", "Österreich", "Muster Band", ReportedSetlist(ReportedWork("Mein Lied", "12345678-001", "Meier, Hans", null)));
+
+            var item = new CheckGemaNaResultItem(_reportedEvents[0], reported, _reportedArtists["Muster Band"], Source(CheckMode.CheckModeAuthor, "Hans Meier"), true);
+
+            Assert.Equal(CheckerResult.Ok, item.CheckerResult);
+            Assert.Equal(ReportedLivePerformanceStatus.Ok, item.ReportedLivePerformanceStatus);
         }
     }
 }
