@@ -249,7 +249,7 @@ namespace GalsaLin.CSV
 
             foreach(var pair in attributes)
             {
-                resultLine += pair.Value.GetValue(element)?.ToString() + seperator;
+                resultLine += ToCsvString(pair.Value.GetValue(element)?.ToString() ?? "", seperator) + seperator;
             }
             resultLine = resultLine.Shorten(seperator.Length);
             writer.WriteLine(resultLine);
@@ -284,7 +284,7 @@ namespace GalsaLin.CSV
             }
 
             // does item need to be enclosed with double quotes
-            if (item.Contains(seperator) || item.Contains('\r') || item.Contains('\n'))
+            if (item.Contains(seperator) || item.Contains('"') || item.Contains('\r') || item.Contains('\n'))
             {
                 // if so then surround item with double quotes
                 item = string.Format("\"{0}\"", item);

@@ -147,7 +147,7 @@ namespace GalsaLin.CSV
             }
 
             // link the desired filed value from the fields
-            string rawField = fields[attribute.FieldPosition].Trim(" \"".ToCharArray());
+            string rawField = fields[attribute.FieldPosition].Trim(" ".ToCharArray());
 
             // by delcaration we know the type of the value to read from attribute.Type: 
             switch (attribute.FieldType)

@@ -1,0 +1,49 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using GalsaLin.CSV;
+using GalsaLin.Logging;
+using Xunit;
+
+namespace Tests
+{
+    // 008 GalsaLin: the csv writer and parser (complaint history, reports, GEMA statements) and the enum display
+    public class GalsaLinTests
+    {
+        public class Row : CsvItem
+        {
+            [CsvFieldDescription(0, CsvFieldType.String)]
+            public string Name { get; set; }
+            [CsvFieldDescription(1, CsvFieldType.DateTime)]
+            public DateTime Date { get; set; }
+            [CsvFieldDescription(2, CsvFieldType.String)]
+            public string File { get; set; }
+        }
+
+        public GalsaLinTests()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        }
+
+        static string NewFile()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "GalsaLinTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, "out.csv");
+        }
+
+        // Append (the complaint history) escapes quotes and separators so the line reads back as written
+        [Fact]
+        public void CsvWriter_EscapesValuesAndKeepsTheEncoding()
+        {
+            var log = new Log();
+            var file = NewFile();
+            var row = new Row { Name = "Band \"Nord\"", Date = new DateTime(2019, 3, 15, 20, 0, 0), File = "a;b.xlsx" };
+            CsvParser.Append(new[] { row }, file, ";", true, Encoding.Default, log);
+            var read = Assert.Single(CsvParser.Parse<Row>(file, new[] { ';' }, true, Encoding.Default, false, log));
+            Assert.Equal(0, log.Count);
+            Assert.Equal(new[] { "Band \"Nord\"", "a;b.xlsx" }, new[] { read.Name, read.File });
+        }
+    }
+}
