@@ -24,6 +24,7 @@ namespace Tests
         public GalsaLinTests()
         {
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         }
 
         static string NewFile()
@@ -33,7 +34,8 @@ namespace Tests
             return Path.Combine(folder, "out.csv");
         }
 
-        // Append (the complaint history) escapes quotes and separators so the line reads back as written
+        // Append (the complaint history) escapes quotes and separators so the line reads back as written;
+        // Write (the reports) writes the bytes of the encoding asked for
         [Fact]
         public void CsvWriter_EscapesValuesAndKeepsTheEncoding()
         {
@@ -44,6 +46,10 @@ namespace Tests
             var read = Assert.Single(CsvParser.Parse<Row>(file, new[] { ';' }, true, Encoding.Default, false, log));
             Assert.Equal(0, log.Count);
             Assert.Equal(new[] { "Band \"Nord\"", "a;b.xlsx" }, new[] { read.Name, read.File });
+
+            var cp1252 = Encoding.GetEncoding(1252);
+            CsvParser.Write(new[] { new Row { Name = "Müller", File = "x" } }, file, ";", false, cp1252, log);
+            Assert.StartsWith("Müller;", System.IO.File.ReadAllText(file, cp1252));
         }
     }
 }

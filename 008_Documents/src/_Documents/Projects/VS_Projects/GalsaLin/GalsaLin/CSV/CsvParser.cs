@@ -141,10 +141,10 @@ namespace GalsaLin.CSV
                 if (memoryStream != null)
                 {
                     memoryStream.Seek(0, SeekOrigin.Begin);
-                    StreamReader sr = new StreamReader(memoryStream);
+                    StreamReader sr = new StreamReader(memoryStream, encoding);
                     string myStr = sr.ReadToEnd();
 
-                    using (StreamWriter file = new StreamWriter(fileName))
+                    using (StreamWriter file = new StreamWriter(fileName, false, encoding))
                     {
                         file.Write(myStr);
                     }
