@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using GalsaLin.Attributes;
 using GalsaLin.CSV;
 using GalsaLin.Logging;
 using Xunit;
@@ -50,6 +51,13 @@ namespace Tests
             var cp1252 = Encoding.GetEncoding(1252);
             CsvParser.Write(new[] { new Row { Name = "Müller", File = "x" } }, file, ";", false, cp1252, log);
             Assert.StartsWith("Müller;", System.IO.File.ReadAllText(file, cp1252));
+        }
+
+        // a value with no name of its own (undefined, or a combination) shows as its number / names
+        [Fact]
+        public void DisplayAttribute_UndefinedValueShowsItsNumber()
+        {
+            Assert.Equal("99", DisplayAttribute.GetDisplay((CsvParserMessage)99));
         }
     }
 }

@@ -17,8 +17,8 @@ namespace GalsaLin.Attributes
         {
             if (enumValue == null) return "[null]";
 
-            if (enumValue.GetType().GetField(enumValue.ToString()).GetCustomAttribute(typeof(DisplayAttribute)) is DisplayAttribute attribute) return attribute.Text;
-            if (enumValue.GetType().GetField(enumValue.ToString()).GetCustomAttribute(typeof(DescriptionAttribute)) is DescriptionAttribute descrAttribute) return descrAttribute.Description;
+            if (enumValue.GetType().GetField(enumValue.ToString())?.GetCustomAttribute(typeof(DisplayAttribute)) is DisplayAttribute attribute) return attribute.Text;
+            if (enumValue.GetType().GetField(enumValue.ToString())?.GetCustomAttribute(typeof(DescriptionAttribute)) is DescriptionAttribute descrAttribute) return descrAttribute.Description;
 
             return enumValue.ToString();
         }
