@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -51,6 +52,17 @@ namespace Tests
             var cp1252 = Encoding.GetEncoding(1252);
             CsvParser.Write(new[] { new Row { Name = "Müller", File = "x" } }, file, ";", false, cp1252, log);
             Assert.StartsWith("Müller;", System.IO.File.ReadAllText(file, cp1252));
+        }
+
+        // a line one field short of a configured position is invalid; an empty date with a given format is DateTime.MinValue
+        [Fact]
+        public void CsvParser_ShortLineAndEmptyDateWithFormat()
+        {
+            var log = new Log();
+            var rows = CsvParser.Parse<Row>(new List<string> { "A;20190315", "B;;x" }, new[] { ';' }, false, false, log, "yyyyMMdd");
+            Assert.False(rows[0].Valid);
+            Assert.True(rows[1].Valid);
+            Assert.Equal(DateTime.MinValue, rows[1].Date);
         }
 
         // a value with no name of its own (undefined, or a combination) shows as its number / names

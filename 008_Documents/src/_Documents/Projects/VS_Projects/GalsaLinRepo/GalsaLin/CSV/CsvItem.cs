@@ -129,7 +129,7 @@ namespace GalsaLin.CSV
             // we can try to convert the items in the csv line being passed as [fiels] in 
             // a particular line to their logically corresponsing type in the taget class
 
-            if (attribute.FieldPosition > fields.Length)
+            if (attribute.FieldPosition >= fields.Length)
             {
                 if (!ignoreUndersize)
                 {
@@ -183,7 +183,7 @@ namespace GalsaLin.CSV
         private void ParseDateTime(PropertyInfo property, string rawField, string format)
         {
             // was the field found?
-            if (string.IsNullOrWhiteSpace(rawField)) rawField = DateTime.MinValue.ToString();
+            if (string.IsNullOrWhiteSpace(rawField)) rawField = DateTime.MinValue.ToString(format);
 
             // if was found, try to parse the value into the property
             bool parsed = false;
