@@ -118,6 +118,23 @@ namespace Tests
         }
 
         [Fact]
+        public void SimpleImporter_TimeOfShowColumnOutsideTheSheet_ImportsTheConcertAndLogsTheColumn()
+        {
+            Log log = new Log();
+            SimpleConfiguration configuration = SimpleConfiguration.LoadConfiguration(log);
+            configuration.ExcelColumnAssignmentConfiguration.TimeOfShow = "Z";
+            Assert.True(configuration.SaveConfiguration(log));
+            Workbook(Path.Combine(_dir, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin")),
+                ("Setliste 1", new[] { new object[] { "Titel" }, new object[] { "Mein Lied", null, "Meier, Hans" } }));
+            var importer = new ConcertlistImporterExcelSimple.ConcertlistImporterExcelSimple_Importer();
+
+            importer.AddConcertlists(new[] { _dir }, null);
+
+            Assert.Equal("", Assert.Single(importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>()).Performances.Single().StartTime);
+            Assert.Contains("[Z] for [Time of Show] is out of range", Assert.Single(importer.ParserLog.Data, x => x.Level == EnumLogLevel.Error).Message);
+        }
+
+        [Fact]
         public void HierarchicalImporter_ImportsArtistFoldersWithEachSetlistFormat()
         {
             string band = Path.Combine(_dir, "Band A"), csv = Path.Combine(band, "csv");

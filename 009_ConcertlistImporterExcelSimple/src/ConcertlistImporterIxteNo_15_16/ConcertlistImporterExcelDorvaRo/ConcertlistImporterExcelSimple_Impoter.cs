@@ -474,7 +474,7 @@ namespace ConcertlistImporterExcelSimple
                     _configuration.ImportRestrictionConfiguration.Till != null && _configuration.ImportRestrictionConfiguration.Till < asDateTime)
                     continue;
 
-                var setlistString = GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.TimeOfShow, "Time of Show", fileInfo.Name, log);
+                var setlistString = GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.TimeOfShow, "Time of Show", fileInfo.Name, log) ?? string.Empty;
                 var setlistStringAsArray = setlistString.Split(("-").ToCharArray());
                 setlistString = setlistStringAsArray[0].Trim();
 
