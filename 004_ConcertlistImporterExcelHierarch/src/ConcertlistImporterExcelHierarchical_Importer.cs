@@ -38,7 +38,7 @@ namespace ConcertlistImporterExcelHierarchical
 
         public Configuration Configuration { get { return _configuration; } }
         public string DefaultPath { get { return _configuration.LastMasterPath; } set { _configuration.LastMasterPath = value; } }
-        private string SETLISTDIR = "csv";
+        private string SETLISTDIR { get { return Configuration.NameOfSetlistFolder; } }
 
         internal ConcertlistImporterExcelHierarchical_Importer()
         {
