@@ -191,6 +191,24 @@ namespace Tests
         }
 
         [Fact]
+        public void HierarchicalImporter_SetlistColumnOutsideTheSheet_TakesTheOnlySetlistAndLogsTheColumn()
+        {
+            Log log = new Log();
+            HierarchicalConfiguration configuration = HierarchicalConfiguration.LoadConfiguration(log);
+            configuration.ExcelColumnAssignmentConfiguration.Setlist = "Z";
+            Assert.True(configuration.SaveConfiguration(log));
+            string band = Path.Combine(_dir, "Band");
+            Workbook(Path.Combine(band, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin")));
+            Csv(Path.Combine(band, "csv", "Set1.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Mein Lied;Meier, Hans;;;;;");
+            var importer = new ConcertlistImporterExcelHierarchical.ConcertlistImporterExcelHierarchical_Importer();
+
+            importer.AddConcertlists(new[] { band }, null);
+
+            Assert.Equal("Set1", Assert.Single(importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>()).Performances.Single().Setlist.NameDisplay);
+            Assert.Contains("[Z] for [Setlist] is out of range", Assert.Single(importer.ParserLog.Data, x => x.Level == EnumLogLevel.Error).Message);
+        }
+
+        [Fact]
         public void Importers_LogAndSkipRowWithoutMandatoryValue_SkipRowsAfterConfiguredLastDate()
         {
             Log log = new Log();

@@ -498,7 +498,7 @@ namespace ConcertlistImporterExcelHierarchical
                 string artistName = GetStringFromCell(showFileSheet, row, Configuration.ExcelColumnAssignmentConfiguration.Artist, "Artist", fileInfo.Name, log);
                 if (string.IsNullOrWhiteSpace(artistName)) artistName = fileInfo.Directory.Name;
                 Artist artist = CreateArtist(artistName);
-                string setlist = GetStringFromCell(showFileSheet, row, Configuration.ExcelColumnAssignmentConfiguration.Setlist, "Setlist", fileInfo.Name, log);
+                string setlist = GetStringFromCell(showFileSheet, row, Configuration.ExcelColumnAssignmentConfiguration.Setlist, "Setlist", fileInfo.Name, log) ?? string.Empty;
                 Setlist setlistForPerformance = GetSetlist(fileInfo, setlist, artist, ignore, gema, log);
                 if (setlistForPerformance == null) { row++; continue; } // skip if no setlist is available, songs can't be added to cues if no setlist is available
                 foreach (Work song in setlistForPerformance.Works) if (!song.PerformingArtists.Contains(artist)) song.PerformingArtists.Add(artist);
