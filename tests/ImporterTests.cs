@@ -257,8 +257,9 @@ namespace Tests
                 Assert.Equal(("10115", "Berlin"), (address.Postalcode, address.City));
             }
             check.AddItem("Konzert GmbH", "Hauptstraße 1", "Berlin", "10115", AddressInconsistencyCheckItemType.Organiser, file, 2);
+            check.AddItem("Halle Nord", "", "Hamburg", "20095", AddressInconsistencyCheckItemType.Venue, file, 5);
             var inconsistency = Assert.Single(check.TestOn3Of4());
-            // two streets of one venue; the organiser at the venue's address is no name inconsistency (other address type)
+            // two streets of one venue; the organiser at the venue's address is no name inconsistency (other address type); a venue without street is none with itself
             Assert.Equal(("Club Beispiel", null, 2), (inconsistency.Key.Name, inconsistency.Key.Street, inconsistency.Value.Count));
             Assert.Equal(0, log.Count);
         }

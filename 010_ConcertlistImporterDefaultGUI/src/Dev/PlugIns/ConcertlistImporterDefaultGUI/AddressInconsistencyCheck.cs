@@ -33,6 +33,7 @@ namespace ConcertlistImporterDefaultGUI
             {
                 foreach (AddressInconsistencyCheckItemKey keyTwo in _data.Keys)
                 {
+                    if (keyOne.Equals(keyTwo)) continue; // a key is no inconsistency with itself
                     AddressInconsistencyType type = ThreeOfFor(keyOne, keyTwo);
                     if (!type.Equals(AddressInconsistencyType.none))
                     {
