@@ -136,6 +136,11 @@ namespace ConcertlistImporterDefaultGUI
         private void ParserCompletedHandler(object sender, RunWorkerCompletedEventArgs e)
         {
             Border_Busy.Visibility = Visibility.Collapsed;
+            if (e.Error != null)
+            {
+                MessageBox.Show("The import of the concert lists failed: " + e.Error.GetBaseException().Message, "Import failed", MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             this.DisplayParsingResults();
         }
 
