@@ -142,7 +142,7 @@ namespace ConcertlistImporterDefaultGUI.Views.ConfigSnippets
                         log.Add("The entry for [Venue Postalcode] is not a valid excel column name", EnumLogLevel.ERROR, LogMessageType.MandatoryEntryNotAColumnName);
                      else if (elementAssignment.Property.Name.Equals("VenueCity") && RadioButton_VenueCitySeparateColumns.IsChecked == true)
                         log.Add("The entry for [Venue City] is not a valid excel column name", EnumLogLevel.ERROR, LogMessageType.MandatoryEntryNotAColumnName);
-                     else
+                     else if (!new[] { "VenuePostalcodeAndCity", "VenuePostalcode", "VenueCity" }.Contains(elementAssignment.Property.Name)) // the venue column(s) of the layout not chosen are unused
                         log.Add($"The entry for [{elementAssignment.Property.Name}] is not a valid excel column name", EnumLogLevel.ERROR, LogMessageType.MandatoryEntryNotAColumnName);
 
                   }
