@@ -118,6 +118,23 @@ namespace Tests
         }
 
         [Fact]
+        public void SimpleImporter_TimeOfShowColumnOutsideTheSheet_ImportsTheConcertAndLogsTheColumn()
+        {
+            Log log = new Log();
+            SimpleConfiguration configuration = SimpleConfiguration.LoadConfiguration(log);
+            configuration.ExcelColumnAssignmentConfiguration.TimeOfShow = "Z";
+            Assert.True(configuration.SaveConfiguration(log));
+            Workbook(Path.Combine(_dir, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin")),
+                ("Setliste 1", new[] { new object[] { "Titel" }, new object[] { "Mein Lied", null, "Meier, Hans" } }));
+            var importer = new ConcertlistImporterExcelSimple.ConcertlistImporterExcelSimple_Importer();
+
+            importer.AddConcertlists(new[] { _dir }, null);
+
+            Assert.Equal("", Assert.Single(importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>()).Performances.Single().StartTime);
+            Assert.Contains("[Z] for [Time of Show] is out of range", Assert.Single(importer.ParserLog.Data, x => x.Level == EnumLogLevel.Error).Message);
+        }
+
+        [Fact]
         public void HierarchicalImporter_ImportsArtistFoldersWithEachSetlistFormat()
         {
             string band = Path.Combine(_dir, "Band A"), csv = Path.Combine(band, "csv");
@@ -153,6 +170,42 @@ namespace Tests
                 "Neues Lied: Composer Lena Vogel, Arranger Paul Fuchs | GEMA",
                 "Neues Lied: Composer Lena Vogel, Arranger Paul Fuchs | GEMA" }, Imported(importer));
             Assert.Equal(new[] { "Success [ImportSuccessfull]: Successfully imported file [Konzerte.xlsx]" }, importer.ParserLog.Data.Select(x => x.ToString()));
+        }
+
+        [Fact]
+        public void HierarchicalImporter_ReadsSetlistsFromTheConfiguredFolder()
+        {
+            Log log = new Log();
+            HierarchicalConfiguration configuration = HierarchicalConfiguration.LoadConfiguration(log);
+            configuration.NameOfSetlistFolder = "sets";
+            Assert.True(configuration.SaveConfiguration(log));
+            string band = Path.Combine(_dir, "Band");
+            Workbook(Path.Combine(band, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin")));
+            Csv(Path.Combine(band, "sets", "Set1.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Mein Lied;Meier, Hans;;;;;");
+            var importer = new ConcertlistImporterExcelHierarchical.ConcertlistImporterExcelHierarchical_Importer();
+
+            importer.AddConcertlists(new[] { band }, null);
+
+            Assert.Equal("Set1", Assert.Single(importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>()).Performances.Single().Setlist.NameDisplay);
+            Assert.Equal(new[] { "Success [ImportSuccessfull]: Successfully imported file [Band.xlsx]" }, importer.ParserLog.Data.Select(x => x.ToString()));
+        }
+
+        [Fact]
+        public void HierarchicalImporter_SetlistColumnOutsideTheSheet_TakesTheOnlySetlistAndLogsTheColumn()
+        {
+            Log log = new Log();
+            HierarchicalConfiguration configuration = HierarchicalConfiguration.LoadConfiguration(log);
+            configuration.ExcelColumnAssignmentConfiguration.Setlist = "Z";
+            Assert.True(configuration.SaveConfiguration(log));
+            string band = Path.Combine(_dir, "Band");
+            Workbook(Path.Combine(band, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin")));
+            Csv(Path.Combine(band, "csv", "Set1.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Mein Lied;Meier, Hans;;;;;");
+            var importer = new ConcertlistImporterExcelHierarchical.ConcertlistImporterExcelHierarchical_Importer();
+
+            importer.AddConcertlists(new[] { band }, null);
+
+            Assert.Equal("Set1", Assert.Single(importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>()).Performances.Single().Setlist.NameDisplay);
+            Assert.Contains("[Z] for [Setlist] is out of range", Assert.Single(importer.ParserLog.Data, x => x.Level == EnumLogLevel.Error).Message);
         }
 
         [Fact]
@@ -205,8 +258,9 @@ namespace Tests
                 Assert.Equal(("10115", "Berlin"), (address.Postalcode, address.City));
             }
             check.AddItem("Konzert GmbH", "Hauptstraße 1", "Berlin", "10115", AddressInconsistencyCheckItemType.Organiser, file, 2);
+            check.AddItem("Halle Nord", "", "Hamburg", "20095", AddressInconsistencyCheckItemType.Venue, file, 5);
             var inconsistency = Assert.Single(check.TestOn3Of4());
-            // two streets of one venue; the organiser at the venue's address is no name inconsistency (other address type)
+            // two streets of one venue; the organiser at the venue's address is no name inconsistency (other address type); a venue without street is none with itself
             Assert.Equal(("Club Beispiel", null, 2), (inconsistency.Key.Name, inconsistency.Key.Street, inconsistency.Value.Count));
             Assert.Equal(0, log.Count);
         }
