@@ -125,4 +125,18 @@ namespace Tests
             Assert.Equal(0, store.Count<Work>());
         }
     }
+
+    public class BelnoLinClassesTests
+    {
+        [Fact]
+        public void WorkRegisteredWithSociety_SecondRowWithoutWorkNumber_GetsTheRegistration()
+        {
+            // a setlist names the same work twice, both times without a GEMA work number
+            Work work = new Work("Mein Lied");
+            CopyrightCollectingSociety gema = new CopyrightCollectingSociety("GEMA");
+            WorkRegisteredWithSociety first = WorkRegisteredWithSociety.Create(work, gema, null, new Log());
+
+            Assert.Same(first, WorkRegisteredWithSociety.Create(work, gema, null, new Log()));
+        }
+    }
 }

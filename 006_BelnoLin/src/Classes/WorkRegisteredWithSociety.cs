@@ -36,7 +36,7 @@ namespace BelnoLin.Classes {
                 if (string.IsNullOrWhiteSpace(workRegisteredWithSociety.SocietyWorkNumber)) {
                     workRegisteredWithSociety.SocietyWorkNumber = worknumber;
                 }
-                if(!workRegisteredWithSociety.SocietyWorkNumber.Equals(worknumber)) {
+                if(!string.Equals(workRegisteredWithSociety.SocietyWorkNumber, worknumber)) {
                     log.Add($"Unable to create the society registration for work [{work.Display}] at society [{copyrightCollectingSociety.Display}], because there already exists a registration with the worknumber [{ workRegisteredWithSociety.SocietyWorkNumber }] and you tried to create a registration with the worknumber [{ worknumber }]. There should only be EXACTLY ONE registration for a work at any given society. We are using the existing worknumber, ignoring the new one.", EnumLogLevel.Warning, LogMsgType.DataIntegrity);
                 }
                 return workRegisteredWithSociety;
