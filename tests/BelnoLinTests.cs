@@ -92,6 +92,17 @@ namespace Tests
             Assert.Equal(EnumItemBaseCompareResult.Maybe, NewArtist("A", null, null).Compare(NewArtist("A", null, null)));
             Assert.Equal(EnumItemBaseCompareResult.Unequal, NewArtist("A", null, null).Compare(NewArtist("B", null, null)));
         }
+
+        [Fact]
+        public void DifferentTypesOfTheSameEntity_CompareByTheirMatchingClasses()
+        {
+            Artist artist = NewArtist("A", "1", null);
+            artist.OtherClassesOfSameEntity.Add(new Author("A"));
+            Author author = new Author("A");
+            author.OtherClassesOfSameEntity.Add(NewArtist("A", "1", null));
+
+            Assert.Equal(EnumItemBaseCompareResult.Equal, artist.Compare(author));
+        }
     }
 
     public class ItemBaseDatastoreTests

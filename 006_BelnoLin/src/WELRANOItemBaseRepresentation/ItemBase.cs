@@ -118,7 +118,7 @@ namespace BelnoLin
             if (oneConflict && oneEqual)
                 return EnumItemBaseCompareResult.Conflict;
             else if (oneEqual) //It must be that both are not conflicting and one is equal.
-                if (CompareNonListData(other))
+                if (GetMatchingTypes(other).All(pair => pair.Key.CompareNonListData(pair.Value)))
                     return EnumItemBaseCompareResult.Equal;
                 else return EnumItemBaseCompareResult.EqualWithInconsistentData;//An equality in only one list or not enough lists are both allready equal. Just compare non-list data
             else if (oneConflict)
