@@ -330,7 +330,7 @@ public class Write2Rdf
                 try { predicate = graph.CreateUriNode(new Uri(key)); }
                 catch (Exception)
                 {
-                    Uri uriFragment = new Uri(key);
+                    Uri uriFragment = new Uri(graph.BaseUri, key);
                     predicate = graph.CreateUriNode(uriFragment);
                 }
 
