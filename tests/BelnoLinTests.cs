@@ -59,6 +59,23 @@ namespace Tests
             Assert.Equal((12345678901L, 1), (workBack.WorkNumber, workBack.WorkVersionNumber));
             Assert.Equal(0, log.Count);
         }
+
+        [Fact]
+        public void EntriesOutsideTheClasses_AreWrittenAndLoadedBack()
+        {
+            Artist artist = new Artist("Muster Band") { IpiBaseNumber = "1" };
+            artist.UnrecognizedEntries.Add("founded", new List<string> { "1990" });
+            IGraph graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", new Log(), new ItemBaseDatastore(new ItemBase[] { artist }), new NamespaceMapper());
+            // an ontology naming an attribute-mapped and an unknown property of Artist, given twice
+            OntologyGraph ontology = new OntologyGraph();
+            foreach (string property in new[] { "http://creativeartefact.org/ontology/ipiBaseNumber", "http://example.org/data/founded" })
+                ontology.Assert(ontology.CreateUriNode(new Uri(property)), ontology.CreateUriNode(new Uri("http://www.w3.org/2000/01/rdf-schema#domain")), ontology.CreateUriNode(new Uri("http://creativeartefact.org/ontology/Artist")));
+
+            Artist artistBack = LoadFromRdf.Do(graph, new List<OntologyGraph> { ontology, ontology }, new Log()).Get<Artist>().Single();
+
+            Assert.Equal("1", artistBack.IpiBaseNumber);
+            Assert.Equal(new[] { "1990" }, artistBack.UnrecognizedEntries["http://example.org/data/founded"]);
+        }
     }
 
     public class ItemBaseCompareTests

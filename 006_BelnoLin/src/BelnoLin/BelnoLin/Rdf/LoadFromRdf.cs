@@ -134,7 +134,7 @@ namespace BelnoLin.Rdf
                 foreach (Triple t in og.GetTriplesWithPredicateObject(rdfsDomainUri, classUri))
                 {
                     IUriNode propUri = t.Subject as IUriNode;
-                    result.Add(propUri.Uri.ToString(), null);
+                    result.TryAdd(propUri.Uri.ToString(), null);
                 }
             }
             return result;
