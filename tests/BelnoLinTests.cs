@@ -6,6 +6,7 @@ using BelnoLin;
 using BelnoLin.Classes;
 using BelnoLin.Rdf;
 using BelnoLin.ValueWrapper;
+using DevFsSparql.RdfCreation;
 using GalsaLin.Logging;
 using VDS.RDF;
 using VDS.RDF.Ontology;
@@ -75,6 +76,31 @@ namespace Tests
 
             Assert.Equal("1", artistBack.IpiBaseNumber);
             Assert.Equal(new[] { "1990" }, artistBack.UnrecognizedEntries["http://example.org/data/founded"]);
+        }
+
+        [Fact]
+        public void EnumWithOnlyAConditionalIndividual_IsSkippedAndTheGraphWritten()
+        {
+            IGraph graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", new Log(), new ItemBaseDatastore(new ItemBase[] { new ColouredItem("Ding") { Colour = EnumColour.red } }), new NamespaceMapper());
+
+            Assert.Equal("Ding", ((ILiteralNode)graph.GetTriplesWithPredicate(graph.CreateUriNode(new Uri("http://www.w3.org/2000/01/rdf-schema#label"))).Single().Object).Value);
+        }
+
+        public enum EnumColour { notSet, red }
+
+        public class ColourIndividualAttribute : RdfConditionalIndividualAttribute
+        {
+            public ColourIndividualAttribute() { ConditionalIndividualResolverMethod = item => "http://example.org/colour/red"; }
+        }
+
+        [RdfClass("http://example.org/ColouredItem")]
+        [IsIndependentClass]
+        public class ColouredItem : ItemBase
+        {
+            public ColouredItem(string name) : base(name) { }
+
+            [ColourIndividual]
+            public EnumColour Colour { get; set; }
         }
     }
 

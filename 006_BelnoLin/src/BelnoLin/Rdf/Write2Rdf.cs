@@ -208,7 +208,7 @@ public class Write2Rdf
             else
                 log.Add($"Unable to retrieve the uri for the enum-Value [{enumValue.ToString()}] of the enum [{enumValue.GetType().Name}].", EnumLogLevel.Warning, LogMsgType.Internal);
         }
-        else if (conditionalRdfIndividualAttribute != null)
+        else if (conditionalRdfIndividualAttribute != null && predicate != null)
         {
             object enumConditionalIndividual = conditionalRdfIndividualAttribute.ConditionalIndividualResolverMethod.Invoke(item);
 
