@@ -52,12 +52,13 @@ namespace Tests
             Assert.Equal(new[] { "Hauptstr. 1", "10115", "Berlin" }, new[] { concertBack.Venue.Address.Street, concertBack.Venue.Address.Postalcode, concertBack.Venue.Address.City });
             Assert.Equal("Konzert GmbH", concertBack.Organiser.NameDisplay);
 
-            // a GEMA NA statement item, as the 001 plug-in hands it on: the work number is a long
-            GemaNaPerformanceU naPerformance = new GemaNaPerformanceU("Auftritt NA") { Works = new List<GemaNaWork> { new GemaNaWork("Mein Lied") { WorkNumber = 12345678901, WorkVersionNumber = 1 } } };
+            // a GEMA NA statement item, as the 001 plug-in hands it on: the work number is a long, the count a decimal (written and read with a point)
+            GemaNaPerformanceU naPerformance = new GemaNaPerformanceU("Auftritt NA") { Works = new List<GemaNaWork> { new GemaNaWork("Mein Lied") { WorkNumber = 12345678901, WorkVersionNumber = 1, Count = 2.5 } } };
             GemaNaU naU = new GemaNaU("NA 2019 U") { Ykto = 4711, Events = new List<GemaNaEventU> { new GemaNaEventU("Club Beispiel") { Performances = new List<GemaNaPerformanceU> { naPerformance } } } };
             graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", log, new ItemBaseDatastore(new ItemBase[] { naU }), new NamespaceMapper());
+            Assert.Equal("2.5", ((ILiteralNode)graph.GetTriplesWithPredicate(graph.CreateUriNode(new Uri("http://creativeartefact.org/ontology/count"))).Single().Object).Value);
             GemaNaWork workBack = LoadFromRdf.Do(graph, new List<OntologyGraph>(), log).Get<GemaNaU>().Single().Events.Single().Performances.Single().Works.Single();
-            Assert.Equal((12345678901L, 1), (workBack.WorkNumber, workBack.WorkVersionNumber));
+            Assert.Equal((12345678901L, 1, 2.5), (workBack.WorkNumber, workBack.WorkVersionNumber, workBack.Count));
             Assert.Equal(0, log.Count);
         }
 

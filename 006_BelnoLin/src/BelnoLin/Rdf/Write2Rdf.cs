@@ -5,6 +5,7 @@ using BelnoLin.ValueWrapper;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using VDS.RDF;
 
@@ -300,6 +301,10 @@ public class Write2Rdf
             else if (item.GetType() == typeof(int?))
             {
                 if (item != null) graph.Assert(subject, predicate.UriNode, graph.CreateLiteralNode(((int?)item).Value.ToString()));
+            }
+            else if (item.GetType() == typeof(double))
+            {
+                graph.Assert(subject, predicate.UriNode, graph.CreateLiteralNode(((double)item).ToString(CultureInfo.InvariantCulture)));
             }
             else if (string.IsNullOrWhiteSpace(tag))
                 graph.Assert(subject, predicate.UriNode, graph.CreateLiteralNode(item.ToString()));

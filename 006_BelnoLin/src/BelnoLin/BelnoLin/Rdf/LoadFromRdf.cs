@@ -4,6 +4,7 @@ using BelnoLin.ValueWrapper;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using VDS.RDF;
@@ -193,7 +194,7 @@ namespace BelnoLin.Rdf
                 else if (property.PropertyType.Equals(typeof(double)) || property.PropertyType.Equals(typeof(double?)))
                 {
                     double d;
-                    if (double.TryParse(ValueOf(t.Object), out d))
+                    if (double.TryParse(ValueOf(t.Object), NumberStyles.Float, CultureInfo.InvariantCulture, out d) || double.TryParse(ValueOf(t.Object), out d))
                         SetValue(property, targetItem, d, setWithAddMethod, log);
                     else
                         log.Add("Unable to parse value [" + t.Object.ToString() + "] as double.");
