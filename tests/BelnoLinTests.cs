@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using BelnoLin;
 using BelnoLin.Classes;
+using BelnoLin.Individuals;
 using BelnoLin.Rdf;
 using BelnoLin.ValueWrapper;
 using DevFsSparql.RdfCreation;
@@ -60,6 +61,19 @@ namespace Tests
             GemaNaWork workBack = LoadFromRdf.Do(graph, new List<OntologyGraph>(), log).Get<GemaNaU>().Single().Events.Single().Performances.Single().Works.Single();
             Assert.Equal((12345678901L, 1, 2.5), (workBack.WorkNumber, workBack.WorkVersionNumber, workBack.Count));
             Assert.Equal(0, log.Count);
+        }
+
+        [Fact]
+        public void FractionalAuthorShare_IsLoaded()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Work work = new Work("Mein Lied");
+            AuthorWorkRightShare share = AuthorWorkRightShare.Create(new Author("Meier Hans"), EnumAuthorRole.Composer, work);
+            IGraph graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", new Log(), new ItemBaseDatastore(new ItemBase[] { work }), new NamespaceMapper());
+            // a share with the four decimals its pattern allows
+            graph.Assert(share.Uri, graph.CreateUriNode(new Uri("http://creativeartefact.org/ontology/authorShare")), graph.CreateLiteralNode("33.3333"));
+
+            Assert.Equal<double?>(33.3333, LoadFromRdf.Do(graph, new List<OntologyGraph>(), new Log()).Get<Work>().Single().AuthorWorkRightShares.Single().AuthorShare);
         }
 
         [Fact]

@@ -107,7 +107,7 @@ namespace BelnoLin.Classes
         /// Range: [0..1]
         /// RegExp: ^(100|100\.0|100\.00|((\d{1,2})(\.\d{0,4})?))$
         [RdfProperty("http://creativeartefact.org/ontology/authorShare")]
-        public int? AuthorShare { get; set; }
+        public double? AuthorShare { get; set; }
 
         public static AuthorWorkRightShare Create(Author author, EnumAuthorRole role, Work work)
         {
