@@ -198,6 +198,15 @@ namespace Tests
     public class BelnoLinClassesTests
     {
         [Fact]
+        public void DateTimeValueWrapper_ReadsItsOwnTextInAMonthFirstCulture()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            DateTimeValueWrapper written = new DateTimeValueWrapper(new DateTime(2019, 3, 5));
+
+            Assert.Equal(new DateTime(2019, 3, 5), new DateTimeValueWrapper(written.OriginalValue).Value);
+        }
+
+        [Fact]
         public void WorkRegisteredWithSociety_SecondRowWithoutWorkNumber_GetsTheRegistration()
         {
             // a setlist names the same work twice, both times without a GEMA work number

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace BelnoLin.ValueWrapper
 {
@@ -75,7 +76,7 @@ namespace BelnoLin.ValueWrapper
             }
             else
             {
-                if (DateTime.TryParse(_originalValue, out DateTime result))
+                if (DateTime.TryParseExact(_originalValue, String.IsNullOrWhiteSpace(this.FormatString) ? DEFAULT_FORMAT : this.FormatString, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result) || DateTime.TryParse(_originalValue, out result))
                 {
                     _convertedValue = result;
                     _valid = true;
@@ -92,7 +93,7 @@ namespace BelnoLin.ValueWrapper
         private void ConvertDateTimeToOriginal()
         {
             string format = String.IsNullOrWhiteSpace(this.FormatString) ? DEFAULT_FORMAT : this.FormatString;
-            _originalValue = _convertedValue?.ToString(format);
+            _originalValue = _convertedValue?.ToString(format, CultureInfo.InvariantCulture);
 
             _valid = true;
         }
