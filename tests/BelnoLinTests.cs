@@ -4,8 +4,10 @@ using System.Globalization;
 using System.Linq;
 using BelnoLin;
 using BelnoLin.Classes;
+using BelnoLin.Individuals;
 using BelnoLin.Rdf;
 using BelnoLin.ValueWrapper;
+using DevFsSparql.RdfCreation;
 using GalsaLin.Logging;
 using VDS.RDF;
 using VDS.RDF.Ontology;
@@ -51,13 +53,69 @@ namespace Tests
             Assert.Equal(new[] { "Hauptstr. 1", "10115", "Berlin" }, new[] { concertBack.Venue.Address.Street, concertBack.Venue.Address.Postalcode, concertBack.Venue.Address.City });
             Assert.Equal("Konzert GmbH", concertBack.Organiser.NameDisplay);
 
-            // a GEMA NA statement item, as the 001 plug-in hands it on: the work number is a long
-            GemaNaPerformanceU naPerformance = new GemaNaPerformanceU("Auftritt NA") { Works = new List<GemaNaWork> { new GemaNaWork("Mein Lied") { WorkNumber = 12345678901, WorkVersionNumber = 1 } } };
+            // a GEMA NA statement item, as the 001 plug-in hands it on: the work number is a long, the count a decimal (written and read with a point)
+            GemaNaPerformanceU naPerformance = new GemaNaPerformanceU("Auftritt NA") { Works = new List<GemaNaWork> { new GemaNaWork("Mein Lied") { WorkNumber = 12345678901, WorkVersionNumber = 1, Count = 2.5 } } };
             GemaNaU naU = new GemaNaU("NA 2019 U") { Ykto = 4711, Events = new List<GemaNaEventU> { new GemaNaEventU("Club Beispiel") { Performances = new List<GemaNaPerformanceU> { naPerformance } } } };
             graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", log, new ItemBaseDatastore(new ItemBase[] { naU }), new NamespaceMapper());
+            Assert.Equal("2.5", ((ILiteralNode)graph.GetTriplesWithPredicate(graph.CreateUriNode(new Uri("http://creativeartefact.org/ontology/count"))).Single().Object).Value);
             GemaNaWork workBack = LoadFromRdf.Do(graph, new List<OntologyGraph>(), log).Get<GemaNaU>().Single().Events.Single().Performances.Single().Works.Single();
-            Assert.Equal((12345678901L, 1), (workBack.WorkNumber, workBack.WorkVersionNumber));
+            Assert.Equal((12345678901L, 1, 2.5), (workBack.WorkNumber, workBack.WorkVersionNumber, workBack.Count));
             Assert.Equal(0, log.Count);
+        }
+
+        [Fact]
+        public void FractionalAuthorShare_IsLoaded()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Work work = new Work("Mein Lied");
+            AuthorWorkRightShare share = AuthorWorkRightShare.Create(new Author("Meier Hans"), EnumAuthorRole.Composer, work);
+            IGraph graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", new Log(), new ItemBaseDatastore(new ItemBase[] { work }), new NamespaceMapper());
+            // a share with the four decimals its pattern allows
+            graph.Assert(share.Uri, graph.CreateUriNode(new Uri("http://creativeartefact.org/ontology/authorShare")), graph.CreateLiteralNode("33.3333"));
+
+            Assert.Equal<double?>(33.3333, LoadFromRdf.Do(graph, new List<OntologyGraph>(), new Log()).Get<Work>().Single().AuthorWorkRightShares.Single().AuthorShare);
+        }
+
+        [Fact]
+        public void EntriesOutsideTheClasses_AreWrittenAndLoadedBack()
+        {
+            Artist artist = new Artist("Muster Band") { IpiBaseNumber = "1" };
+            artist.UnrecognizedEntries.Add("founded", new List<string> { "1990" });
+            IGraph graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", new Log(), new ItemBaseDatastore(new ItemBase[] { artist }), new NamespaceMapper());
+            // an ontology naming an attribute-mapped and an unknown property of Artist, given twice
+            OntologyGraph ontology = new OntologyGraph();
+            foreach (string property in new[] { "http://creativeartefact.org/ontology/ipiBaseNumber", "http://example.org/data/founded" })
+                ontology.Assert(ontology.CreateUriNode(new Uri(property)), ontology.CreateUriNode(new Uri("http://www.w3.org/2000/01/rdf-schema#domain")), ontology.CreateUriNode(new Uri("http://creativeartefact.org/ontology/Artist")));
+
+            Artist artistBack = LoadFromRdf.Do(graph, new List<OntologyGraph> { ontology, ontology }, new Log()).Get<Artist>().Single();
+
+            Assert.Equal("1", artistBack.IpiBaseNumber);
+            Assert.Equal(new[] { "1990" }, artistBack.UnrecognizedEntries["http://example.org/data/founded"]);
+        }
+
+        [Fact]
+        public void EnumWithOnlyAConditionalIndividual_IsSkippedAndTheGraphWritten()
+        {
+            IGraph graph = Write2Rdf.CreateGraph("http://example.org/data/", "item/", new Log(), new ItemBaseDatastore(new ItemBase[] { new ColouredItem("Ding") { Colour = EnumColour.red } }), new NamespaceMapper());
+
+            Assert.Equal("Ding", ((ILiteralNode)graph.GetTriplesWithPredicate(graph.CreateUriNode(new Uri("http://www.w3.org/2000/01/rdf-schema#label"))).Single().Object).Value);
+        }
+
+        public enum EnumColour { notSet, red }
+
+        public class ColourIndividualAttribute : RdfConditionalIndividualAttribute
+        {
+            public ColourIndividualAttribute() { ConditionalIndividualResolverMethod = item => "http://example.org/colour/red"; }
+        }
+
+        [RdfClass("http://example.org/ColouredItem")]
+        [IsIndependentClass]
+        public class ColouredItem : ItemBase
+        {
+            public ColouredItem(string name) : base(name) { }
+
+            [ColourIndividual]
+            public EnumColour Colour { get; set; }
         }
     }
 
@@ -92,6 +150,17 @@ namespace Tests
             Assert.Equal(EnumItemBaseCompareResult.Maybe, NewArtist("A", null, null).Compare(NewArtist("A", null, null)));
             Assert.Equal(EnumItemBaseCompareResult.Unequal, NewArtist("A", null, null).Compare(NewArtist("B", null, null)));
         }
+
+        [Fact]
+        public void DifferentTypesOfTheSameEntity_CompareByTheirMatchingClasses()
+        {
+            Artist artist = NewArtist("A", "1", null);
+            artist.OtherClassesOfSameEntity.Add(new Author("A"));
+            Author author = new Author("A");
+            author.OtherClassesOfSameEntity.Add(NewArtist("A", "1", null));
+
+            Assert.Equal(EnumItemBaseCompareResult.Equal, artist.Compare(author));
+        }
     }
 
     public class ItemBaseDatastoreTests
@@ -123,6 +192,29 @@ namespace Tests
             Assert.False(store.Remove(one));
             Assert.Equal(new[] { "B" }, store.Get<Artist>().Select(a => a.NameDisplay));
             Assert.Equal(0, store.Count<Work>());
+        }
+    }
+
+    public class BelnoLinClassesTests
+    {
+        [Fact]
+        public void DateTimeValueWrapper_ReadsItsOwnTextInAMonthFirstCulture()
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            DateTimeValueWrapper written = new DateTimeValueWrapper(new DateTime(2019, 3, 5));
+
+            Assert.Equal(new DateTime(2019, 3, 5), new DateTimeValueWrapper(written.OriginalValue).Value);
+        }
+
+        [Fact]
+        public void WorkRegisteredWithSociety_SecondRowWithoutWorkNumber_GetsTheRegistration()
+        {
+            // a setlist names the same work twice, both times without a GEMA work number
+            Work work = new Work("Mein Lied");
+            CopyrightCollectingSociety gema = new CopyrightCollectingSociety("GEMA");
+            WorkRegisteredWithSociety first = WorkRegisteredWithSociety.Create(work, gema, null, new Log());
+
+            Assert.Same(first, WorkRegisteredWithSociety.Create(work, gema, null, new Log()));
         }
     }
 }

@@ -5,6 +5,7 @@ using BelnoLin.ValueWrapper;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using VDS.RDF;
 
@@ -208,7 +209,7 @@ public class Write2Rdf
             else
                 log.Add($"Unable to retrieve the uri for the enum-Value [{enumValue.ToString()}] of the enum [{enumValue.GetType().Name}].", EnumLogLevel.Warning, LogMsgType.Internal);
         }
-        else if (conditionalRdfIndividualAttribute != null)
+        else if (conditionalRdfIndividualAttribute != null && predicate != null)
         {
             object enumConditionalIndividual = conditionalRdfIndividualAttribute.ConditionalIndividualResolverMethod.Invoke(item);
 
@@ -301,6 +302,10 @@ public class Write2Rdf
             {
                 if (item != null) graph.Assert(subject, predicate.UriNode, graph.CreateLiteralNode(((int?)item).Value.ToString()));
             }
+            else if (item.GetType() == typeof(double))
+            {
+                graph.Assert(subject, predicate.UriNode, graph.CreateLiteralNode(((double)item).ToString(CultureInfo.InvariantCulture)));
+            }
             else if (string.IsNullOrWhiteSpace(tag))
                 graph.Assert(subject, predicate.UriNode, graph.CreateLiteralNode(item.ToString()));
             else
@@ -330,7 +335,7 @@ public class Write2Rdf
                 try { predicate = graph.CreateUriNode(new Uri(key)); }
                 catch (Exception)
                 {
-                    Uri uriFragment = new Uri(key);
+                    Uri uriFragment = new Uri(graph.BaseUri, key);
                     predicate = graph.CreateUriNode(uriFragment);
                 }
 
