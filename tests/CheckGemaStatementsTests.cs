@@ -112,6 +112,8 @@ namespace Tests
             Assert.Equal("20.04.2019", Assert.Single(fullyAcc).Date);
             // Berlin is partly accounted; its GEMA entry has no organiser (an empty VERANST)
             toComplain.Single(x => x.ReportedEvent.Begin.OriginalValue == "15.03.2019").GemaEvent.Organiser = null;
+            // Hamburg is missing at GEMA; its organiser was reported without an address
+            toComplain.Single(x => x.ReportedEvent.Begin.OriginalValue == "10.05.2019").ReportedEvent.Organiser = new Organiser("Nord Konzerte");
 
             var log = new Log();
             var complainReport = new List<ComplainReportItem>();
@@ -133,7 +135,8 @@ namespace Tests
             Assert.Equal(new[] { "33333333-001", "Sein Lied", "Meier", "Hans", "20:00", "Club Beispiel", "10115", "Berlin", "Muster Band" },
                 new[] { 1, 2, 3, 4, 7, 12, 10, 11, 19 }.Select(i => berlin.GetCell(i).StringCellValue));
             Assert.Equal(1, berlin.GetCell(18).NumericCellValue);
-            Assert.Equal(new[] { "21:00", "21:00" }, rows.Where(r => r.GetCell(6).StringCellValue == "10.05.2019").Select(r => r.GetCell(7).StringCellValue));
+            Assert.All(rows.Where(r => r.GetCell(6).StringCellValue == "10.05.2019"), r => Assert.Equal(new[] { "21:00", "Nord Konzerte", "", "Muster Band" },
+                new[] { 7, 13, 14, 19 }.Select(i => r.GetCell(i).StringCellValue)));
 
             var complaintCsv = File.ReadAllLines(Path.Combine(folder, "_complaintReport.csv"));
             Assert.Equal("Date;Artist;Eventname;Venue;WorksMatch;TooManyWorksFromGema;TooLessWorksFromGema;WorksComplained", complaintCsv[0]);

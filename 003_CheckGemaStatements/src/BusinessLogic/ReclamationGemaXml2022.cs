@@ -147,32 +147,32 @@ namespace CheckGemaStatements.BusinessLogic
                 if (useGemaEventDescriptionIfPossible && element.GemaEvent != null)
                 {
                     if (element.ReportedEvent.Organiser != null)
-                        row.GetCell(14, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address.Street);
+                        row.GetCell(14, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address?.Street);
                 }
                 else
                 {
                     if (element.ReportedEvent.Organiser != null)
-                        row.GetCell(14, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address.Street);
+                        row.GetCell(14, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address?.Street);
                 }
                 if (useGemaEventDescriptionIfPossible && element.GemaEvent != null)
                 {
                     if (element.ReportedEvent.Organiser != null)
-                        row.GetCell(16, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address.Postalcode);
+                        row.GetCell(16, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address?.Postalcode);
                 }
                 else
                 {
                     if (element.ReportedEvent.Organiser != null)
-                        row.GetCell(16, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address.Postalcode);
+                        row.GetCell(16, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address?.Postalcode);
                 }
                 if (useGemaEventDescriptionIfPossible && element.GemaEvent != null)
                 {
                     if (element.ReportedEvent.Organiser != null)
-                        row.GetCell(17, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address.City);
+                        row.GetCell(17, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address?.City);
                 }
                 else
                 {
                     if (element.ReportedEvent.Organiser != null)
-                        row.GetCell(17, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address.City);
+                        row.GetCell(17, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Address?.City);
                 }
                 row.GetCell(18, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(1);
                 if (useGemaEventDescriptionIfPossible && element.GemaArtist != null)
