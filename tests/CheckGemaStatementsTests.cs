@@ -146,6 +146,36 @@ namespace Tests
                 File.ReadAllLines(Path.Combine(folder, "_fullyAccountedReport.csv")));
         }
 
+        // job 9 with the 2017 form (its template is not shipped: a blank sheet stands in): the organiser cell
+        // when GEMA names no organiser, and when the reported organiser has no address
+        [Fact]
+        public void Complaint2017_OrganiserCell()
+        {
+            const string template2017 = "GEMA-Formular_Reklamation_Aufführungen_Inland.xlsx";
+            var folder = NewFolder();
+            var (reported, gema) = Data();
+            var configuration = Config(folder);
+            var toComplain = Check(reported, gema, configuration).Where(x => x.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.NoFittingMatch || x.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.ReadyToComplain).ToList();
+            toComplain.Single(x => x.ReportedEvent.Begin.OriginalValue == "15.03.2019").GemaEvent.Organiser = null;
+            toComplain.Single(x => x.ReportedEvent.Begin.OriginalValue == "10.05.2019").ReportedEvent.Organiser = new Organiser("Nord Konzerte");
+            var form = new XSSFWorkbook();
+            var formSheet = form.CreateSheet();
+            formSheet.CreateRow(14);
+            formSheet.CreateRow(17);
+            using (var fs = File.Create(template2017)) form.Write(fs);
+            var log = new Log();
+            try { new ReclamationGemaXml2017().Do(toComplain, Path.Combine(folder, "out", "c.xlsx"), true, configuration, new List<ComplainReportItem>(), "Muster Band", log); }
+            finally { File.Delete(template2017); }
+
+            Assert.Equal(0, log.Count);
+            ISheet sheet;
+            using (var fs = File.OpenRead(Path.Combine(folder, "out") + "\\c_Muster Band.xlsx"))
+                sheet = new XSSFWorkbook(fs).GetSheetAt(0);
+            var rows = Enumerable.Range(25, 3).Select(sheet.GetRow).ToList();
+            Assert.Equal(new[] { "Konzert GmbH, 10115 Berlin, Hauptstr. 1", "Muster Band" }, new[] { 6, 7 }.Select(i => rows.Single(r => r.GetCell(2).StringCellValue == "15.03.2019").GetCell(i).StringCellValue));
+            Assert.All(rows.Where(r => r.GetCell(2).StringCellValue == "10.05.2019"), r => Assert.Equal(new[] { "Nord Konzerte,  , ", "Muster Band" }, new[] { 6, 7 }.Select(i => r.GetCell(i).StringCellValue)));
+        }
+
         // job 6: the concerts abroad, one line per work, with the performance's start time
         [Fact]
         public void ExportForeignCountries_OneLinePerWork()

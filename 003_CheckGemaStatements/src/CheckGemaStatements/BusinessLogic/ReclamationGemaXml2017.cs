@@ -166,18 +166,18 @@ namespace CheckGemaStatements.BusinessLogic
 				if (useGemaEventDescriptionIfPossible && element.GemaEvent != null)
 				{
 					if(element.ReportedEvent.Organiser != null)
-						sheetRow.GetCell(6, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.GemaEvent.Organiser.Display + ", " + 
-																							 element.ReportedEvent.Organiser.Address.Postalcode + " " + 
-																							 element.ReportedEvent.Organiser.Address.City + ", " + 
-																							 element.ReportedEvent.Organiser.Address.Street);
+						sheetRow.GetCell(6, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue((element.GemaEvent.Organiser ?? element.ReportedEvent.Organiser).Display + ", " + 
+																							 element.ReportedEvent.Organiser.Address?.Postalcode + " " + 
+																							 element.ReportedEvent.Organiser.Address?.City + ", " + 
+																							 element.ReportedEvent.Organiser.Address?.Street);
 				}
 				else
 				{
 					if(element.ReportedEvent.Organiser != null)
 						sheetRow.GetCell(6, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(element.ReportedEvent.Organiser.Display + ", " + 
-																								 element.ReportedEvent.Organiser.Address.Postalcode + " " + 
-																								 element.ReportedEvent.Organiser.Address.City + ", " + 
-																								 element.ReportedEvent.Organiser.Address.Street);
+																								 element.ReportedEvent.Organiser.Address?.Postalcode + " " + 
+																								 element.ReportedEvent.Organiser.Address?.City + ", " + 
+																								 element.ReportedEvent.Organiser.Address?.Street);
 				}
 
 				//Bezeichnung der Gruppe
