@@ -525,6 +525,11 @@ namespace CheckGemaStatements
 
 		private void CheckCompletedHandler(object sender, RunWorkerCompletedEventArgs e)
 		{
+			if (e.Error != null)
+			{
+				MessageBox.Show(e.Error.GetBaseException().Message, "Error executing check", MessageBoxButton.OK, MessageBoxImage.Error);
+				return;
+			}
 			var res = e.Result as CheckExecutionData;
 			res.Log.ShowLogWindow(false);
 			CheckResults = res.CheckGemaNaResultItems;
