@@ -78,6 +78,7 @@ namespace CheckGemaStatements.Views
 				// reset data
 				foreach (CountrySelectorDisplayItem countrySelectorDisplayItem in this.ListView_Countries.ItemsSource as List<CountrySelectorDisplayItem>)
 					countrySelectorDisplayItem.IsSelected = false;
+				this.ListView_Countries.Items.Refresh();
 				this.TextBox_Filename.Text = string.Empty;
 			}
 		}
