@@ -76,7 +76,7 @@ namespace BelnoLin.ValueWrapper
             }
             else
             {
-                if (DateTime.TryParseExact(_originalValue, String.IsNullOrWhiteSpace(this.FormatString) ? DEFAULT_FORMAT : this.FormatString, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result) || DateTime.TryParse(_originalValue, out result))
+                if (DateTime.TryParseExact(_originalValue, Format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result) || DateTime.TryParse(_originalValue, out result))
                 {
                     _convertedValue = result;
                     _valid = true;
@@ -90,10 +90,11 @@ namespace BelnoLin.ValueWrapper
 
         }
 
+        private string Format => String.IsNullOrWhiteSpace(this.FormatString) ? DEFAULT_FORMAT : this.FormatString;
+
         private void ConvertDateTimeToOriginal()
         {
-            string format = String.IsNullOrWhiteSpace(this.FormatString) ? DEFAULT_FORMAT : this.FormatString;
-            _originalValue = _convertedValue?.ToString(format, CultureInfo.InvariantCulture);
+            _originalValue = _convertedValue?.ToString(Format, CultureInfo.InvariantCulture);
 
             _valid = true;
         }
