@@ -27,7 +27,6 @@ namespace CymeVik
         List<ComboBox> _comboBoxesGroup = new List<ComboBox>();
         Dictionary<string, IList<string>> _columnNames;
         Dictionary<ComboBox, List<ComboBox>> _comboBoxesColumnNames = new Dictionary<ComboBox, List<ComboBox>>();
-        List<ComboBox> _currentComboBoxesColumn;
         string _configFileName;
 
         public event EventHandler<EventArgs<List<FormatConfigurationResult>>> Saved;
@@ -135,7 +134,6 @@ namespace CymeVik
 
             foreach (ComboBox col in _comboBoxesColumnNames[combo])
                 col.ItemsSource = _columnNames[combo.SelectedItem.ToString()];
-            _currentComboBoxesColumn = _comboBoxesColumnNames[combo];
         }
 
         private void UnselectGroup(ComboBox comboBox)

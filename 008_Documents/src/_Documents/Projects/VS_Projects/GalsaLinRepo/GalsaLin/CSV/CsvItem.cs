@@ -140,12 +140,6 @@ namespace GalsaLin.CSV
                 return;
             }
 
-            if (fields.Length <= attribute.FieldPosition)
-            {
-                if (!ignoreUndersize) log.Add($"Error parsing csv file: Property [{ property.Name}] expects the data from the [{attribute.FieldPosition.ToString()}.] field, but your csv file has only [{fields.Length.ToString()}] fields in line [{_lineNumber.ToString()}].", EnumLogLevel.Error, CsvParserMessage.FieldCountError);
-                return;
-            }
-
             // link the desired filed value from the fields
             string rawField = fields[attribute.FieldPosition].Trim(" ".ToCharArray());
 
