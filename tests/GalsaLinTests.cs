@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using CheckGemaStatements.Models;
 using GalsaLin.Attributes;
 using GalsaLin.CSV;
 using GalsaLin.Logging;
@@ -13,16 +14,6 @@ namespace Tests
     // 008 GalsaLin: the csv writer and parser (complaint history, reports, GEMA statements) and the enum display
     public class GalsaLinTests
     {
-        public class Row : CsvItem
-        {
-            [CsvFieldDescription(0, CsvFieldType.String)]
-            public string Name { get; set; }
-            [CsvFieldDescription(1, CsvFieldType.DateTime)]
-            public DateTime Date { get; set; }
-            [CsvFieldDescription(2, CsvFieldType.String)]
-            public string File { get; set; }
-        }
-
         public GalsaLinTests()
         {
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
@@ -43,15 +34,15 @@ namespace Tests
         {
             var log = new Log();
             var file = NewFile();
-            var row = new Row { Name = "Band \"Nord\"", Date = new DateTime(2019, 3, 15, 20, 0, 0), File = "a;b.xlsx" };
+            var row = new ComplaintHistoryItem { ArtistName = "Band \"Nord\"", ComplaintCreationTimestamp = new DateTime(2019, 3, 15, 20, 0, 0), NumberOfComplainedWorks = 2, FilePath = "a;b.xlsx" };
             CsvParser.Append(new[] { row }, file, ";", true, Encoding.Default, log);
-            var read = Assert.Single(CsvParser.Parse<Row>(file, new[] { ';' }, true, Encoding.Default, false, log));
+            var read = Assert.Single(CsvParser.Parse<ComplaintHistoryItem>(file, new[] { ';' }, true, Encoding.Default, false, log));
             Assert.Equal(0, log.Count);
-            Assert.Equal(new[] { "Band \"Nord\"", "a;b.xlsx" }, new[] { read.Name, read.File });
+            Assert.Equal(new[] { "Band \"Nord\"", "a;b.xlsx" }, new[] { read.ArtistName, read.FilePath });
 
             var cp1252 = Encoding.GetEncoding(1252);
-            CsvParser.Write(new[] { new Row { Name = "Müller", File = "x" } }, file, ";", false, cp1252, log);
-            Assert.StartsWith("Müller;", System.IO.File.ReadAllText(file, cp1252));
+            CsvParser.Write(new[] { new ComplaintHistoryItem { ArtistName = "Müller", FilePath = "x" } }, file, ";", false, cp1252, log);
+            Assert.StartsWith("Müller;", File.ReadAllText(file, cp1252));
         }
 
         // a line one field short of a configured position is invalid; an empty date with a given format is DateTime.MinValue
@@ -59,10 +50,10 @@ namespace Tests
         public void CsvParser_ShortLineAndEmptyDateWithFormat()
         {
             var log = new Log();
-            var rows = CsvParser.Parse<Row>(new List<string> { "A;20190315", "B;;x" }, new[] { ';' }, false, false, log, "yyyyMMdd");
+            var rows = CsvParser.Parse<ComplaintHistoryItem>(new List<string> { "A;20190315;2", "B;;2;x" }, new[] { ';' }, false, false, log, "yyyyMMdd");
             Assert.False(rows[0].Valid);
             Assert.True(rows[1].Valid);
-            Assert.Equal(DateTime.MinValue, rows[1].Date);
+            Assert.Equal(DateTime.MinValue, rows[1].ComplaintCreationTimestamp);
         }
 
         // a value with no name of its own (undefined, or a combination) shows as its number / names

@@ -172,19 +172,25 @@ namespace Tests
             Assert.Equal(new[] { "Success [ImportSuccessfull]: Successfully imported file [Konzerte.xlsx]" }, importer.ParserLog.Data.Select(x => x.ToString()));
         }
 
-        [Fact]
-        public void HierarchicalImporter_ReadsSetlistsFromTheConfiguredFolder()
+        // one artist folder with one concert (setlist "1") and one setlist file Set1 in the given folder, imported with the configuration as changed
+        private IConcertlistImporter ImportArtistFolderWithOneSetlist(string setlistFolder, Action<HierarchicalConfiguration> configure)
         {
             Log log = new Log();
             HierarchicalConfiguration configuration = HierarchicalConfiguration.LoadConfiguration(log);
-            configuration.NameOfSetlistFolder = "sets";
+            configure(configuration);
             Assert.True(configuration.SaveConfiguration(log));
             string band = Path.Combine(_dir, "Band");
             Workbook(Path.Combine(band, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin")));
-            Csv(Path.Combine(band, "sets", "Set1.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Mein Lied;Meier, Hans;;;;;");
+            Csv(Path.Combine(band, setlistFolder, "Set1.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Mein Lied;Meier, Hans;;;;;");
             var importer = new ConcertlistImporterExcelHierarchical.ConcertlistImporterExcelHierarchical_Importer();
-
             importer.AddConcertlists(new[] { band }, null);
+            return importer;
+        }
+
+        [Fact]
+        public void HierarchicalImporter_ReadsSetlistsFromTheConfiguredFolder()
+        {
+            var importer = ImportArtistFolderWithOneSetlist("sets", configuration => configuration.NameOfSetlistFolder = "sets");
 
             Assert.Equal("Set1", Assert.Single(importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>()).Performances.Single().Setlist.NameDisplay);
             Assert.Equal(new[] { "Success [ImportSuccessfull]: Successfully imported file [Band.xlsx]" }, importer.ParserLog.Data.Select(x => x.ToString()));
@@ -193,16 +199,7 @@ namespace Tests
         [Fact]
         public void HierarchicalImporter_SetlistColumnOutsideTheSheet_TakesTheOnlySetlistAndLogsTheColumn()
         {
-            Log log = new Log();
-            HierarchicalConfiguration configuration = HierarchicalConfiguration.LoadConfiguration(log);
-            configuration.ExcelColumnAssignmentConfiguration.Setlist = "Z";
-            Assert.True(configuration.SaveConfiguration(log));
-            string band = Path.Combine(_dir, "Band");
-            Workbook(Path.Combine(band, "Band.xlsx"), Concerts(Concert(new DateTime(2024, 3, 15), "1", "Club Beispiel", "10115 Berlin")));
-            Csv(Path.Combine(band, "csv", "Set1.csv"), "WERKNUMMER;TITEL;KOMPONIST;BEARBEITER;VERLAG;POTPOURRI;FRAGMENT;NOTIZ", "11111111;Mein Lied;Meier, Hans;;;;;");
-            var importer = new ConcertlistImporterExcelHierarchical.ConcertlistImporterExcelHierarchical_Importer();
-
-            importer.AddConcertlists(new[] { band }, null);
+            var importer = ImportArtistFolderWithOneSetlist("csv", configuration => configuration.ExcelColumnAssignmentConfiguration.Setlist = "Z");
 
             Assert.Equal("Set1", Assert.Single(importer.Data[typeof(LiveMusicEvent)].Cast<LiveMusicEvent>()).Performances.Single().Setlist.NameDisplay);
             Assert.Contains("[Z] for [Setlist] is out of range", Assert.Single(importer.ParserLog.Data, x => x.Level == EnumLogLevel.Error).Message);
