@@ -123,11 +123,11 @@ namespace BelnoLin.Classes
             }
 
             string label = author.Display + " is " + GalsaLin.Attributes.DisplayAttribute.GetDisplay(role) + " of " + work.Display;
-            var garrerioAuthorWorkRightShare = new AuthorWorkRightShare(label);
-            garrerioAuthorWorkRightShare.AuthorRole = role;
-            garrerioAuthorWorkRightShare.Author = author;
-            work.AuthorWorkRightShares.Add(garrerioAuthorWorkRightShare);
-            return garrerioAuthorWorkRightShare;
+            var authorWorkRightShare = new AuthorWorkRightShare(label);
+            authorWorkRightShare.AuthorRole = role;
+            authorWorkRightShare.Author = author;
+            work.AuthorWorkRightShares.Add(authorWorkRightShare);
+            return authorWorkRightShare;
         }
         
         /// <summary>
@@ -145,10 +145,10 @@ namespace BelnoLin.Classes
             }
 
             string label = author.Display + " is writer of " + work.Display;
-            var garrerioAuthorWorkRightShare = new AuthorWorkRightShare(label);
-            garrerioAuthorWorkRightShare.Author = author;
-            work.AuthorWorkRightShares.Add(garrerioAuthorWorkRightShare);
-            return garrerioAuthorWorkRightShare;
+            var authorWorkRightShare = new AuthorWorkRightShare(label);
+            authorWorkRightShare.Author = author;
+            work.AuthorWorkRightShares.Add(authorWorkRightShare);
+            return authorWorkRightShare;
         }
     }
 }
