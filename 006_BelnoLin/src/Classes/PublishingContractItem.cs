@@ -50,15 +50,15 @@ namespace BelnoLin.Classes {
         public string PublisherWorkNumber { get; set; }
 
         public static PublishingContractItem Create(Publisher publisher, PublishingContractItem parentPublishingContractItem, Work relatedWork){
-            var work = new PublishingContractItem("Publishing contract for work " + relatedWork.Display) { Publisher = publisher };
-            parentPublishingContractItem?.SubPublishingContractItems.Add(work);
-            return work;
+            var publishingContractItem = new PublishingContractItem("Publishing contract for work " + relatedWork.Display) { Publisher = publisher };
+            parentPublishingContractItem?.SubPublishingContractItems.Add(publishingContractItem);
+            return publishingContractItem;
         }
 
         public static PublishingContractItem Create(Publisher publisher, AuthorWorkRightShare authorWorkRightShare, Work relatedWork) {
-            var work = new PublishingContractItem("Publishing contract for work " + relatedWork.Display) { Publisher = publisher };
-            authorWorkRightShare?.PublishersRepresentAuthor.Add(work);
-            return work;
+            var publishingContractItem = new PublishingContractItem("Publishing contract for work " + relatedWork.Display) { Publisher = publisher };
+            authorWorkRightShare?.PublishersRepresentAuthor.Add(publishingContractItem);
+            return publishingContractItem;
         }
     }
 }
