@@ -81,27 +81,27 @@ namespace BelnoLin
             bool oneEqual = false;
             foreach (var typePair in GetMatchingTypes(other))
             {
-                Dictionary<string, HashSet<PropertyInfo>> keyGroup = ItemBaseHelper.Instance.KeyPropertyList(typePair.Key.GetType());
-                foreach (HashSet<PropertyInfo> keyGroups in keyGroup.Values)
+                Dictionary<string, HashSet<PropertyInfo>> keyGroups = ItemBaseHelper.Instance.KeyPropertyList(typePair.Key.GetType());
+                foreach (HashSet<PropertyInfo> keyGroup in keyGroups.Values)
                 {
                     bool groupEqual = false;
                     bool groupConflict = false;
-                    foreach (PropertyInfo uniquePropertyKey in keyGroups)
+                    foreach (PropertyInfo uniquePropertyKey in keyGroup)
                     {
-                        EnumItemBaseCompareResult comparer = CompareKeys(uniquePropertyKey, typePair);
+                        EnumItemBaseCompareResult compareResult = CompareKeys(uniquePropertyKey, typePair);
                         if(uniquePropertyKey.GetCustomAttribute(typeof(MustBeEqualForListItemComparingAttribute)) is MustBeEqualForListItemComparingAttribute)
                         {
-                            if (comparer == EnumItemBaseCompareResult.Unequal)
+                            if (compareResult == EnumItemBaseCompareResult.Unequal)
                                 return EnumItemBaseCompareResult.Unequal;
                         }
                         else
                         {
-                            if (comparer == EnumItemBaseCompareResult.Conflict)
+                            if (compareResult == EnumItemBaseCompareResult.Conflict)
                                 return EnumItemBaseCompareResult.Conflict;
-                            else if (comparer == EnumItemBaseCompareResult.Equal ||
-                                comparer == EnumItemBaseCompareResult.EqualWithInconsistentData)
+                            else if (compareResult == EnumItemBaseCompareResult.Equal ||
+                                compareResult == EnumItemBaseCompareResult.EqualWithInconsistentData)
                                 groupEqual = true;
-                            else if (comparer == EnumItemBaseCompareResult.Unequal)
+                            else if (compareResult == EnumItemBaseCompareResult.Unequal)
                                 groupConflict = true;
                         
                         }
