@@ -55,8 +55,7 @@ namespace BelnoLin
         {
             get
             {
-                string display = NameDisplay + " ";
-                return display.Trim();
+                return (NameDisplay + " ").Trim();
             }
         }
 
@@ -208,7 +207,7 @@ namespace BelnoLin
                         //it may be possible that some day it uses only base classes like member of 'ClassRepresentation.Layout.Location.CrossLocation.Member'
                         //instead of the correct one like 'ClassRepresentation.Layout.Location.CrossLocation.Member.LocationMember'.
                         if (ListItemsAreComparable(oneItemBase, twoItemBase))
-                            switch(oneItemBase.Compare(two as ItemBase))
+                            switch(oneItemBase.Compare(twoItemBase))
                             {
                                 case EnumItemBaseCompareResult.Equal:
                                 case EnumItemBaseCompareResult.EqualWithInconsistentData:

@@ -70,8 +70,8 @@ namespace BelnoLin.Rdf
         static private Dictionary<INode, List<ItemBase>> GetBaseItems(IGraph sourceGraph, Log log)
         {
             Dictionary<INode, List<ItemBase>> result = new Dictionary<INode, List<ItemBase>>();
-            INode typeUri = sourceGraph.CreateUriNode(new Uri("http://www.w3.org/1999/02/22-rdf-syntax-ns#type")) as INode;
-            INode hasLabelUri = sourceGraph.CreateUriNode(new Uri("http://www.w3.org/2000/01/rdf-schema#label")) as INode;
+            INode typeUri = sourceGraph.CreateUriNode(new Uri("http://www.w3.org/1999/02/22-rdf-syntax-ns#type"));
+            INode hasLabelUri = sourceGraph.CreateUriNode(new Uri("http://www.w3.org/2000/01/rdf-schema#label"));
 
             //Create BaseImport
             foreach (INode subject in sourceGraph.Nodes)
