@@ -121,54 +121,54 @@ namespace CymeVik
         /// <returns></returns>
         private static object[,] TrimArray(object[,] sourceArray)
         {
-            var rightColumn = sourceArray.GetUpperBound(0);
-            var leftColumn = sourceArray.GetUpperBound(1);
-            var leftColumn2 = leftColumn;
+            var lastRow = sourceArray.GetUpperBound(0);
+            var lastColumn = sourceArray.GetUpperBound(1);
+            var trimmedLastColumn = lastColumn;
 
             bool stillLooking = true;
             while (stillLooking)
             {
-                for (int i = 0; i <= rightColumn; i++)
-                    if (sourceArray[i, leftColumn2] != null && sourceArray[i, leftColumn2].ToString() != string.Empty)
+                for (int i = 0; i <= lastRow; i++)
+                    if (sourceArray[i, trimmedLastColumn] != null && sourceArray[i, trimmedLastColumn].ToString() != string.Empty)
                     {
                         stillLooking = false;
                         break;
                     }
                 if (stillLooking)
                 {
-                    leftColumn2--;
-                    if (leftColumn2 < 0)
+                    trimmedLastColumn--;
+                    if (trimmedLastColumn < 0)
                         return null;
 
                 }
             }
 
-            var rightColumn2 = rightColumn;
+            var trimmedLastRow = lastRow;
             stillLooking = true;
             while (stillLooking)
             {
-                for (int i = 0; i <= leftColumn; i++)
-                    if (sourceArray[rightColumn2, i] != null && sourceArray[rightColumn2, i].ToString() != string.Empty)
+                for (int i = 0; i <= lastColumn; i++)
+                    if (sourceArray[trimmedLastRow, i] != null && sourceArray[trimmedLastRow, i].ToString() != string.Empty)
                     {
                         stillLooking = false;
                         break;
                     }
                 if (stillLooking)
                 {
-                    rightColumn2--;
-                    if (rightColumn2 < 0)
+                    trimmedLastRow--;
+                    if (trimmedLastRow < 0)
                         return null;
 
                 }
             }
 
-            if (leftColumn2 == leftColumn && rightColumn2 == rightColumn)
+            if (trimmedLastColumn == lastColumn && trimmedLastRow == lastRow)
                 return sourceArray;
 
-            var temp = new object[rightColumn2 + 1, leftColumn2 + 1];
-            for (int i = 0; i <= rightColumn2; i++)
+            var temp = new object[trimmedLastRow + 1, trimmedLastColumn + 1];
+            for (int i = 0; i <= trimmedLastRow; i++)
             {
-                for (int j = 0; j <= leftColumn2; j++)
+                for (int j = 0; j <= trimmedLastColumn; j++)
                     temp[i, j] = sourceArray[i, j];
             }
 
