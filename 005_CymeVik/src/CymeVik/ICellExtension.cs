@@ -34,31 +34,31 @@ namespace CymeVik
 
         public static int AsInt32(this ICell cell, Log log)
         {
-            object defaultValue = new object();
+            object cellValue = new object();
             try
             {
                 switch (cell.CellType)
                 {
                     case CellType.Numeric:
-                        defaultValue = cell.NumericCellValue;
+                        cellValue = cell.NumericCellValue;
                         return Convert.ToInt32(cell.NumericCellValue);
                     case CellType.String:
-                        defaultValue = cell.StringCellValue;
+                        cellValue = cell.StringCellValue;
                         return Convert.ToInt32(cell.StringCellValue);
                     case CellType.Boolean:
-                        defaultValue = cell.BooleanCellValue;
+                        cellValue = cell.BooleanCellValue;
                         return Convert.ToInt32(cell.BooleanCellValue);
                     case CellType.Formula:
                         switch (cell.CachedFormulaResultType)
                         {
                             case CellType.Numeric:
-                                defaultValue = cell.NumericCellValue;
+                                cellValue = cell.NumericCellValue;
                                 return Convert.ToInt32(cell.NumericCellValue);
                             case CellType.String:
-                                defaultValue = cell.StringCellValue;
+                                cellValue = cell.StringCellValue;
                                 return Convert.ToInt32(cell.StringCellValue);
                             case CellType.Boolean:
-                                defaultValue = cell.BooleanCellValue;
+                                cellValue = cell.BooleanCellValue;
                                 return Convert.ToInt32(cell.BooleanCellValue);
                         }
                         break;
@@ -66,7 +66,7 @@ namespace CymeVik
             }
             catch (Exception ex)
             {
-                log.Add($"Can't interprete value '{defaultValue.ToString()}' as Integer-Value in Cell[{cell.RowIndex.ToString()}|{cell.ColumnIndex.ToString()}]: {ex.Message}");
+                log.Add($"Can't interprete value '{cellValue.ToString()}' as Integer-Value in Cell[{cell.RowIndex.ToString()}|{cell.ColumnIndex.ToString()}]: {ex.Message}");
             }
 
             return 0;
@@ -74,31 +74,31 @@ namespace CymeVik
 
         public static double AsDouble(this ICell cell, Log log)
         {
-            object defaultValue = new object();
+            object cellValue = new object();
             try
             {
                 switch (cell.CellType)
                 {
                     case CellType.Numeric:
-                        defaultValue = cell.NumericCellValue;
+                        cellValue = cell.NumericCellValue;
                         return Convert.ToDouble(cell.NumericCellValue);
                     case CellType.String:
-                        defaultValue = cell.StringCellValue;
+                        cellValue = cell.StringCellValue;
                         return Convert.ToDouble(cell.StringCellValue);
                     case CellType.Boolean:
-                        defaultValue = cell.BooleanCellValue;
+                        cellValue = cell.BooleanCellValue;
                         return Convert.ToDouble(cell.BooleanCellValue);
                     case CellType.Formula:
                         switch (cell.CachedFormulaResultType)
                         {
                             case CellType.Numeric:
-                                defaultValue = cell.NumericCellValue;
+                                cellValue = cell.NumericCellValue;
                                 return Convert.ToDouble(cell.NumericCellValue);
                             case CellType.String:
-                                defaultValue = cell.StringCellValue;
+                                cellValue = cell.StringCellValue;
                                 return Convert.ToDouble(cell.StringCellValue);
                             case CellType.Boolean:
-                                defaultValue = cell.BooleanCellValue;
+                                cellValue = cell.BooleanCellValue;
                                 return Convert.ToDouble(cell.BooleanCellValue);
                         }
                         break;
@@ -106,7 +106,7 @@ namespace CymeVik
             }
             catch (Exception ex)
             {
-                log.Add($"Can't interprete value '{defaultValue.ToString()}' as Double-Value in Cell[{cell.RowIndex.ToString()}|{cell.ColumnIndex.ToString()}]: {ex.Message}");
+                log.Add($"Can't interprete value '{cellValue.ToString()}' as Double-Value in Cell[{cell.RowIndex.ToString()}|{cell.ColumnIndex.ToString()}]: {ex.Message}");
             }
 
             return double.NaN;
@@ -114,31 +114,31 @@ namespace CymeVik
 
         public static DateTime AsDateTime(this ICell cell, Log log)
         {
-            object defaultValue = new object();
+            object cellValue = new object();
             try
             {
                 switch (cell.CellType)
                 {
                     case CellType.Numeric:
-                        defaultValue = cell.DateCellValue;
+                        cellValue = cell.DateCellValue;
                         return Convert.ToDateTime(cell.DateCellValue);
                     case CellType.String:
-                        defaultValue = cell.StringCellValue;
+                        cellValue = cell.StringCellValue;
                         return Convert.ToDateTime(cell.StringCellValue);
                     case CellType.Boolean:
-                        defaultValue = cell.BooleanCellValue;
+                        cellValue = cell.BooleanCellValue;
                         return Convert.ToDateTime(cell.BooleanCellValue);
                     case CellType.Formula:
                         switch (cell.CachedFormulaResultType)
                         {
                             case CellType.Numeric:
-                                defaultValue = cell.DateCellValue;
+                                cellValue = cell.DateCellValue;
                                 return Convert.ToDateTime(cell.DateCellValue);
                             case CellType.String:
-                                defaultValue = cell.StringCellValue;
+                                cellValue = cell.StringCellValue;
                                 return Convert.ToDateTime(cell.StringCellValue);
                             case CellType.Boolean:
-                                defaultValue = cell.BooleanCellValue;
+                                cellValue = cell.BooleanCellValue;
                                 return Convert.ToDateTime(cell.BooleanCellValue);
                         }
                         break;
@@ -146,7 +146,7 @@ namespace CymeVik
             }
             catch (Exception ex)
             {
-                log.Add($"Can't interprete value '{defaultValue.ToString()}' as Date-Time-Value in Cell[{cell.RowIndex.ToString()}|{cell.ColumnIndex.ToString()}]: {ex.Message}");
+                log.Add($"Can't interprete value '{cellValue.ToString()}' as Date-Time-Value in Cell[{cell.RowIndex.ToString()}|{cell.ColumnIndex.ToString()}]: {ex.Message}");
             }
 
             return DateTime.MinValue;
