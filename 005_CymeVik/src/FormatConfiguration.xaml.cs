@@ -186,11 +186,11 @@ namespace CymeVik
             {
                 // FormatConfigurationResult Objekt erstellen.
                 FormatConfigurationResult FormatConfigurationResult = new FormatConfigurationResult();
-                ComboBox comboBxoGroup = FindVisualChild<ComboBox>(item.Content as DependencyObject, "comboBoxGroup");
+                ComboBox comboBoxGroup = FindVisualChild<ComboBox>(item.Content as DependencyObject, "comboBoxGroup");
                 // GroupName
-                if (comboBxoGroup.SelectedItem != null)
+                if (comboBoxGroup.SelectedItem != null)
                 {
-                    FormatConfigurationResult.group = comboBxoGroup.SelectedItem.ToString();
+                    FormatConfigurationResult.group = comboBoxGroup.SelectedItem.ToString();
                     // SheetName
                     FormatConfigurationResult.sheetName = item.Header.ToString();
                     // Im Inhalt des ScrollViewers suchen: sein Template (das den Inhalt erst in den Visual Tree bringt) wird nur für angezeigte Tabs angewendet.
@@ -207,7 +207,7 @@ namespace CymeVik
                     }
 
                     // ColumnsAssociations merken.
-                    foreach (ComboBox combo in _comboBoxesColumnNames[comboBxoGroup])
+                    foreach (ComboBox combo in _comboBoxesColumnNames[comboBoxGroup])
                         if (combo.SelectedItem != null)
                             FormatConfigurationResult.ColumnAssociation.Add(combo.SelectedItem.ToString(), Grid.GetColumn(combo) - 2);
                     resultList.Add(FormatConfigurationResult);
