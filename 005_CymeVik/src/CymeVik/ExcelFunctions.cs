@@ -303,7 +303,7 @@ namespace CymeVik
             do
             {
                 //Aus der Nummer der Spalte wieder den aus Großbuchstaben bestehenden Code erstellen.
-                value = Convert.ToChar(((int)'A') + index % 26).ToString() + value;
+                value = Convert.ToChar('A' + index % 26).ToString() + value;
                 index = (int)Math.Floor((double)(index / 26)) - 1;
 
             } while (index >= 0);
