@@ -46,10 +46,10 @@ namespace CheckGemaStatementsLib
                             LiveMusicEvent gemaEvent = eventX as LiveMusicEvent;
                             foreach (LivePerformance gemaPerformance in gemaEvent.Performances)
                             {
-                                LiveMusicEventSimilarity similarEvent = AreLiveMusicEventsSimilar(reportedEvent, reportedPerformance, gemaEvent, gemaPerformance);
-                                if (similarEvent != null)
+                                LiveMusicEventSimilarity similarity = AreLiveMusicEventsSimilar(reportedEvent, reportedPerformance, gemaEvent, gemaPerformance);
+                                if (similarity != null)
                                 {
-                                    PossibleHit ph = new PossibleHit(gemaEvent, gemaPerformance, gemaPerformance.GetArtistOfPerformance(_checkerSourceData.ArtistsInGema), similarEvent);
+                                    PossibleHit ph = new PossibleHit(gemaEvent, gemaPerformance, gemaPerformance.GetArtistOfPerformance(_checkerSourceData.ArtistsInGema), similarity);
                                     if (AreLiveMusicEventsEqual(reportedEvent, gemaEvent, reportedPerformance, gemaPerformance))
                                     {
                                         equalHits.Add(ph);
