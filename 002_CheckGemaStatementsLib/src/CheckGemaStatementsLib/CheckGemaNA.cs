@@ -161,9 +161,9 @@ namespace CheckGemaStatementsLib
             if (!reportedEvent.Venue.Address.Postalcode.Equals(gemaEvent.Venue.Address.Postalcode, StringComparison.InvariantCultureIgnoreCase))
                 return false;
 
-            var x = reportedEvent.Venue.NameDisplay.ToLower().DamerauLevenshteinDistance(gemaEvent.Venue.NameDisplay.ToLower());
+            var venueNameDistance = reportedEvent.Venue.NameDisplay.ToLower().DamerauLevenshteinDistance(gemaEvent.Venue.NameDisplay.ToLower());
 
-            if (x > 1)
+            if (venueNameDistance > 1)
                 return false;
 
             if (CompareHelper.GetEqualWorksCount(reportedPerformance, gemaPerformance, true) < 2)
