@@ -336,8 +336,8 @@ namespace CheckGemaStatementsLib
         {
             foreach(PossibleHit ph in candidates)
             {
-                ConcertMappingKey key2Match = ConcertMappingKey.Create(ph.GemaEvent, ph.GemaPerformance, ph.GemaArtist);
-                if (keyToMatch.Equals(key2Match))
+                ConcertMappingKey candidateKey = ConcertMappingKey.Create(ph.GemaEvent, ph.GemaPerformance, ph.GemaArtist);
+                if (keyToMatch.Equals(candidateKey))
                 {
                     return ph;
                 }
