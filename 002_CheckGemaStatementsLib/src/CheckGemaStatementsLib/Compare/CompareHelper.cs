@@ -95,9 +95,9 @@ namespace CheckGemaStatementsLib
             if (!one.Names[0].Equals(two.Names[0], StringComparison.InvariantCultureIgnoreCase))
                 return false;
 
-            var awsOne = GetAuthorFirstOrDefault(one, EnumAuthorRole.Composer);
-            var awsTwo = GetAuthorFirstOrDefault(two, EnumAuthorRole.Composer);
-            if (!String.Equals(awsOne?.NameDisplay, awsTwo?.NameDisplay, StringComparison.InvariantCultureIgnoreCase))
+            var composerOne = GetAuthorFirstOrDefault(one, EnumAuthorRole.Composer);
+            var composerTwo = GetAuthorFirstOrDefault(two, EnumAuthorRole.Composer);
+            if (!String.Equals(composerOne?.NameDisplay, composerTwo?.NameDisplay, StringComparison.InvariantCultureIgnoreCase))
                 return false;
                 
             return true;
