@@ -64,8 +64,8 @@ namespace CheckGemaStatementsLib.Models
 
             foreach (var gemaEvent in this.GemaEvents)
             {
-                foreach (var gemaPerformances in gemaEvent.Performances)
-                    GemaPerformances.Add(gemaPerformances);
+                foreach (var gemaPerformance in gemaEvent.Performances)
+                    GemaPerformances.Add(gemaPerformance);
             }
         }
 
