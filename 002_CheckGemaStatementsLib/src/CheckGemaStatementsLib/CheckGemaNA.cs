@@ -41,9 +41,8 @@ namespace CheckGemaStatementsLib
                         CheckGemaNaResultItem item = new CheckGemaNaResultItem(reportedEvent, reportedPerformance, reportedArtist, _checkerSourceData, WrongCountry(reportedEvent?.Venue?.Address?.Country));
                         HashSet<PossibleHit> otherHits = new HashSet<PossibleHit>();
                         HashSet<PossibleHit> equalHits = new HashSet<PossibleHit>();
-                        foreach (ItemBase eventX in _checkerSourceData.GemaEvents)
+                        foreach (LiveMusicEvent gemaEvent in _checkerSourceData.GemaEvents)
                         {
-                            LiveMusicEvent gemaEvent = eventX as LiveMusicEvent;
                             foreach (LivePerformance gemaPerformance in gemaEvent.Performances)
                             {
                                 LiveMusicEventSimilarity similarity = AreLiveMusicEventsSimilar(reportedEvent, reportedPerformance, gemaEvent, gemaPerformance);

@@ -99,8 +99,7 @@ namespace CheckGemaStatementsLib.Models
                 if (ReportedEvent.Venue == null)
                     return "unknown";
 
-                string res = ReportedEvent.Venue.Display + " | " + ReportedEvent.Venue.Address.Postalcode + " " + ReportedEvent.Venue.Address.City + " | " + ReportedEvent.Venue.Address.Country;
-                return res;
+                return ReportedEvent.Venue.Display + " | " + ReportedEvent.Venue.Address.Postalcode + " " + ReportedEvent.Venue.Address.City + " | " + ReportedEvent.Venue.Address.Country;
 
             }
         }
