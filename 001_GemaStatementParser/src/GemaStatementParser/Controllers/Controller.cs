@@ -108,15 +108,15 @@ namespace GemaStatementParser
                 currentCount++;
 
                 //if not already added
-                bool add = false;
+                bool alreadyAdded = false;
                 foreach (SocietyStatementParserItem item in _parserItems)
                     if (item.FullFilename.Equals(f))
                     {
-                        add = true;
+                        alreadyAdded = true;
                         break;
                     }
 
-                if (!add)
+                if (!alreadyAdded)
                 {
                     //create item
                     SocietyStatementParserItem newItem = SocietyStatementParserItem.Create(f, ParserLog);
@@ -151,14 +151,14 @@ namespace GemaStatementParser
             }
             else
             {
-                BackgroundWorker bgAddFile = new BackgroundWorker
+                BackgroundWorker bgParse = new BackgroundWorker
                 {
                     WorkerReportsProgress = true
                 };
-                bgAddFile.RunWorkerCompleted += new RunWorkerCompletedEventHandler(ParserFinishedHandler);
-                bgAddFile.ProgressChanged += new ProgressChangedEventHandler(ProgressHandler);
-                bgAddFile.DoWork += new DoWorkEventHandler(ParserStartAsyncHandler);
-                bgAddFile.RunWorkerAsync();
+                bgParse.RunWorkerCompleted += new RunWorkerCompletedEventHandler(ParserFinishedHandler);
+                bgParse.ProgressChanged += new ProgressChangedEventHandler(ProgressHandler);
+                bgParse.DoWork += new DoWorkEventHandler(ParserStartAsyncHandler);
+                bgParse.RunWorkerAsync();
             }
         }
 
