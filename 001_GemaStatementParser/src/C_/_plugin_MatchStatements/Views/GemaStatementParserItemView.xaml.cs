@@ -12,7 +12,7 @@ namespace GemaStatementParser.Views
     public partial class GemaStatementParserItemView : UserControl
     {
         #region propertie(s)
-        SocietyStatementParserItem _parser;
+        SocietyStatementParserItem _parserItem;
         #endregion
 
         #region constructor(s)
@@ -27,29 +27,29 @@ namespace GemaStatementParser.Views
         #endregion
 
         #region methode(s)
-        public void Init(SocietyStatementParserItem parser)
+        public void Init(SocietyStatementParserItem parserItem)
         {
-            _parser = parser;
-            TextBlock_FileName.Text = System.IO.Path.GetFileName(parser.FullFilename);
-            TextBlock_ToolTip.Text = parser.FullFilename;
-            ComboBox_Parser.ItemsSource = parser.PossibleParser;
-            ComboBox_Parser.SelectedIndex = parser.SelectedParserIndex;
+            _parserItem = parserItem;
+            TextBlock_FileName.Text = System.IO.Path.GetFileName(parserItem.FullFilename);
+            TextBlock_ToolTip.Text = parserItem.FullFilename;
+            ComboBox_Parser.ItemsSource = parserItem.PossibleParser;
+            ComboBox_Parser.SelectedIndex = parserItem.SelectedParserIndex;
 
             SetStatusText();
         }
 
         private void SetStatusText()
         {
-            if (_parser.PossibleParser == null)
+            if (_parserItem.PossibleParser == null)
                 TextBlock_Status.Text = "unable to read file.";
-            else if (_parser.PossibleParser.Count == 0)
+            else if (_parserItem.PossibleParser.Count == 0)
                 TextBlock_Status.Text = "no appropriate Parser found.";
-            else if (_parser.SelectedParserIndex < 0)
+            else if (_parserItem.SelectedParserIndex < 0)
                 TextBlock_Status.Text = "chose Parser";
-            else if (_parser.ResultSet == null || _parser.ResultSet.CountAll == 0)
+            else if (_parserItem.ResultSet == null || _parserItem.ResultSet.CountAll == 0)
                 TextBlock_Status.Text = "ready to parse";
             else
-                TextBlock_Status.Text = _parser.ResultStatus;
+                TextBlock_Status.Text = _parserItem.ResultStatus;
         }
 
         internal void UpdateStatus()
@@ -59,7 +59,7 @@ namespace GemaStatementParser.Views
 
         private void Button_Remove_Click(object sender, RoutedEventArgs e)
         {
-            Remove?.Invoke(this, new EventArgs<SocietyStatementParserItem>(_parser));
+            Remove?.Invoke(this, new EventArgs<SocietyStatementParserItem>(_parserItem));
         }
         #endregion
     }
