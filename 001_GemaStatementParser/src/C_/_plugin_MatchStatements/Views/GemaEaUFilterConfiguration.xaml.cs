@@ -42,11 +42,11 @@ namespace GemaStatementParser.Views
         #region methode(s)
         public bool Filter(object item)
         {
-            var attendee = item?.ToString() ?? string.Empty;
+            var itemText = item?.ToString() ?? string.Empty;
 
             if (String.IsNullOrWhiteSpace(TextBox_Filter.Text))
                 return true;
-            else if (attendee.IndexOf(TextBox_Filter.Text, StringComparison.CurrentCultureIgnoreCase) >= 0)
+            else if (itemText.IndexOf(TextBox_Filter.Text, StringComparison.CurrentCultureIgnoreCase) >= 0)
                 return true;
             else
                 return false;
