@@ -65,10 +65,10 @@ namespace GemaStatementParser.Model
 
             var sb2 = new StringBuilder();
             sb2.Append("Year: ");
-            var index = gemaNaU.ReportName.Split(" ".ToCharArray());
-            if(index.Length > 1)
+            var reportNameParts = gemaNaU.ReportName.Split(" ".ToCharArray());
+            if(reportNameParts.Length > 1)
             {
-                if (int.TryParse(index[1], out var tmp))
+                if (int.TryParse(reportNameParts[1], out var tmp))
                     sb2.AppendLine(tmp.ToString());
                 else
                     sb2.AppendLine("[unknown]");
