@@ -55,7 +55,7 @@ namespace GemaStatementParser.Model
         [CsvFieldDescriptionAttribute(33, CsvFieldType.String)]
         public string VorzeichenBetragsfeld { get; private set; }
         [CsvFieldDescriptionAttribute(35, CsvFieldType.String)]
-        public string RueckNachverrechnungskennzeivcen { get; private set; }
+        public string RueckNachverrechnungskennzeichen { get; private set; }
         [CsvFieldDescriptionAttribute(36, CsvFieldType.Integer)]
         public int AbrechnungsnummerOriginalabrechnung { get; private set; }
         [CsvFieldDescriptionAttribute(37, CsvFieldType.Integer)]
