@@ -44,9 +44,7 @@ namespace GemaStatementParser
 
         private static Configuration DefaultConfiguration()
         {
-            Configuration cfg = new Configuration();
-
-            return cfg;
+            return new Configuration();
         }
 
         public void SaveConfiguration(Log log)

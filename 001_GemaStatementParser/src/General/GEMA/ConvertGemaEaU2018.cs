@@ -65,7 +65,7 @@ namespace GemaStatementParser.General.GEMA
                 if (worker != null)
                 {
                     counter++;
-                    int progress = Convert.ToInt32(((double)counter / (double)rowCount) * 100);
+                    int progress = Convert.ToInt32(((double)counter / rowCount) * 100);
                     if (progress != lastProgressReport)
                     {
                         lastProgressReport = progress;

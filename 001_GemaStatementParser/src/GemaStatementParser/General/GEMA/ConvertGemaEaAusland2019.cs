@@ -283,7 +283,7 @@ namespace GemaStatementParser.General.GEMA
 			retVal.ArrangerName = row.Bearbeiter;
 			retVal.ComposerName = row.Komponist;
 			retVal.Currency = row.Waehrung;
-			retVal.Share = (double)row.Share;
+			retVal.Share = row.Share;
 			retVal.WorkNumber = row.Werknummer;
 			retVal.WorkTitle = row.Titel;
 			retVal.WorkVersionNumber = row.Werkfassung;

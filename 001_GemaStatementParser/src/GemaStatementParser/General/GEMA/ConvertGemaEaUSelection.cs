@@ -178,7 +178,7 @@ namespace GemaStatementParser.General.GEMA
 
         private GemaEaUBeneficiary GetBeneficiaryFromRow(EaUMusicSelectionCsvStructure row)
         {
-            GemaEaUBeneficiary newBeneficiary = new GemaEaUBeneficiary(row.Abrechnungsnummer.ToString() + " | " + row.Berechtigter)
+            return new GemaEaUBeneficiary(row.Abrechnungsnummer.ToString() + " | " + row.Berechtigter)
             {
                 Hkto = row.HauptKontonummer,
                 HktoName = row.Berechtigter,
@@ -186,13 +186,11 @@ namespace GemaStatementParser.General.GEMA
                 Ykto = row.UeberKontonummer,
                 YktoName = row.NameUeberKontonummer
             };
-
-            return newBeneficiary;
         }
 
         private GemaEaUWork GetWorkFromRow(EaUMusicSelectionCsvStructure row, Log log)
         {
-            GemaEaUWork newWork = new GemaEaUWork(row.Abrechnungsnummer.ToString() + " | " + row.Berechtigter + " | " + row.Titel)
+            return new GemaEaUWork(row.Abrechnungsnummer.ToString() + " | " + row.Berechtigter + " | " + row.Titel)
             {
                 Amount = row.Anteilbetrag,
                 ArrangerName = row.Bearbeiter,
@@ -208,8 +206,6 @@ namespace GemaStatementParser.General.GEMA
                 WorkTitle = row.Titel,
                 WorkVersionNumber = row.Werkfassung
             };
-
-            return newWork;
         }
 
         private double GetSign(string vorzeichenAnteilbetrag, Log log)
