@@ -19,14 +19,14 @@ namespace ConcertlistImporterDefaultGUI.Views
 
         private void Init(AddressInconsistencyCheck addressInconsistencyChecker)
         {
-            var consistentDictionary = addressInconsistencyChecker.TestOn3Of4();
+            var inconsistencies = addressInconsistencyChecker.TestOn3Of4();
 
-            if (consistentDictionary.Count > 0)
+            if (inconsistencies.Count > 0)
             {
-                foreach (var key in consistentDictionary.Keys)
+                foreach (var key in inconsistencies.Keys)
                 {
 
-                    CreateInconstistentDataElement(key, consistentDictionary[key]);
+                    CreateInconstistentDataElement(key, inconsistencies[key]);
                 }
             }
             else
