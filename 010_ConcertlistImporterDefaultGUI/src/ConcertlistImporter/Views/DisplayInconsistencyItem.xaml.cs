@@ -38,30 +38,30 @@ namespace ConcertlistImporterDefaultGUI.Views
 
         private void CreateVariant(AddressInconsistencyCheckItemKey key, HashSet<AddressInconsistencyCheckItemValue> hashSet, AddressInconsistencyType inconsistencyType, int elementCount)
         {
-            Border typeTextBlock = new Border();
+            Border variantBorder = new Border();
 
             // alternate background color
             if (elementCount % 2 == 0)
             {
-                typeTextBlock.Background = new SolidColorBrush(Color.FromRgb(204, 204, 204));
+                variantBorder.Background = new SolidColorBrush(Color.FromRgb(204, 204, 204));
             }
             else
             {
-                typeTextBlock.Background = new SolidColorBrush(Color.FromRgb(238, 238, 238));
+                variantBorder.Background = new SolidColorBrush(Color.FromRgb(238, 238, 238));
             }
 
-            typeTextBlock.SetValue(Grid.ColumnProperty, 1);
-            typeTextBlock.SetValue(Grid.RowProperty, Grid_Details.RowDefinitions.Count);
-            typeTextBlock.SetValue(Grid.RowSpanProperty, hashSet.Count);
-            typeTextBlock.Margin = new Thickness(0, 5, 0, 2);
-            typeTextBlock.Padding = new Thickness(4);
+            variantBorder.SetValue(Grid.ColumnProperty, 1);
+            variantBorder.SetValue(Grid.RowProperty, Grid_Details.RowDefinitions.Count);
+            variantBorder.SetValue(Grid.RowSpanProperty, hashSet.Count);
+            variantBorder.Margin = new Thickness(0, 5, 0, 2);
+            variantBorder.Padding = new Thickness(4);
 
             TextBlock blockText = new TextBlock();
             blockText.Text = GetTextByType(key, inconsistencyType);
 
-            typeTextBlock.Child = blockText;
+            variantBorder.Child = blockText;
 
-            Grid_Details.Children.Add(typeTextBlock);
+            Grid_Details.Children.Add(variantBorder);
 
             Rectangle rectangle = new Rectangle();
             rectangle.Height = 1;
@@ -92,14 +92,14 @@ namespace ConcertlistImporterDefaultGUI.Views
 
                 Grid_Details.Children.Add(rectangle2);
 
-                TextBlock textBlockFileType = new TextBlock();
-                textBlockFileType.Text = item.AddressType.ToString();
-                textBlockFileType.SetValue(Grid.ColumnProperty, 2);
-                textBlockFileType.SetValue(Grid.RowProperty, Grid_Details.RowDefinitions.Count - 1);
-                textBlockFileType.Margin = new Thickness(10, 5, 0, 2);
-                textBlockFileType.VerticalAlignment = VerticalAlignment.Bottom;
+                TextBlock textBlockAddressType = new TextBlock();
+                textBlockAddressType.Text = item.AddressType.ToString();
+                textBlockAddressType.SetValue(Grid.ColumnProperty, 2);
+                textBlockAddressType.SetValue(Grid.RowProperty, Grid_Details.RowDefinitions.Count - 1);
+                textBlockAddressType.Margin = new Thickness(10, 5, 0, 2);
+                textBlockAddressType.VerticalAlignment = VerticalAlignment.Bottom;
 
-                Grid_Details.Children.Add(textBlockFileType);
+                Grid_Details.Children.Add(textBlockAddressType);
 
                 TextBlock textBlockFileRow = new TextBlock();
                 textBlockFileRow.Text = (item.Row + 1).ToString();
