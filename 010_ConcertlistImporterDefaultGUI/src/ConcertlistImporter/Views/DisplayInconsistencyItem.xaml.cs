@@ -77,20 +77,20 @@ namespace ConcertlistImporterDefaultGUI.Views
             foreach (var item in hashSet)
             {
 
-                RowDefinition rowDefinition1 = new RowDefinition();
-                rowDefinition1.Height = new GridLength(0, GridUnitType.Auto);
-                Grid_Details.RowDefinitions.Add(rowDefinition1);
+                RowDefinition rowDefinition = new RowDefinition();
+                rowDefinition.Height = new GridLength(0, GridUnitType.Auto);
+                Grid_Details.RowDefinitions.Add(rowDefinition);
 
-                Rectangle rectangle2 = new Rectangle();
-                rectangle2.Height = 1;
-                rectangle2.Fill = new SolidColorBrush(Color.FromRgb(201, 201, 201));
-                rectangle2.Margin = new Thickness(0, 3, 0, 0);
-                rectangle2.SetValue(Grid.RowProperty, Grid_Details.RowDefinitions.Count - 1);
-                rectangle2.SetValue(Grid.ColumnProperty, 2);
-                rectangle2.SetValue(Grid.ColumnSpanProperty, 999);
-                rectangle2.VerticalAlignment = VerticalAlignment.Top;
+                Rectangle itemSeparator = new Rectangle();
+                itemSeparator.Height = 1;
+                itemSeparator.Fill = new SolidColorBrush(Color.FromRgb(201, 201, 201));
+                itemSeparator.Margin = new Thickness(0, 3, 0, 0);
+                itemSeparator.SetValue(Grid.RowProperty, Grid_Details.RowDefinitions.Count - 1);
+                itemSeparator.SetValue(Grid.ColumnProperty, 2);
+                itemSeparator.SetValue(Grid.ColumnSpanProperty, 999);
+                itemSeparator.VerticalAlignment = VerticalAlignment.Top;
 
-                Grid_Details.Children.Add(rectangle2);
+                Grid_Details.Children.Add(itemSeparator);
 
                 TextBlock textBlockAddressType = new TextBlock();
                 textBlockAddressType.Text = item.AddressType.ToString();
