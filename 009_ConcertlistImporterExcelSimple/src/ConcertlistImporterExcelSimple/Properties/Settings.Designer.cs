@@ -1,4 +1,4 @@
-namespace ConcertlistImporterGaldera.Properties {
+namespace ConcertlistImporterExcelSimple.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
