@@ -3,9 +3,9 @@ namespace ConcertlistImporterExcelSimple
     /// <summary>
     /// This is the Help UI for the Concertlist Importer Excel Simple
     /// </summary>
-    public partial class ConcerlistImporterExcelSimple_HelpUI : System.Windows.Controls.UserControl
+    public partial class ConcertlistImporterExcelSimple_HelpUI : System.Windows.Controls.UserControl
     {
-        public ConcerlistImporterExcelSimple_HelpUI()
+        public ConcertlistImporterExcelSimple_HelpUI()
         {
             InitializeComponent();
         }
