@@ -474,12 +474,12 @@ namespace ConcertlistImporterExcelSimple
                     _configuration.ImportRestrictionConfiguration.Till != null && _configuration.ImportRestrictionConfiguration.Till < asDateTime)
                     continue;
 
-                var setlistString = GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.TimeOfShow, "Time of Show", fileInfo.Name, log) ?? string.Empty;
-                var setlistStringAsArray = setlistString.Split(("-").ToCharArray());
-                setlistString = setlistStringAsArray[0].Trim();
+                var timeOfShow = GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.TimeOfShow, "Time of Show", fileInfo.Name, log) ?? string.Empty;
+                var timeOfShowAsArray = timeOfShow.Split(("-").ToCharArray());
+                timeOfShow = timeOfShowAsArray[0].Trim();
 
                 TimeSpan time;
-                if (!TimeSpan.TryParse(setlistString, out time))
+                if (!TimeSpan.TryParse(timeOfShow, out time))
                     log.Add("Warning for concert list of file [" + fileInfo.Name + "] in line [" + (i + 1) + "]: Time of show (Column " + _configuration.ExcelColumnAssignmentConfiguration.TimeOfShow + ") not set or wrong format.", EnumLogLevel.Warning, LogMessageType.DataError);
 
                 string country = GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.VenueCountry, "Venue Country", fileInfo.Name, log);
@@ -527,7 +527,7 @@ namespace ConcertlistImporterExcelSimple
                                                 log);
 
                 // Liveperformance
-                LivePerformance lp = CreateLivePerformance(artist, lme, setlistString, cleared, GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.SocietyReferenceCode, "Society reference code", fileInfo.Name, log), comment, log);
+                LivePerformance lp = CreateLivePerformance(artist, lme, timeOfShow, cleared, GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.SocietyReferenceCode, "Society reference code", fileInfo.Name, log), comment, log);
                 lp.Setlist = setlist;
                 lp.BandLeader = CreateArtistPerson(GetStringFromCell(showFileSheet, i, _configuration.ExcelColumnAssignmentConfiguration.Bandleader, "Bandleader", fileInfo.Name, log));
             }
