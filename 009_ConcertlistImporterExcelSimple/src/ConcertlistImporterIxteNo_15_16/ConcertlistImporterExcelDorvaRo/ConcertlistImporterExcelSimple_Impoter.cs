@@ -186,12 +186,7 @@ namespace ConcertlistImporterExcelSimple
                 artist = new Artist(name);
                 _data[typeof(Artist)].Add(artist);
 
-                var tmp = artist;
-                var tmp1 = name;
-                var tmp2 = new List<Type>();
-                tmp2.Add(typeof(ArtistPerson));
-                tmp2.Add(typeof(Author));
-                AddOtherClassesOfSameEntityByName(tmp, tmp1, tmp2);
+                AddOtherClassesOfSameEntityByName(artist, name, new List<Type> { typeof(ArtistPerson), typeof(Author) });
             }
             return artist;
         }
@@ -209,12 +204,7 @@ namespace ConcertlistImporterExcelSimple
             {
                 ap = new ArtistPerson(name);
                 _data[typeof(ArtistPerson)].Add(ap);
-                var tmp = ap;
-                var tmp1 = name;
-                var tmp2 = new List<Type>();
-                tmp2.Add(typeof(Artist));
-                tmp2.Add(typeof(Author));
-                AddOtherClassesOfSameEntityByName(tmp, tmp1, tmp2);
+                AddOtherClassesOfSameEntityByName(ap, name, new List<Type> { typeof(Artist), typeof(Author) });
             }
             return ap;
         }
@@ -240,12 +230,7 @@ namespace ConcertlistImporterExcelSimple
                 author.LastName = firstAndLastName[firstAndLastName.Length - 1];
                 if (firstAndLastName.Length > 1)
                     author.FirstName = name.Substring(0, name.LastIndexOf(" "));
-                var tmp = author;
-                var tmp1 = name;
-                var tmp2 = new List<Type>();
-                tmp2.Add(typeof(Artist));
-                tmp2.Add(typeof(ArtistPerson));
-                AddOtherClassesOfSameEntityByName(tmp, tmp1, tmp2);
+                AddOtherClassesOfSameEntityByName(author, name, new List<Type> { typeof(Artist), typeof(ArtistPerson) });
             }
             return author;
         }
