@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace ConcertlistImporterDaltelix.Properties {
+namespace ConcertlistImporterExcelHierarchical.Properties {
     
     
     /// <summary>
@@ -30,7 +30,7 @@ namespace ConcertlistImporterDaltelix.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ConcertlistImporterDaltelix.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ConcertlistImporterExcelHierarchical.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

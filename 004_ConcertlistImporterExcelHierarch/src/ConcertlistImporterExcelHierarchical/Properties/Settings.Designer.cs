@@ -1,4 +1,4 @@
-namespace ConcertlistImporterDaltelix.Properties {
+namespace ConcertlistImporterExcelHierarchical.Properties {
     
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
