@@ -574,8 +574,7 @@ namespace ConcertlistImporterExcelHierarchical
                 Type[] allClassTypes = Plugins.GetInterfaceImplementingTypes(Assembly.GetExecutingAssembly(), typeof(Model.ISetlistItem));
                 foreach (Type classType in allClassTypes)
                 {
-                    object uninitializedObject = Activator.CreateInstance(classType);
-                    Model.ISetlistItem candidate = uninitializedObject as Model.ISetlistItem;
+                    Model.ISetlistItem candidate = Activator.CreateInstance(classType) as Model.ISetlistItem;
                     if (candidate.IdentifyingHeader.Equals(rawFile.GetValue(0, 2)))
                     {
                         return candidate.Parse(fullName, log);
@@ -595,8 +594,7 @@ namespace ConcertlistImporterExcelHierarchical
             Type[] allClassTypes = Plugins.GetInterfaceImplementingTypes(Assembly.GetExecutingAssembly(), typeof(Model.ISetlistItem));
             foreach (Type classType in allClassTypes)
             {
-                object uninitializedObject = Activator.CreateInstance(classType);
-                Model.ISetlistItem candidate = uninitializedObject as Model.ISetlistItem;
+                Model.ISetlistItem candidate = Activator.CreateInstance(classType) as Model.ISetlistItem;
                 if (candidate.IdentifyingHeader.Equals(firstLine))
                 {
                     return candidate.Parse(fullName, log);
