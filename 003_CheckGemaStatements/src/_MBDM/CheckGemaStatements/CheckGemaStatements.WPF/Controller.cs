@@ -596,25 +596,25 @@ namespace CheckGemaStatements
 			if (_resultOverviewControl != null) foreach (var art in _resultOverviewControl.SelectedArtistItems) artists.Add(art.Artist);
 			Dictionary<Artist, HashSet<CheckGemaNaResultItem>> dict = new Dictionary<Artist, HashSet<CheckGemaNaResultItem>>();
 			var fullyAcc = new List<FullyAccountedListItem>();
-			foreach (var racr in CheckResults)
-				if (artists.Contains(racr.ReportedArtist))
+			foreach (var resultItem in CheckResults)
+				if (artists.Contains(resultItem.ReportedArtist))
 				{
-					if ((racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.NoFittingMatch
-						|| racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.ReadyToComplain)
-						&& !racr.Exclude)
+					if ((resultItem.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.NoFittingMatch
+						|| resultItem.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.ReadyToComplain)
+						&& !resultItem.Exclude)
 					{
 						HashSet<CheckGemaNaResultItem> hs = null;
-						if (dict.TryGetValue(racr.ReportedArtist, out hs)) hs.Add(racr); else dict.Add(racr.ReportedArtist, new HashSet<CheckGemaNaResultItem> { racr });
+						if (dict.TryGetValue(resultItem.ReportedArtist, out hs)) hs.Add(resultItem); else dict.Add(resultItem.ReportedArtist, new HashSet<CheckGemaNaResultItem> { resultItem });
 					}
-					else if (racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.Ok
-						|| racr.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.AlreadyCleared)
+					else if (resultItem.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.Ok
+						|| resultItem.ReportedLivePerformanceStatus == ReportedLivePerformanceStatus.AlreadyCleared)
 					{
 						FullyAccountedListItem li = new FullyAccountedListItem();
-						li.Date = racr.ReportedEvent.Begin.OriginalValue;
-						li.Artist = racr.ReportedArtist.Display;
-						li.Eventname = racr.ReportedEvent.Display;
-						li.Venue = GetAddressDisplay(racr.ReportedEvent.Venue);
-						li.WorksCount = racr.ReportedPerformance.Setlist.Works.Count;
+						li.Date = resultItem.ReportedEvent.Begin.OriginalValue;
+						li.Artist = resultItem.ReportedArtist.Display;
+						li.Eventname = resultItem.ReportedEvent.Display;
+						li.Venue = GetAddressDisplay(resultItem.ReportedEvent.Venue);
+						li.WorksCount = resultItem.ReportedPerformance.Setlist.Works.Count;
 						fullyAcc.Add(li);
 					}
 				}
@@ -652,10 +652,10 @@ namespace CheckGemaStatements
 					var submittedList = new List<CheckGemaNaResultItem>();
 					foreach (var hs in dict.Values)
 					{
-						foreach (var racr in hs) submittedList.Add(racr);
+						foreach (var resultItem in hs) submittedList.Add(resultItem);
 					}
 					_persistanceManager.WriteComplaintHistory(artists, submittedList, saveFileDialog.FileName, log);
-					foreach (var racr in submittedList) racr.ComplaintCreated = true;
+					foreach (var resultItem in submittedList) resultItem.ComplaintCreated = true;
 					foreach (Artist art in artists)
 						_resultOverviewControl.UpdateArtist(art);
 					if (log.Count > 0) MessageBox.Show("Error writing Complaint history: " + log.ToString());
