@@ -184,8 +184,8 @@ namespace CheckGemaStatements.Views
         private void FormatSetlist()
         {
             var comparer = new SetlistComparer(_checkerResultItem!.ReportedPerformance!.Setlist!.Works, _currentGemaPerformance!.Setlist!.Works, _checkerSourceData!);
-            List<Work> accountedGemaWorks = comparer.ReportedWorksAccounted.ToList();
-            List<Work> accountedReportedWorks = comparer.AccountedWorksReported.ToList();
+            List<Work> reportedWorksAccounted = comparer.ReportedWorksAccounted.ToList();
+            List<Work> accountedWorksReported = comparer.AccountedWorksReported.ToList();
 
             foreach (UIElement child in StackPanel_Setlist.Children)
             {
@@ -194,10 +194,10 @@ namespace CheckGemaStatements.Views
                     var work = textBox.Tag as Work;
                     if (work != null)
                     {
-                        if (accountedGemaWorks.Contains(work))
+                        if (reportedWorksAccounted.Contains(work))
                         {
                             textBox.FontWeight = FontWeights.Normal;
-                            accountedGemaWorks.Remove(work);
+                            reportedWorksAccounted.Remove(work);
                         }
                         else
                             textBox.FontWeight = FontWeights.Bold;
@@ -212,10 +212,10 @@ namespace CheckGemaStatements.Views
                     var work = textBox.Tag as Work;
                     if (work != null)
                     {
-                        if (accountedReportedWorks.Contains(work))
+                        if (accountedWorksReported.Contains(work))
                         {
                             textBox.Foreground = this.Resources.MergedDictionaries[0]["SolidColorBrush_GreyCC"] as SolidColorBrush;
-                            accountedReportedWorks.Remove(work);
+                            accountedWorksReported.Remove(work);
                         }
                     }
                 }
