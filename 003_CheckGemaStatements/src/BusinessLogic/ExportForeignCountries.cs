@@ -55,10 +55,10 @@ namespace CheckGemaStatements.BusinessLogic
 
 		private static string CreatePublisherEntry(Work work, Log log)
 		{
-			var work2 = work.WorkRegisteredWithSocieties.FirstOrDefault(x => x.CopyrightCollectingSociety.Names.Contains("GEMA", StringComparer.InvariantCultureIgnoreCase));
-			if (work2 == null)
+			var gemaRegistration = work.WorkRegisteredWithSocieties.FirstOrDefault(x => x.CopyrightCollectingSociety.Names.Contains("GEMA", StringComparer.InvariantCultureIgnoreCase));
+			if (gemaRegistration == null)
 				return string.Empty;
-			foreach (OwnershipShare ownershipShare in work2.OwnershipShares)
+			foreach (OwnershipShare ownershipShare in gemaRegistration.OwnershipShares)
 			{
 				if (ownershipShare is OwnershipSharePublisher)
 				{
