@@ -53,13 +53,13 @@ namespace CheckGemaStatements.BusinessLogic
 
 		private string IntroduceArtistName2FileName(string fileName, string artistName)
 		{
-			var numberString = Path.GetInvalidFileNameChars().Aggregate(artistName, (current, c) => 
+			var artistNameWithOutInvalidCharacters = Path.GetInvalidFileNameChars().Aggregate(artistName, (current, c) => 
 				current.Replace(c.ToString(), string.Empty));
 
 			return Path.GetDirectoryName(fileName)
 			       + '\\' 
 			       + Path.GetFileNameWithoutExtension(fileName) 
-			       + "_" + numberString
+			       + "_" + artistNameWithOutInvalidCharacters
 			       + Path.GetExtension(fileName);
 		}
 
