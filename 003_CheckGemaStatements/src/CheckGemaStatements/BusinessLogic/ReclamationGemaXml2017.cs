@@ -211,7 +211,7 @@ namespace CheckGemaStatements.BusinessLogic
 				sheetRow.GetCell(13, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(GetAuthorString(work, EnumAuthorRole.Composer));
 
 				//Verlag(e)
-				sheetRow.GetCell(MEMBER_NAME_ROW, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(GetPublisher(work));
+				sheetRow.GetCell(14, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(GetPublisher(work));
 
 				sheetRow.GetCell(15, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(1d);
 
