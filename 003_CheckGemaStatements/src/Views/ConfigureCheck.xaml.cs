@@ -43,11 +43,11 @@ namespace CheckGemaStatements.Views
 
             foreach (Work w in data.Get<Work>())
             {
-                foreach (AuthorWorkRightShare woaContrAuthor in w.AuthorWorkRightShares)
+                foreach (AuthorWorkRightShare authorWorkRightShare in w.AuthorWorkRightShares)
                 {
-                    if (!works2Author.ContainsKey(woaContrAuthor.Author))
-                        works2Author.Add(woaContrAuthor.Author, 0);
-                    works2Author[woaContrAuthor.Author]++;
+                    if (!works2Author.ContainsKey(authorWorkRightShare.Author))
+                        works2Author.Add(authorWorkRightShare.Author, 0);
+                    works2Author[authorWorkRightShare.Author]++;
                 }
 
                 WorkRegisteredWithSociety regWorkRightAtGema = w.WorkRegisteredWithSocieties.FirstOrDefault(x => x.CopyrightCollectingSociety.Names.Contains("GEMA", StringComparer.InvariantCultureIgnoreCase));
