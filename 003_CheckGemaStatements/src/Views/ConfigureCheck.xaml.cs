@@ -157,9 +157,9 @@ namespace CheckGemaStatements.Views
             {
                 if (ListView_Configuration.ItemsSource is IOrderedEnumerable<PublisherAuthorConfigurationItem> list)
                 {
-                    foreach (PublisherAuthorConfigurationItem pwCount in list)
+                    foreach (PublisherAuthorConfigurationItem item in list)
                     {
-                        if (pwCount.IsSelected)
+                        if (item.IsSelected)
                             return true;
                     }
                 }
