@@ -152,9 +152,9 @@ namespace CheckGemaStatements
             this.DontReportStrings.Add("nicht melden");
         }
 
-        internal void Update(ConfigurationResultSet theArgument)
+        internal void Update(ConfigurationResultSet configurationResultSet)
         {
-            foreach (var publisher in theArgument.PublisherConfigurationData)
+            foreach (var publisher in configurationResultSet.PublisherConfigurationData)
             {
                 if (publisher.IsSelected)
                 {
@@ -167,7 +167,7 @@ namespace CheckGemaStatements
                 }
             }
 
-            foreach (var author in theArgument.AuthorConfigurationData)
+            foreach (var author in configurationResultSet.AuthorConfigurationData)
             {
                 if (author.IsSelected)
                 {
@@ -180,11 +180,11 @@ namespace CheckGemaStatements
                 }
             }
 
-            this.CheckMode        = theArgument.CheckMode;
-            this.MemberName       = theArgument.MemberName;
-            this.GemaMembershipNumber = theArgument.GemaNr;
-            this.GemaUserId       = theArgument.GemaUserID;
-            this.MaxCheckDate     = theArgument.MaxCheckDate;
+            this.CheckMode        = configurationResultSet.CheckMode;
+            this.MemberName       = configurationResultSet.MemberName;
+            this.GemaMembershipNumber = configurationResultSet.GemaNr;
+            this.GemaUserId       = configurationResultSet.GemaUserID;
+            this.MaxCheckDate     = configurationResultSet.MaxCheckDate;
         }
 
         private static string GetStandardFullConfigFilename()
