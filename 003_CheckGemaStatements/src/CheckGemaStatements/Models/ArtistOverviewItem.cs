@@ -72,7 +72,7 @@ namespace CheckGemaStatements.Models
             int possibleHitsCount = 0;
             int concertsCount = 0;
             int worksCount = 0;
-            int hasIncompleteSetlist = 0;
+            int incompleteSetlistCount = 0;
 
             StatusText = string.Empty;
             foreach (var item in CheckItems)
@@ -99,7 +99,7 @@ namespace CheckGemaStatements.Models
                 else if (item.CheckerResult == CheckerResult.WorksMissing)
                 {
                     worksCount += item.SetlistCompared.NotAccountedWorksCount;
-                    hasIncompleteSetlist++;
+                    incompleteSetlistCount++;
                 }
             }
 
@@ -125,7 +125,7 @@ namespace CheckGemaStatements.Models
 
                 if (possibleHitsCount != 0) StatusText +=possibleHitsCount.ToString() + " Concerts missing with possible matches, ";
                 if (concertsCount != 0) StatusText += concertsCount.ToString() + " Concerts missing, ";
-                if (hasIncompleteSetlist != 0) StatusText += hasIncompleteSetlist.ToString() + " Concerts only partially accounted, ";
+                if (incompleteSetlistCount != 0) StatusText += incompleteSetlistCount.ToString() + " Concerts only partially accounted, ";
                 if (worksCount != 0) StatusText += worksCount.ToString() + " Works missing, ";
 
                 StatusText = StatusText.Shorten(2);
