@@ -180,9 +180,9 @@ namespace CheckGemaStatements.Views
             {
                 border.BorderBrush = new SolidColorBrush(Colors.DarkGreen);
 
-                TextBlock textBlock2 = _textBlockAssociation[textBlock];
-                Border border2 = GalsaLin.WPF.WpfHelper.FindAncestor<Border>(textBlock2);
-                border2.BorderBrush = new SolidColorBrush(Colors.DarkRed);
+                TextBlock associatedTextBlock = _textBlockAssociation[textBlock];
+                Border associatedBorder = GalsaLin.WPF.WpfHelper.FindAncestor<Border>(associatedTextBlock);
+                associatedBorder.BorderBrush = new SolidColorBrush(Colors.DarkRed);
             }
         }
     }
