@@ -133,7 +133,7 @@ namespace CheckGemaStatements.BusinessLogic
 			try
 			{
 				//Lfd Nr
-				sheetRow.GetCell(0, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue((double) sequenceNumber);
+				sheetRow.GetCell(0, MissingCellPolicy.CREATE_NULL_AS_BLANK).SetCellValue(sequenceNumber);
 
 				//GEMA-User-ID
 				if(!string.IsNullOrWhiteSpace(gemaUserID))

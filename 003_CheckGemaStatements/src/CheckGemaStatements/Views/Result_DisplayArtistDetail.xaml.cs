@@ -44,7 +44,7 @@ namespace CheckGemaStatements.Views
                     items.Add(checkResult);
 
             ListView_CheckResults.ItemsSource = items;
-            var view = (CollectionView)CollectionViewSource.GetDefaultView(ListView_CheckResults.ItemsSource);
+            var view = CollectionViewSource.GetDefaultView(ListView_CheckResults.ItemsSource);
             view.Filter = Filter;
 
             TextBlock_ArtistName.Text = artist.NameDisplay;
@@ -108,7 +108,7 @@ namespace CheckGemaStatements.Views
         {
             if (IsLoaded)
             {
-                var view = (CollectionView)CollectionViewSource.GetDefaultView(ListView_CheckResults.ItemsSource);
+                var view = CollectionViewSource.GetDefaultView(ListView_CheckResults.ItemsSource);
                 view?.Refresh();
 
                 var checkbox = sender as CheckBox;

@@ -268,7 +268,7 @@ namespace CheckGemaStatements
 							if (perf != null)
 							{
 								perf.BandLeader = perf.BandLeader ?? converterManager.CreateArtistPerson(naPerformance.NameOfBandleader);
-								perf.Setlist = perf.Setlist ?? new Setlist($"setlist for {((ItemBase)perf).Display}");
+								perf.Setlist = perf.Setlist ?? new Setlist($"setlist for {perf.Display}");
 
 								foreach (var work in naPerformance.Works)
 								{
