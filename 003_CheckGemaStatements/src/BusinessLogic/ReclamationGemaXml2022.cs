@@ -199,8 +199,7 @@ namespace CheckGemaStatements.BusinessLogic
             foreach (Publisher publisher in publishers)
                 publisherString += publisher.Display + ", ";
 
-            string ret = publisherString.Shorten(2);
-            return ret;
+            return publisherString.Shorten(2);
         }
 
         private string GetReclamationReason(CheckGemaNaResultItem item, Log log)

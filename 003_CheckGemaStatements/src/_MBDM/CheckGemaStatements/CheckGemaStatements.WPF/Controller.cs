@@ -558,7 +558,7 @@ namespace CheckGemaStatements
 				return null;
 			}
 
-			CheckerSourceData result = new CheckerSourceData(_dataGemaStatements.Get<LiveMusicEvent>(),
+			return new CheckerSourceData(_dataGemaStatements.Get<LiveMusicEvent>(),
 				_dataReportedConcerts.Get<LiveMusicEvent>(),
 				_dataGemaStatements.Get<Artist>(),
 				_dataReportedConcerts.Get<Artist>(),
@@ -570,7 +570,6 @@ namespace CheckGemaStatements
 				_persistanceManager.Configuration.CheckMode.Equals(CheckMode.CheckModePublisher) ? _persistanceManager.Configuration.AdministeredPublishers : _persistanceManager.Configuration.AdministeredAuthors,
 				_persistanceManager.GemaConcertMerges.Items,
 				_persistanceManager.Configuration.DontReportStrings);
-			return result;
 		}
 
 		private void CreateArtistOverviewList()
@@ -627,8 +626,7 @@ namespace CheckGemaStatements
 				saveFileDialog.DefaultExt = "xlsx";
 				saveFileDialog.Filter = "Excel files (*.xlsx)|*.xlsx";
 				Nullable<bool> result = saveFileDialog.ShowDialog();
-				bool isBool = true;
-				if (result == isBool)
+				if (result == true)
 				{
 					ReclamationGemaXml2022 doer = new ReclamationGemaXml2022();
 					List<ComplainReportItem> complainReport = new List<ComplainReportItem>();
